@@ -109,7 +109,7 @@ namespace GalvoVel.Changes
         {
             get
             {
-                return Chainloader.PluginInfos.ContainsKey("acanthi.SeekingTheVoid");
+                return Chainloader.PluginInfos.ContainsKey("acanthi.seekingthevoid");
             }
         }
 
