@@ -1,8 +1,15 @@
-// The host's part: points the loader at a game folder and registers the plug-ins present, as BepInEx does.
+// The host's part: what BepInEx and the game do to start the plug-in, and no more.
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using BepInEx;
 using BepInEx.Bootstrap;
+using MonoMod.RuntimeDetour.HookGen;
+using RoR2;
+using RoR2.ContentManagement;
+using UnityEngine;
 
 namespace GalvoVel.Example
 {
@@ -10,20 +17,48 @@ namespace GalvoVel.Example
     {
         public const string PluginGuid = "com.Renvirix.GalvoVel";
 
-        public static void Prepare(string gameDir, IEnumerable<string> companionGuids)
+        /// <summary>
+        /// Starts the plug-in in a fresh game under gameDir: the hook chains, the game's events and its
+        /// text are emptied, the loader is pointed at the game folder with this plug-in and the given
+        /// companions registered, the plug-in is added to a GameObject (Unity runs its Awake), and
+        /// the game's content load asks the content pack providers for their packs.
+        /// </summary>
+        public static MainPlugin Start(string gameDir, IEnumerable<string> companionGuids)
         {
+            HookEndpointManager.Clear();
+            Language.Clear();
+            foreach (Type type in typeof(HookEndpointManager).Assembly.GetTypes())
+                foreach (EventInfo gameEvent in type.GetEvents(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static))
+                    type.GetField(gameEvent.Name, BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
+
             Paths.ConfigPath = Path.Combine(gameDir, "BepInEx", "config");
             Chainloader.PluginInfos.Clear();
-            Chainloader.PluginInfos[PluginGuid] = new PluginInfo();
-            foreach (string guid in companionGuids)
+            foreach (string guid in companionGuids.Prepend(PluginGuid))
                 Chainloader.PluginInfos[guid] = new PluginInfo();
+
+            MainPlugin plugin = new GameObject("BepInEx_Manager").AddComponent<MainPlugin>();
+            ContentManager.LoadContent();
+            RoR2Application.FinishLoad();
+            return plugin;
         }
 
         public static int Main(string[] args)
         {
-            Prepare(args[0], args[1..]);
-            Changes.Configs.SetupConfig(null);
-            return 0;
+            if (args.Length == 0)
+            {
+                Console.Error.WriteLine("usage: example DIR [GUID…]");
+                return 2;
+            }
+            try
+            {
+                Start(args[0], args.Skip(1));
+                return 0;
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
+                return 1;
+            }
         }
     }
 }

@@ -698,12 +698,12 @@ namespace GalvoVel.Changes
                     x => x.MatchLdarg(0),               //arg is the pulse instance = effect pulse. Radius is in here.
                     x => x.MatchLdloc(out destLoc),
                     x => x.MatchCallvirt<HoldoutZoneController>("get_currentRadius"),   //holdoutzonecontroller has the radius of the holdout zone we care about
-                    x => x.MatchStfld<TeleporterHealNovaController.TeleporterHealNovaPulse>("radius")
+                    x => x.MatchStfld<EntityStates.TeleporterHealNovaController.TeleporterHealNovaPulse>("radius")
                 ))
                 {
                     c.Emit(OpCodes.Ldarg_0);
                     c.Emit(OpCodes.Ldloc, destLoc);
-                    c.EmitDelegate<Action<TeleporterHealNovaController.TeleporterHealNovaPulse, HoldoutZoneController>>((self, holdoutZone) =>
+                    c.EmitDelegate<Action<EntityStates.TeleporterHealNovaController.TeleporterHealNovaPulse, HoldoutZoneController>>((self, holdoutZone) =>
                     {
                         self.radius = holdoutZone.baseRadius;
                     });

@@ -9,7 +9,6 @@
  */
 using System;
 using On;
-using GalvoVel.Extensions;
 using GalvoVel.Modules;
 using System.Linq.Expressions;
 using Mono.Cecil.Cil;
@@ -26,7 +25,7 @@ using R2API;
 using HG;
 using RoR2.Orbs;
 using MonoMod.Cil;
-using GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 
 namespace GalvoVel.Changes
 {

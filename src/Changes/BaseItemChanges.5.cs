@@ -21,8 +21,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using static GalvoVel.Configs;
-using static GalvoVel.Main;
+using static GalvoVel.Changes.Configs;
+using static GalvoVel.Changes.Main;
 
 namespace GalvoVel.Changes
 {

@@ -9,7 +9,7 @@
  * behavior of those methods is dropped entirely.
  */
 using BepInEx.Configuration;
-using GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 using GalvoVel.Modules;
 using MonoMod.Cil;
 using RoR2;
@@ -24,13 +24,13 @@ namespace GalvoVel.Changes
     /// Outer container with no members of its own. The hooks are instance methods of the nested
     /// class, so an instance of it is needed to attach them.
     /// </summary>
-    public class BaseItemChanges
+    public partial class BaseItemChanges
     {
         /// <summary>
         /// Each method matches a MonoMod On or IL hook signature. IL methods edit the target's body
         /// once, when the hook is applied. On methods run on every call of the hooked method.
         /// </summary>
-        public class LegendaryItemChanges
+        public partial class LegendaryItemChanges
         {
             // This hook is done to remove the stat bonus of +Crit On Scope
             public void IL_RemoveScopeStats(ILContext il)
@@ -370,6 +370,7 @@ namespace GalvoVel.Changes
                                             damageSource = RoR2.DamageSource.NoneSpecified
                                         }
                                     };
+                                    self.TakeDamage(damage);
                                     // Applies Pulverized to the damaged body for 8 seconds, in
                                     // place of the AddTimedBuff call that the branch below skips.
                                     self.body.AddTimedBuff(RoR2.RoR2Content.Buffs.Pulverized, 8f);

@@ -17,7 +17,7 @@ using MonoMod.Cil;
 using MonoMod.RuntimeDetour;
 using UnityEngine;
 using UnityEngine.Networking;
-using GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 using HarmonyLib;
 using RoR2;
 using RoR2.Audio;
@@ -25,7 +25,7 @@ using RoR2.Items;
 using RoR2.Projectile;
 using UnityEngine.AddressableAssets;
 using R2API;
-using RoR2BepInExPack.GameAssetPathsBetter;
+using static RoR2BepInExPack.GameAssetPathsBetter;
 using Object = UnityEngine.Object;
 using GalvoVel.Modules;
 

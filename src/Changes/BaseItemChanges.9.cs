@@ -87,7 +87,7 @@ namespace GalvoVel.Changes
                             // The cooldown buff inherits the longest remaining duration of the
                             // buff being cleared, so it must be read before `ClearAllBuffs`
                             // removes it.
-                            if (self.body.TryGetTimedBuffHighestTotalDuration(restorationInfo.buffDef.buffIndex, ref duration) && duration > 0f)
+                            if (self.body.TryGetTimedBuffHighestTotalDuration(restorationInfo.buffDef.buffIndex, out duration) && duration > 0f)
                             {
                                 self.body.AddTimedBuff(DLC4Content.Buffs.LowHealthOrbSpawnerCooldown, duration);
                             }
@@ -426,7 +426,7 @@ namespace GalvoVel.Changes
             /// Reads the same single packed value for non-initial updates, so the stream stays
             /// aligned with the serializer.
             /// </summary>
-            public void OnCorpseDeserialize(Action<BlightZoneController, NetworkWriter, bool> orig, BlightZoneController self, NetworkReader reader, bool initialState)
+            public void OnCorpseDeserialize(Action<BlightZoneController, NetworkReader, bool> orig, BlightZoneController self, NetworkReader reader, bool initialState)
             {
                 if (!initialState)
                 {

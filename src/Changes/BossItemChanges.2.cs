@@ -5,9 +5,9 @@
  * keep the original behaviour unless the enemy option is on.
  */
 using System;
-using GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 using GalvoVel.Modules;
-using GalvoVel.Modules.Buffs;
+using static GalvoVel.Modules.Buffs;
 using RoR2;
 using RoR2.Orbs;
 using UnityEngine;

@@ -19,7 +19,7 @@ using Object = UnityEngine.Object;
 using BepInEx.Bootstrap;
 using MonoMod.RuntimeDetour;
 using System.Collections.Generic;
-using static GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 using BubbetsItems;
 using BubbetsItems.Items;
 using static UnityEngine.UI.GridLayoutGroup;

@@ -8,7 +8,7 @@
  * run's matching void drop list. The tier helpers return false on a null def.
  */
 using BepInEx.Configuration;
-using Configs;
+using static GalvoVel.Changes.Configs;
 using HarmonyLib;
 using System;
 using System.Collections.Generic;

@@ -23,7 +23,7 @@ using Mono.Cecil.Cil;
 using MonoMod.Cil;
 using RoR2.ContentManagement;
 
-using static GalvoVel.Configs.CommonConfigs;
+using static GalvoVel.Changes.Configs.CommonConfigs;
 using static GalvoVel.Modules.Utils;
 using BepInEx.Logging;
 using BepInEx;

@@ -10,13 +10,13 @@
  */
 using System;
 using System.Collections.Generic;
-using GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 using GalvoVel.Modules;
 using HG;
 using Mono.Cecil.Cil;
 using MonoMod.Cil;
 using RoR2;
-using RoR2BepInExPack.GameAssetPathsBetter;
+using static RoR2BepInExPack.GameAssetPathsBetter;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.Networking;
@@ -438,6 +438,19 @@ namespace GalvoVel.Changes
                         vehicles.Remove(self.vehicleSeat);
                     }
                     orig(self, passenger);
+                }
+
+                /// <summary>
+                /// Every instance receives every rebuild, so only a rebuild of this object's own
+                /// zipline adds the seat of the vehicle it built to the seats watched for riders.
+                /// </summary>
+                public void OnRebuildZipline(On.RoR2.ZiplineController.orig_RebuildZiplineVehicle orig, ZiplineController self)
+                {
+                    orig(self);
+                    if (self == zipline && self.currentZiplineVehicle && !vehicles.Contains(self.currentZiplineVehicle.vehicleSeat))
+                    {
+                        vehicles.Add(self.currentZiplineVehicle.vehicleSeat);
+                    }
                 }
 
                 public void OnDisable() 

@@ -18,8 +18,8 @@ using MonoMod.Cil;
 using MonoMod.RuntimeDetour;
 using RoR2;
 using UnityEngine;
-using static GalvoVel.Configs.UncommonConfigs;
-using static GalvoVel.Configs.CommonConfigs;
+using static GalvoVel.Changes.Configs.UncommonConfigs;
+using static GalvoVel.Changes.Configs.CommonConfigs;
 
 namespace GalvoVel.Changes {
 	public static class HorseshoeChanges {

@@ -7,7 +7,7 @@
  * on the server. SonorousWhispersController reacts to a purchase by spawning a randomly picked
  * champion master with an elite affix and stat items scaled by stages cleared.
  */
-using GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 using GalvoVel.Modules;
 using EntityStates.Drone;
 using HG;

@@ -1,5 +1,5 @@
 /*
- * Holds state for the legendary item changes: a random number generator and static slots for a
+ * Holds state for the legendary item changes: static slots for a
  * shrine spawn card, its prefab and a count, none of them assigned in this part of the class.
  */
 using System;
@@ -19,8 +19,6 @@ using RoR2.UI;
 using System.Security.Cryptography;
 using RoR2.UI.SkinControllers;
 using On.RoR2.UI;
-using GalvoVel.Configs;
-using GalvoVel.Components;
 using BepInEx;
 using AK;
 using GalvoVel.Modules;
@@ -35,12 +33,6 @@ public partial class BaseItemChanges
 {
     public partial class LegendaryItemChanges
     {
-        /// <summary>
-        /// Instance field, unlike the static shrine fields, so each LegendaryItemChanges object
-        /// needs its own generator.
-        /// </summary>
-        Xoroshiro128Plus rng;
-
         public static InteractableSpawnCard sonorousShrineSpawnCard;
         public static GameObject sonorousShrinePrefab;
         public static int sonorousCount;

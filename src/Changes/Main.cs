@@ -132,6 +132,10 @@ namespace GalvoVel.Changes
             if (!Configs.HasNautilus) Log.Warning("Nautilus Content Disabled");
             if (!Configs.HasRigsArsenal) Log.Warning("RigsArsenal Content Disabled");
 
+            if (Configs.HasStarstorm)
+            {
+                StarstormChanges.Initialize();
+            }
             if (Configs.HasBubbetsItems)
             {
                 BubbetsItemsChanges.Initialize();
@@ -652,12 +656,12 @@ namespace GalvoVel.Changes
                     // hit. The nested TakeDamage call below therefore carries the flag, fails the
                     // check above, and cannot trigger another mark.
                     ProcTypeAPI.AddModdedProc(ref info.procChainMask, ProcTypes.infernalMarkProc);
-                    // The mark hit is the incoming damage times a stacked factor whose base and
-                    // per-stack values both come from infernalDamage. It has proc coefficient 0,
+                    // The mark hit is the incoming damage times a stacked factor from
+                    // infernalDamage and infernalDamageStack. It has proc coefficient 0,
                     // never crits, and bypasses armor.
                     DamageInfo markDamage = new DamageInfo
                     {
-                        damage = info.damage * Utils.GetStackedStats(Configs.HallowedConfigs.infernalDamage.Value, Configs.HallowedConfigs.infernalDamage.Value, infernalCount),
+                        damage = info.damage * Utils.GetStackedStats(Configs.HallowedConfigs.infernalDamage.Value, Configs.HallowedConfigs.infernalDamageStack.Value, infernalCount),
                         attacker = info.attacker != null ? info.attacker : null,
                         procChainMask = info.procChainMask,
                         procCoefficient = 0f,
@@ -891,9 +895,9 @@ namespace GalvoVel.Changes
                                     constructInventory.GiveItemPermanent(RoR2Content.Items.BoostHp, healthBoost);
                                     int speedBoost = Utils.GetStackedStatsInt(Configs.BossConfigs.nucleusConstructSpeed.Value, Configs.BossConfigs.nucleusConstructSpeedStack.Value, count);
                                     constructInventory.GiveItemPermanent(RoR2Content.Items.BoostAttackSpeed, speedBoost);
-                                    // Decay uses the rounded maskDuration config, the same value
-                                    // that sets the lifetime of mask ghosts.
-                                    constructInventory.GiveItemPermanent(RoR2Content.Items.HealthDecay, Mathf.RoundToInt(Configs.LegendaryConfigs.maskDuration.Value));
+                                    // Decay uses the rounded construct duration config, the
+                                    // lifetime that the item text gives the constructs.
+                                    constructInventory.GiveItemPermanent(RoR2Content.Items.HealthDecay, Mathf.RoundToInt(Configs.BossConfigs.nucleusConstructDuration.Value));
                                 }
                             }
                         };
@@ -1353,10 +1357,10 @@ namespace GalvoVel.Changes
                     else if (breakPercent > 0)
                     {
                         // Away from low health, progress drains at 10 per second. The buff is
-                        // updated before the clamp to zero.
+                        // updated after the clamp to zero.
                         breakPercent -= Time.fixedDeltaTime * 10f;
-                        body.SetBuffCount(Buffs.WatchBreakDebuff.buffIndex, (int)Math.Floor(breakPercent));
                         breakPercent = Mathf.Max(breakPercent, 0f);
+                        body.SetBuffCount(Buffs.WatchBreakDebuff.buffIndex, (int)Math.Floor(breakPercent));
                     }
                 }
             }

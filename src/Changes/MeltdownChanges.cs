@@ -18,8 +18,8 @@ using RoR2;
 using RoR2.Orbs;
 using R2API;
 using UnityEngine;
-using static GalvoVel.Configs.UncommonConfigs;
-using static GalvoVel.Configs.CommonConfigs;
+using static GalvoVel.Changes.Configs.UncommonConfigs;
+using static GalvoVel.Changes.Configs.CommonConfigs;
 using Object = UnityEngine.Object;
 
 namespace GalvoVel.Changes {

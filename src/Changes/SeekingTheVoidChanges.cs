@@ -26,7 +26,7 @@ using SeekingTheVoid.Modules.Artifacts;
 using UnityEngine;
 using UnityEngine.Networking;
 using static SeekingTheVoid.ToxicodendronBrine;
-using static GalvoVel.Configs.VoidConfigs;
+using static GalvoVel.Changes.Configs.VoidConfigs;
 using static RoR2.DotController;
 using Utils = GalvoVel.Modules.Utils;
 

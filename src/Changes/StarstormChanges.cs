@@ -15,7 +15,7 @@ using RoR2.Items;
 using SS2;
 using BepInEx.Bootstrap;
 using MonoMod.RuntimeDetour;
-using static GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 using static UnityEngine.UI.GridLayoutGroup;
 using UnityEngine.Networking;
 using System.Linq;

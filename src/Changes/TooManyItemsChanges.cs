@@ -11,7 +11,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using BepInEx.Bootstrap;
-using GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 using GalvoVel.Modules;
 using HarmonyLib;
 using Mono.Cecil.Cil;
@@ -96,7 +96,7 @@ namespace GalvoVel.Changes
             // HasTooManyItems is set.
             if (buffDef.isCooldown) return false;
 
-            if (Configs.Configs.HasTooManyItems) 
+            if (Configs.HasTooManyItems) 
             {
                 ItemDef raincoat = Crucifix.itemDef;
                 // A Crucifix holder gets false for OnFire, so burning is not overridden for them.
@@ -112,7 +112,7 @@ namespace GalvoVel.Changes
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
         public static bool OnRaincoatDoT(On.RoR2.Items.ImmuneToDebuffBehavior.orig_OverrideDot orig, InflictDotInfo inflictDotInfo)
         {
-            if (Configs.Configs.HasTooManyItems) 
+            if (Configs.HasTooManyItems) 
             {
                 GameObject victim = inflictDotInfo.victimObject;
                 // A missing victim, or one without a CharacterBody, skips the Crucifix check and
@@ -167,11 +167,11 @@ namespace GalvoVel.Changes
                 int num = self.body.inventory.GetItemCountEffective(raincoat);
                 if (num > 0) 
                 {
-                    // The amount is multiplied once per stack, so the cut compounds: with a factor
-                    // of 0.5 and two stacks, a heal of 100 becomes 25.
+                    // The reduction is applied once per stack, so the cut compounds: with a
+                    // reduction of 0.5 and two stacks, a heal of 100 becomes 25.
                     for (int i = 0; i < num; i++) 
                     {
-                        amount *= LunarConfigs.crucifixHealReduction.Value; // I should probably not do this as a percent
+                        amount *= 1f - LunarConfigs.crucifixHealReduction.Value;
                     }
                 }
             }

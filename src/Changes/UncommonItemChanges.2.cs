@@ -13,7 +13,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using R2API;
 using System.Runtime.CompilerServices;
-using GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 using GalvoVel.Modules;
 using UnityEngine.AddressableAssets;
 using RoR2BepInExPack;

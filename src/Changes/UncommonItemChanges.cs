@@ -8,7 +8,7 @@
  * tag arrays of their loaded item definitions edited in place. One detour is built by hand and
  * kept in the shared Main.hooks list.
  */
-using GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 using GalvoVel.Modules;
 using HG;
 using R2API;
@@ -50,9 +50,9 @@ namespace GalvoVel.Changes
                     // The IL manipulator rewrites the body of the game's burn-upgrade check when
                     // it is attached; the rewrite itself is in IL_StrengthenBurn.
                     IL.RoR2.StrengthenBurnUtils.CheckDotForUpgrade += IL_StrengthenBurn;
-                    // The cooldown stack setting is negated before formatting, so a setting of 10
-                    // is passed as -10 with a "%" unit.
-                    string renewalStack = Modules.Utils.GetStackDesc(-UncommonConfigs.ignitionCooldownStack.Value, "%");
+                    // The cooldown stack setting is a fraction, negated and shown as a percentage,
+                    // so a setting of 0.1 is passed as -10 with a "%" unit.
+                    string renewalStack = Modules.Utils.GetStackDesc(-UncommonConfigs.ignitionCooldownStack.Value * 100, "%");
                     // The burn damage and burn bonus settings are fractions shown as percentages:
                     // a burn damage of 0.5 is printed as "50% base damage". The per-stack bonus
                     // repeats the base bonus, so 0.2 reads as "20% (+20% per stack)". The hit

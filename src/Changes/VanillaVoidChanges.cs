@@ -8,7 +8,7 @@
  * burden code keep per-object state on components (LotusHandler, ExeToken) and reuse sphere
  * searches and hurt box buffers that must be cleared after each pass.
  */
-using GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 using HarmonyLib;
 using Mono.Cecil.Cil;
 using MonoMod.Cil;

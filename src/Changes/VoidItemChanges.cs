@@ -8,9 +8,9 @@
  * an IL edit that zeroes the original roll with an On-hook that performs its own roll.
  */
 using System;
-using GalvoVel.Configs;
+using static GalvoVel.Changes.Configs;
 using GalvoVel.Modules;
-using GalvoVel.Modules.Buffs;
+using static GalvoVel.Modules.Buffs;
 using RoR2;
 using RoR2.Orbs;
 using UnityEngine;

@@ -165,7 +165,7 @@ namespace GalvoVel.Modules
             // Stacks, ignores growth nectar and shows percentages. The next line builds a hidden
             // stacking variant that also ignores nectar but shows plain counts.
             NucleusConstructBuff = AddNewBuff("BraleriaNucleusConstructBuff", nucleusConstructIcon, Color.yellow, true, false, false, false, true, true);
-            NucleusConstructBuffPrecise = AddNewBuff("BraleriaNucleusConstructBuff", nucleusConstructIcon, Color.yellow, true, false, false, true, true, false);
+            NucleusConstructBuffPrecise = AddNewBuff("BraleriaNucleusConstructBuffPrecise", nucleusConstructIcon, Color.yellow, true, false, false, true, true, false);
             // Hidden single-stack debuff that uses the construct icon.
             StrikeDroneDebuff = AddNewBuff("BraleriaStrikeDroneDebuff", nucleusConstructIcon, Color.yellow, false, true, false, true, false, false);
             ElixirRegenBuff = AddNewBuff("BraleriaElixirRegenBuff", healIcon, Color.red, false, false, false, false, false, false);

@@ -174,5 +174,23 @@ namespace GalvoVel.Modules
 
             return t;
         }
+
+        /// <summary>
+        /// Finds the nearest enemy of the body's team within range of its core, with no
+        /// line-of-sight check. Gives true and the target's transform when one is found.
+        /// </summary>
+        public static bool GetTarget(CharacterBody body, out Transform target, float range)
+        {
+            BullseyeSearch search = new BullseyeSearch();
+            search.teamMaskFilter = TeamMask.GetEnemyTeams(body.teamComponent.teamIndex);
+            search.searchOrigin = body.corePosition;
+            search.maxDistanceFilter = range;
+            search.sortMode = BullseyeSearch.SortMode.Distance;
+            search.filterByLoS = false;
+            search.RefreshCandidates();
+            HurtBox hurtBox = search.GetResults().FirstOrDefault();
+            target = hurtBox ? hurtBox.transform : null;
+            return target;
+        }
     }
 }

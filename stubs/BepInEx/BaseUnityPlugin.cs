@@ -7,14 +7,29 @@ namespace BepInEx
 {
     public abstract class BaseUnityPlugin : UnityEngine.MonoBehaviour
     {
-        public ManualLogSource Logger { get; set; }
-        public ConfigFile Config { get; set; }
+        public ManualLogSource Logger { get; }
+        public ConfigFile Config { get; }
+
+        /// <summary>Ready before Awake, as the loader gives them: a log named after the plug-in and its own settings file.</summary>
+        protected BaseUnityPlugin()
+        {
+            var metadata = (BepInPlugin)Attribute.GetCustomAttribute(GetType(), typeof(BepInPlugin));
+            Logger = new ManualLogSource(metadata.Name);
+            Config = new ConfigFile(System.IO.Path.Combine(Paths.ConfigPath, metadata.GUID + ".cfg"), false);
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class BepInPlugin : Attribute
     {
-        public BepInPlugin(string guid, string name, string version) { }
+        public string GUID { get; }
+        public string Name { get; }
+
+        public BepInPlugin(string guid, string name, string version)
+        {
+            GUID = guid;
+            Name = name;
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

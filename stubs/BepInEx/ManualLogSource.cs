@@ -22,3 +22,11 @@ namespace BepInEx.Logging
         public void LogWarning(object data) => Log("Warning", data);
     }
 }
+
+namespace BepInEx.Logging
+{
+    /// <summary>The loader's log hub; src only names it in a using alias.</summary>
+    public static class Logger
+    {
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the game: a state type as stored on a state machine (its initial and main states).
+using System;
+
+namespace EntityStates
+{
+    public struct SerializableEntityStateType
+    {
+        public SerializableEntityStateType(Type stateType)
+        {
+            if (stateType != null && !typeof(EntityState).IsAssignableFrom(stateType))
+            {
+                throw new ArgumentException(stateType.FullName + " is not an entity state.", nameof(stateType));
+            }
+            this.stateType = stateType;
+        }
+
+        public Type stateType { get; }
+    }
+}

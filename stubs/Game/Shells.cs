@@ -1,0 +1,1 @@
+// Stand-in for the game: empty shells of types whose stand-ins are being written (temporary, emptied as they land).
