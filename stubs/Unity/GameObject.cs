@@ -93,6 +93,11 @@ namespace UnityEngine
             if (behaviour.enabled && !behaviour.destroyed)
             {
                 behaviour.SendMessageToSelf("OnEnable");
+                if (!behaviour.startQueued)
+                {
+                    behaviour.startQueued = true;
+                    Scheduler.pendingStarts.Add(behaviour);
+                }
             }
         }
 
@@ -231,6 +236,7 @@ namespace UnityEngine
                 if (componentCopy is MonoBehaviour behaviour)
                 {
                     behaviour.awoken = false;
+                    behaviour.startQueued = false;
                 }
                 copy.components.Add(componentCopy);
                 map[component] = componentCopy;

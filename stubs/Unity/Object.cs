@@ -219,7 +219,14 @@ namespace UnityEngine
                 isEnabled = value;
                 if (this is MonoBehaviour behaviour && behaviour.awoken && !destroyed && gameObject != null && gameObject.live)
                 {
-                    SendMessageToSelf(value ? "OnEnable" : "OnDisable");
+                    if (value)
+                    {
+                        GameObject.Wake(this);
+                    }
+                    else
+                    {
+                        SendMessageToSelf("OnDisable");
+                    }
                 }
             }
         }
@@ -229,8 +236,9 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        // Awake has run (it runs once, when the object is first active in the scene).
+        // Awake has run (it runs once, when the object is first active in the scene); Start is due or done.
         internal bool awoken;
+        internal bool startQueued;
 
         // Runs the routine up to its first yield at once; the rest runs as Time advances (see Time).
         public Coroutine StartCoroutine(System.Collections.IEnumerator routine)

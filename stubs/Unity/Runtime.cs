@@ -1,12 +1,13 @@
-// Stand-in for the Unity engine: Time, Random, Debug and coroutines, with a small scheduler driven by Time.
+// Stand-in for the Unity engine: Time, Random, Debug, coroutines and Start, with a small scheduler driven by Time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // Plain settable clock. Moving Time.time forward runs what is due: delayed Destroy calls and
-    // coroutines whose wait is over (the host advances time; nothing else does here).
+    // Plain settable clock. Setting Time.time stands for a new frame and runs what is due: Start of the
+    // behaviours woken since, delayed Destroy calls, and coroutines whose wait is over (the host advances
+    // time; nothing else does here). Update and FixedUpdate are not called.
     public static class Time
     {
         private static float now;
@@ -23,13 +24,14 @@ namespace UnityEngine
 
         public static float deltaTime { get; set; } = 1f / 60f;
 
-        public static float fixedDeltaTime { get; set; } = 1f / 60f;
+        public static float fixedDeltaTime { get; set; } = 0.02f;
     }
 
     internal static class Scheduler
     {
         internal static readonly List<(float due, Object obj)> destroyQueue = new List<(float, Object)>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
         private static bool running;
 
         internal static void Run()
@@ -41,6 +43,19 @@ namespace UnityEngine
             running = true;
             try
             {
+                // Unity calls Start once, before the first frame in which the behaviour is enabled.
+                foreach (MonoBehaviour behaviour in pendingStarts.ToArray())
+                {
+                    if (!behaviour)
+                    {
+                        pendingStarts.Remove(behaviour);
+                    }
+                    else if (behaviour.enabled && behaviour.gameObject.live)
+                    {
+                        pendingStarts.Remove(behaviour);
+                        behaviour.SendMessageToSelf("Start");
+                    }
+                }
                 foreach (var entry in destroyQueue.ToArray())
                 {
                     if (entry.due <= Time.time)

@@ -22,8 +22,6 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
-
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             Vector3 worldPosition = position;

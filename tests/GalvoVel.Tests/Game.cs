@@ -17,7 +17,13 @@ namespace GalvoVel.Tests
 
         public static string ConfigFolder(string gameFolder) => Path.Combine(gameFolder, "BepInEx", "config", "com.Renvirix.GalvoVel");
 
-        public static MainPlugin Start(params string[] companions) => Host.Start(NewFolder(), companions);
+        /// <summary>Starts the plug-in, then a run, as a player starting a game.</summary>
+        public static MainPlugin Start(params string[] companions)
+        {
+            MainPlugin plugin = Host.Start(NewFolder(), companions);
+            new GameObject("Run").AddComponent<Run>();
+            return plugin;
+        }
 
         /// <summary>Runs the start and gives the log lines it printed.</summary>
         public static List<string> StartLogged(string gameFolder, params string[] companions)
@@ -45,6 +51,7 @@ namespace GalvoVel.Tests
             var bodyObject = new GameObject("Body");
             bodyObject.AddComponent<HealthComponent>();
             bodyObject.AddComponent<TeamComponent>().teamIndex = team;
+            bodyObject.AddComponent<SkillLocator>();
             CharacterBody body = bodyObject.AddComponent<CharacterBody>();
             body.master = master;
             body.Start();
