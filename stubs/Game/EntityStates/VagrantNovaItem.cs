@@ -38,6 +38,19 @@ namespace EntityStates.VagrantNovaItem
 
     public class ReadyState : BaseVagrantNovaItemState
     {
+        // While ready, the item hears of every hit the server deals (OnDamaged picks its holder's).
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            GlobalEventManager.onServerDamageDealt += OnDamaged;
+        }
+
+        public override void OnExit()
+        {
+            GlobalEventManager.onServerDamageDealt -= OnDamaged;
+            base.OnExit();
+        }
+
         public void OnDamaged(DamageReport report) =>
             HookEndpointManager.Run<global::On.EntityStates.VagrantNovaItem.ReadyState.orig_OnDamaged>(MethodBase.GetCurrentMethod(), (self, damageReport) => self.OnDamagedBody(damageReport))(this, report);
 

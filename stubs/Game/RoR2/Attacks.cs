@@ -84,9 +84,7 @@ namespace RoR2
                     damageColorIndex = damageColorIndex,
                     inflictedHurtbox = hurtBox
                 };
-                healthComponent.TakeDamage(damageInfo);
-                GlobalEventManager.instance.OnHitEnemy(damageInfo, healthComponent.gameObject);
-                GlobalEventManager.instance.OnHitAll(damageInfo, healthComponent.gameObject);
+                GlobalEventManager.instance.DealHit(damageInfo, healthComponent);
             }
             return new Result { hitCount = targets.Count };
         }
@@ -146,9 +144,7 @@ namespace RoR2
                     damageColorIndex = damageColorIndex,
                     inflictedHurtbox = hurtBox
                 };
-                healthComponent.TakeDamage(damageInfo);
-                GlobalEventManager.instance.OnHitEnemy(damageInfo, healthComponent.gameObject);
-                GlobalEventManager.instance.OnHitAll(damageInfo, healthComponent.gameObject);
+                GlobalEventManager.instance.DealHit(damageInfo, healthComponent);
             }
             return targets.Count > 0;
         }

@@ -626,6 +626,7 @@ namespace RoR2
 
         private static void OnInventoryChangedBody(CharacterBody self)
         {
+            Items.BaseItemBodyBehavior.UpdateBodyItemBehaviors(self);
             self.RecalculateStats();
         }
 

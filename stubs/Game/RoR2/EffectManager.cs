@@ -14,8 +14,6 @@ namespace RoR2
         public EffectIndex index = EffectIndex.Invalid;
 
         public EffectDef(GameObject prefab) => this.prefab = prefab;
-
-        public string prefabName => prefab ? prefab.name : null;
     }
 
     public class EffectData

@@ -85,6 +85,14 @@ namespace RoR2
         }
 
         /// <summary>A hit landed on anything: its hit-all effects run if it can proc.</summary>
+        /// <summary>An attack's hit on one victim: the damage, then the on-hit effects for an enemy and for all.</summary>
+        internal void DealHit(DamageInfo damageInfo, HealthComponent victim)
+        {
+            victim.TakeDamage(damageInfo);
+            OnHitEnemy(damageInfo, victim.gameObject);
+            OnHitAll(damageInfo, victim.gameObject);
+        }
+
         public void OnHitAll(DamageInfo damageInfo, GameObject hitObject)
         {
             if (damageInfo.procCoefficient > 0f && !damageInfo.rejected && damageInfo.attacker)

@@ -1,4 +1,4 @@
-// Stand-in for MonoMod's generated hooks of RoR2.CharacterMaster: its On and IL events.
+// Stand-in for MonoMod's generated hooks of RoR2.CharacterMaster: its On events.
 using MonoMod.Cil;
 using MonoMod.RuntimeDetour.HookGen;
 

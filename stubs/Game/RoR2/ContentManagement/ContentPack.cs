@@ -1,5 +1,4 @@
-// Stand-in for the game: a content pack (the defs one provider adds to the game) and its named asset collections.
-using System;
+// Stand-in for the game: a content pack (the defs one provider adds to the game) and its asset collections.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -24,8 +23,6 @@ namespace RoR2.ContentManagement
     public class NamedAssetCollection<TAsset> : IEnumerable<TAsset>
     {
         private readonly List<TAsset> assets = new List<TAsset>();
-
-        public int Count => assets.Count;
 
         public void Add(TAsset[] newAssets) => assets.AddRange(newAssets);
 

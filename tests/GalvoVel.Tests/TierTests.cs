@@ -1,0 +1,202 @@
+using System.IO;
+using EntityStates;
+using EntityStates.VagrantNovaItem;
+using GalvoVel.Modules;
+using R2API;
+using RoR2;
+using RoR2.Projectile;
+using UnityEngine;
+using Xunit;
+using static GalvoVel.Changes.Configs;
+
+namespace GalvoVel.Tests
+{
+    /// <summary>
+    /// Jobs 11-18: each tier of BaseItemChanges, started through the host with default settings, registers an
+    /// item's text built from its settings, and one of its hooks changes what the stand-in game does.
+    /// </summary>
+    public class TierTests
+    {
+        [Fact]
+        public void CommonElixirTextAndItsPickupHealsAndRefillsAnEmptyBottle()
+        {
+            Game.Start();
+            float heal = CommonConfigs.elixirHeal.Value;
+            float total = (heal + CommonConfigs.elixirRegen.Value * CommonConfigs.elixirDuration.Value) * 100;
+            Assert.Equal($"On pickup, immediately <style=cIsHealing>heals {heal * 100}% of your health</style> and refills an empty bottle. While below <style=cIsHealth>25% health</style> in combat, this item is consumed to <style=cIsHealing>heal {total}% of your health</style> over the course of <style=cIsHealing>{CommonConfigs.elixirDuration.Value}s</style>.",
+                Language.GetString("ITEM_HEALINGPOTION_DESC"));
+
+            CharacterBody body = Game.Body();
+            body.healthComponent.health = 1f;
+            body.inventory.GiveItem(DLC1Content.Items.HealingPotionConsumed);
+            PickUp(body, DLC1Content.Items.HealingPotion);
+
+            Assert.Equal(1f + body.healthComponent.fullCombinedHealth * heal, body.healthComponent.health);
+            Assert.Equal(2, body.inventory.GetItemCount(DLC1Content.Items.HealingPotion));
+            Assert.Equal(0, body.inventory.GetItemCount(DLC1Content.Items.HealingPotionConsumed));
+        }
+
+        [Fact]
+        public void UncommonCompulsionTextAndAPickupGivesStackedBarrier()
+        {
+            Game.Start();
+            float barrier = UncommonConfigs.compulsionBarrier.Value, stack = UncommonConfigs.compulsionBarrierStack.Value;
+            Assert.Contains($"grants <style=cIsHealing>{barrier} <style=cStack>(+{stack} per stack)</style> temporary barrier</style>", Language.GetString("ITEM_SPEEDONPICKUP_DESC"));
+
+            CharacterBody body = Game.Body();
+            body.inventory.GiveItem(DLC3Content.Items.SpeedOnPickup, 2);
+            body.OnPickup(CharacterBody.PickupClass.Minor);
+
+            Assert.Equal(barrier + stack, body.healthComponent.barrier);
+        }
+
+        [Fact]
+        public void LegendaryNetworkedSufferingTextAndThePoolTakesTheConfiguredShare()
+        {
+            Game.Start();
+            float share = LegendaryConfigs.networkDamage.Value;
+            Assert.Contains($"duplicates <style=cIsDamage>{share * 100}% of all damage taken</style>", Language.GetString("ITEM_SHAREDSUFFERING_DESC"));
+
+            var pool = new GameObject("SharedSufferingManager").AddComponent<SharedSufferingManager>();
+            CharacterBody infected = Game.Body(TeamIndex.Monster);
+            pool.SendToDamagePool(new DamageReport(new DamageInfo { damage = 40f }, infected.healthComponent, 40f));
+
+            Assert.Equal(40f * share, pool.damagePool);
+        }
+
+        [Fact]
+        public void BossGenesisLoopTextAndAHitOnTheHolderChargesItByHealthLost()
+        {
+            Game.Start();
+            float charge = BossConfigs.genesisCharge.Value;
+            Assert.Contains($"gain <style=cIsUtility>{charge}% <style=cStack>(+{BossConfigs.genesisChargeStack.Value}% per stack)</style> charge</style>", Language.GetString("ITEM_NOVAONLOWHEALTH_DESC"));
+
+            CharacterBody body = Game.Body();
+            body.inventory.GiveItem(RoR2Content.Items.NovaOnLowHealth);
+            var nova = body.gameObject.AddComponent<EntityStateMachine>();
+            nova.SetState(new ReadyState());
+            body.healthComponent.TakeDamage(new DamageInfo { damage = body.healthComponent.fullCombinedHealth / 10f });
+
+            // 10% of the health lost, at charge% per 1% lost: one stack per 1% of charge.
+            Assert.Equal((int)(10 * charge), body.GetBuffCount(Buffs.GenesisBuff));
+            Assert.Equal(0, body.GetBuffCount(Buffs.GenesisBuffPrecise));
+        }
+
+        [Fact]
+        public void VoidSingularityTextAndAStrongHitFiresTheConfiguredBlackHole()
+        {
+            Game.Start();
+            float threshold = VoidConfigs.singularityThreshold.Value;
+            Assert.Contains($"more than {threshold * 100}% damage</style> also fire a black hole that <style=cIsUtility>draws in enemies within {VoidConfigs.singularityRadius.Value}m</style>", Language.GetString("ITEM_ELEMENTALRINGVOID_DESC"));
+
+            CharacterBody attacker = Game.Body();
+            attacker.inventory.GiveItem(DLC1Content.Items.ElementalRingVoid);
+            attacker.AddBuff(DLC1Content.Buffs.ElementalRingVoidReady);
+            CharacterBody victim = Game.Body(TeamIndex.Monster);
+            var hit = new DamageInfo { attacker = attacker.gameObject, damage = attacker.damage * (threshold + 1f), procCoefficient = 1f };
+            GlobalEventManager.instance.OnHitEnemy(hit, victim.gameObject);
+
+            Assert.False(attacker.HasBuff(DLC1Content.Buffs.ElementalRingVoidReady));
+            Assert.True(attacker.TryGetTimedBuffHighestTotalDuration(DLC1Content.Buffs.ElementalRingVoidCooldown.buffIndex, out float cooldown));
+            Assert.Equal(20f, cooldown);
+            var blackHole = LegacyResourcesAPI.Load<GameObject>("Prefabs/Projectiles/ElementalRingVoidBlackHole").GetComponent<ProjectileExplosion>();
+            Assert.Equal(VoidConfigs.singularityRadius.Value, blackHole.blastRadius);
+            Assert.Equal(VoidConfigs.singularityProc.Value, blackHole.blastProcCoefficient);
+        }
+
+        [Fact]
+        public void HallowedCarrionLilyTextAndAZoneStartsWithTheConfiguredDecay()
+        {
+            Game.Start();
+            Assert.Equal("Carrion Lily", Language.GetString("ITEM_BLIGHTZONE_NAME"));
+            Assert.Contains($"over the course of <style=cIsUtility>{HallowedConfigs.corpseDuration.Value}s</style>{Utils.GetStackDesc(HallowedConfigs.corpseDurationStack.Value, "s")}", Language.GetString("ITEM_BLIGHTZONE_DESC"));
+            Assert.Contains($"deals <style=cIsDamage>{HallowedConfigs.corpseDamage.Value * 100f}%</style>", Language.GetString("ITEM_BLIGHTZONE_DESC"));
+
+            Game.Body().inventory.GiveItem(DLC4Content.Items.BlightZone);
+            var zoneObject = new GameObject("BlightZone");
+            zoneObject.AddComponent<TeamComponent>().teamIndex = TeamIndex.Player;
+            var zone = zoneObject.AddComponent<BlightZoneController>();
+            zone.areaVisualizer = new GameObject("AreaVisualizer");
+            zone.OnStartClient();
+
+            int held = zone.GetTeamBlightZoneStackCount();
+            Assert.True(held >= 1);
+            Assert.Equal(Buffs.carrionDecayIndex, zone._blightDotInfo.dotIndex);
+            Assert.Equal(Utils.GetStackedStats(HallowedConfigs.corpseDamage.Value, HallowedConfigs.corpseDamageStack.Value, held), zone._blightDotInfo.damageMultiplier);
+            Assert.Equal(0f, zone._cooldownTimer);
+        }
+
+        [Fact]
+        public void LunarSolitudeTextAndPricesRiseByTheConfiguredCostPerCopy()
+        {
+            Game.Start();
+            float cost = LunarConfigs.solitudeCost.Value;
+            Assert.Contains($"All gold prices are <style=cIsHealth>increased by {cost * 100f}%</style>", Language.GetString("ITEM_ONLEVELUPFREEUNLOCK_DESC"));
+            Assert.Contains($"reduced by {LunarConfigs.solitudeExp.Value * 100f}%</style>", Language.GetString("ITEM_ONLEVELUPFREEUNLOCK_DESC"));
+
+            CharacterBody player = Game.Body();
+            player.master.teamIndex = TeamIndex.Player;
+            player.master.gameObject.AddComponent<PlayerCharacterMasterController>();
+            player.inventory.GiveItem(DLC2Content.Items.OnLevelUpFreeUnlock);
+
+            int copies = TeamManager.LongstandingSolitudesInParty();
+            Assert.True(copies >= 1);
+            Assert.Equal(1f + copies * cost, TeamManager.GetLongstandingSolitudeItemCostScale());
+        }
+
+        [Fact]
+        public void EquipmentJadeElephantTextAndItsUseArmorsForTheConfiguredTime()
+        {
+            Game.Start();
+            float duration = EquipmentConfigs.elephantDuration.Value;
+            Assert.Equal($"Gain <style=cIsDamage>500 armor</style> for <style=cIsUtility>{duration} seconds</style>.", Language.GetString("EQUIPMENT_GAINARMOR_DESC"));
+
+            CharacterBody body = Game.Body();
+            EquipmentSlot slot = body.gameObject.AddComponent<EquipmentSlot>();
+            body.inventory.SetEquipmentIndex(RoR2Content.Equipment.GainArmor.equipmentIndex, false);
+            slot.Execute();
+
+            var armor = Assert.Single(body.timedBuffs, buff => buff.buffIndex == RoR2Content.Buffs.ElephantArmorBoost.buffIndex);
+            Assert.Equal(duration, armor.totalDuration);
+            Assert.Equal(0, body.inventory.GetActiveEquipment().charges);
+        }
+
+        [Fact]
+        public void AnItemTurnedOffKeepsTheGameTextAndRuleAndAnEditedNumberShowsInItsTierText()
+        {
+            string folder = Game.NewFolder();
+            Game.StartLogged(folder);
+            Edit(folder, "CommonItems", "[Power Elixir Rebalance]", "Enable Changes = true", "Enable Changes = false");
+            Edit(folder, "LunarItems", "[Longstanding Solitude Rebalance]", "Cost Increase = 0.25", "Cost Increase = 0.5");
+            Game.StartLogged(folder);
+
+            Assert.Equal("ITEM_HEALINGPOTION_DESC", Language.GetString("ITEM_HEALINGPOTION_DESC"));
+            CharacterBody body = Game.Body();
+            body.healthComponent.health = 1f;
+            body.inventory.GiveItem(DLC1Content.Items.HealingPotionConsumed);
+            PickUp(body, DLC1Content.Items.HealingPotion);
+            Assert.Equal(1f, body.healthComponent.health);
+            Assert.Equal(1, body.inventory.GetItemCount(DLC1Content.Items.HealingPotion));
+            Assert.Equal(1, body.inventory.GetItemCount(DLC1Content.Items.HealingPotionConsumed));
+
+            Assert.Contains("All gold prices are <style=cIsHealth>increased by 50%</style>", Language.GetString("ITEM_ONLEVELUPFREEUNLOCK_DESC"));
+        }
+
+        /// <summary>The body touches a pickup of the item: the game grants it.</summary>
+        private static void PickUp(CharacterBody body, ItemDef item)
+        {
+            var pickup = GenericPickupController.CreatePickup(new GenericPickupController.CreatePickupInfo { pickupIndex = PickupCatalog.FindPickupIndex(item.itemIndex) });
+            var context = new PickupDef.GrantContext { body = body, controller = pickup };
+            ItemDef.AttemptGrant(ref context);
+        }
+
+        /// <summary>Replaces the first line "from" after the section header in the tier's .cfg file.</summary>
+        private static void Edit(string gameFolder, string file, string section, string from, string to)
+        {
+            string path = Path.Combine(Game.ConfigFolder(gameFolder), file + ".cfg");
+            string text = File.ReadAllText(path);
+            int at = text.IndexOf(from, text.IndexOf(section));
+            File.WriteAllText(path, text.Substring(0, at) + to + text.Substring(at + from.Length));
+        }
+    }
+}
