@@ -48,7 +48,7 @@ namespace GalvoVel.Changes {
 				string stack = Utils.GetStackDesc(batteryDamageStack.Value * 100, "%");
 				// The damage config is a fraction shown ×100, e.g. 0.5 reads 50%, while the chance
 				// config is shown as stored.
-				string text = $"Gain <style=cIsDamage>5%</style> chance on hit to <color=#7fff00>Irradiate</color> enemies. <color=#7fff00>Irradiated</color> enemies have a <style=cIsDamage>{batteryDamageChance.Value}%</style> chance per tick to deal <style=cIsDamage>{batteryDamage.Value * 100}%</style>{stack} damage in a <style=cIsDamage>12m</style> <style=cStack>(+4m per stack)</style> radius, applying <color=#7fff00>Irradiated</style>.";
+				string text = $"Gain <style=cIsDamage>5%</style> chance on hit to <color=#7fff00>Irradiate</color> enemies. <color=#7fff00>Irradiated</color> enemies have a <style=cIsDamage>{batteryDamageChance.Value}%</style> chance per tick to deal <style=cIsDamage>{batteryDamage.Value * 100}%</style>{stack} damage in a <style=cIsDamage>12m</style> <style=cStack>(+4m per stack)</style> radius, applying <color=#7fff00>Irradiated</color>.";
 				
 				// Registers a new token instead of overlaying the old one, and the next line
 				// switches the item to it. The text is built once here, so later config edits are

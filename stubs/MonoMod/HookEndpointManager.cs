@@ -63,9 +63,6 @@ namespace MonoMod.RuntimeDetour.HookGen
 
         public static void Unmodify(Type owner, string name, Delegate manipulator) => Unmodify(Named(owner, name), manipulator);
 
-        /// <summary>The IL manipulators kept for a method, in the order they were added.</summary>
-        public static IReadOnlyList<Delegate> GetManipulators(MethodBase method) => manipulators.TryGetValue(method, out var list) ? list : new List<Delegate>();
-
         /// <summary>A fresh game: every hook chain and kept manipulator is dropped.</summary>
         public static void Clear()
         {

@@ -33,9 +33,6 @@ namespace RoR2
             }
         }
 
-        public ulong GetTeamExperience(TeamIndex teamIndex) =>
-            teamIndex >= TeamIndex.Neutral && teamIndex < TeamIndex.Count ? teamExperience[(int)teamIndex] : 0ul;
-
         /// <summary>The Longstanding Solitude items held by the player team's connected players.</summary>
         public static int LongstandingSolitudesInParty() =>
             Util.GetTotalItemCountFromTeam(new Util.GetTotalItemCountFromTeamArgs(DLC2Content.Items.OnLevelUpFreeUnlock.itemIndex)

@@ -15,11 +15,5 @@ namespace RoR2.UI
         {
             public bool hideEntireDisplay;
         }
-
-        // With no inventory to show there is nothing to display.
-        public DisplayData GenerateDisplayData()
-        {
-            return new DisplayData { hideEntireDisplay = !targetInventory };
-        }
     }
 }

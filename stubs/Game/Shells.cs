@@ -1,1 +1,0 @@
-// Stand-in for the game: empty shells of types whose stand-ins are being written (temporary, emptied as they land).

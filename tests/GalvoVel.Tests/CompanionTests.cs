@@ -1,0 +1,116 @@
+using GalvoVel.Changes;
+using R2API;
+using RoR2;
+using SeekingTheVoid;
+using TooManyItems.Items.Tier1;
+using Xunit;
+
+namespace GalvoVel.Tests
+{
+    /// <summary>The changes for each companion plug-in, started with that companion present.</summary>
+    public class CompanionTests
+    {
+        [Fact]
+        public void BubbetsItems_BoneVisorBuffsTurnBarrierDecayIntoRegenThroughTheHarmonyPatch()
+        {
+            Game.Start("bubbet.bubbetsitems");
+            CharacterBody body = Game.Body();
+            body.AddBuff(BubbetsItems.Items.BarrierItems.BoneVisor.BuffDef);
+            body.AddBuff(BubbetsItems.Items.BarrierItems.BoneVisor.BuffDef);
+
+            body.healthComponent.ServerFixedUpdate(1f);
+
+            Assert.Equal(0.02f * body.maxBarrier, body.healthComponent.barrier, 3);
+        }
+
+        [Fact]
+        public void SeekingTheVoid_ALargeHitByABrineHolderPoisonsTheVictim()
+        {
+            Game.Start("acanthi.seekingthevoid");
+            CharacterBody attacker = Game.Body();
+            attacker.inventory.GiveItem(ToxicodendronBrine.ToxicodendronBrineDef);
+            CharacterBody victim = Game.Body(TeamIndex.Monster);
+            var hit = new DamageInfo { attacker = attacker.gameObject, damage = attacker.damage * 4f, procCoefficient = 1f };
+
+            victim.healthComponent.TakeDamage(hit);
+            GlobalEventManager.instance.OnHitEnemy(hit, victim.gameObject);
+
+            Assert.True(victim.HasBuff(RoR2Content.Buffs.Poisoned));
+        }
+
+        [Fact]
+        public void TooManyItems_AMilkCartonOrbRetaliatesTheConfiguredShare()
+        {
+            Game.Start("shirograhm.TooManyItems");
+            CharacterBody elite = Game.Body(TeamIndex.Monster);
+            var orb = new MilkCarton.MilkCartonOrb { target = elite.gameObject.AddComponent<HurtBox>(), damageTaken = 10f, itemCount = 1 };
+
+            orb.OnArrival();
+
+            Assert.Equal(10f * Configs.CommonConfigs.milkRetaliate.Value, elite.healthComponent.fullHealth - elite.healthComponent.health, 3);
+        }
+
+        [Fact]
+        public void VanillaVoid_ADreadedVictimDiesBelowTheBurdenThreshold()
+        {
+            Game.Start("com.Zenithrium.vanillaVoid");
+            CharacterBody dreaded = Game.Body(TeamIndex.Monster);
+            CharacterBody plain = Game.Body(TeamIndex.Monster);
+            dreaded.AddTimedBuff(VanillaVoidChanges.DreadBuff, 5f);
+            float hit = dreaded.healthComponent.fullCombinedHealth * (1f - Configs.VoidConfigs.burdenThreshold.Value + 0.05f);
+
+            dreaded.healthComponent.TakeDamage(new DamageInfo { damage = hit });
+            plain.healthComponent.TakeDamage(new DamageInfo { damage = hit });
+
+            Assert.False(dreaded.healthComponent.alive);
+            Assert.True(plain.healthComponent.alive);
+        }
+
+        [Fact]
+        public void Meltdown_TheBatteryDescriptionShowsTheConfiguredDamage()
+        {
+            Game.Start("com.pittabread.Meltdown");
+
+            string text = Language.GetString(global::Meltdown.Meltdown.items.volatileThoriumBattery.itemDef.descriptionToken);
+
+            Assert.Contains($"{Configs.UncommonConfigs.batteryDamage.Value * 100}%", text);
+        }
+
+        [Fact]
+        public void Nautilus_WelliesAddCritDamageWhileGrounded()
+        {
+            Game.Start("com.Hex3.Nautilus");
+            CharacterBody plain = Game.Body();
+            CharacterBody body = Game.Body();
+            body.gameObject.AddComponent<CharacterMotor>().isGrounded = true;
+
+            body.inventory.GiveItem(Nautilus.Items.ItemInit.Wellies.ItemDef);
+
+            Assert.Equal(plain.critMultiplier + Configs.VoidConfigs.welliesDamage.Value, body.critMultiplier, 4);
+        }
+
+        [Fact]
+        public void RigsArsenal_TheUmbralPyreDescriptionShowsTheRangeAtOneStack()
+        {
+            RigsArsenal.Items.VoidItems.UmbralPyre.baseRange.Value = 10f;
+            RigsArsenal.Items.VoidItems.UmbralPyre.rangePerStack.Value = 2.5f;
+            Game.Start("RigsInRags.RigsArsenal");
+
+            Assert.Contains(">12.5m<", Language.GetString("ITEM_UMBRALPYRE_DESCRIPTION"));
+        }
+
+        [Fact]
+        public void Starstorm_CoffeeBuffStacksGiveTheConfiguredAttackSpeed()
+        {
+            Game.Start("com.TeamMoonstorm");
+            CharacterBody body = Game.Body();
+            body.AddBuff(SS2.SS2Content.Buffs.BuffCoffeeBag);
+            body.AddBuff(SS2.SS2Content.Buffs.BuffCoffeeBag);
+            var args = new RecalculateStatsAPI.StatHookEventArgs();
+
+            new SS2.Items.CoffeeBag().CalculateStatsCoffeeBag(body, args);
+
+            Assert.Equal(2f * Configs.CommonConfigs.coffeeAttackSpeed.Value, args.attackSpeedMultAdd, 4);
+        }
+    }
+}
