@@ -10,13 +10,7 @@ namespace Mods
         internal static ItemDef Item(string name, string nameToken, string pickupToken, string descriptionToken)
         {
             _ = ItemCatalog.itemCount;
-            ItemDef itemDef = ScriptableObject.CreateInstance<ItemDef>();
-            itemDef.name = name;
-            itemDef.nameToken = nameToken;
-            itemDef.pickupToken = pickupToken;
-            itemDef.descriptionToken = descriptionToken;
-            ItemCatalog.Register(itemDef);
-            return itemDef;
+            return StaticContent.NewItem(name, nameToken, pickupToken, descriptionToken);
         }
 
         /// <summary>A buff def named as given, indexed in the buff catalog after the game's own buffs.</summary>

@@ -64,14 +64,8 @@ namespace RoR2
         {
             if (type == typeof(ItemDef))
             {
-                ItemDef itemDef = ScriptableObject.CreateInstance<ItemDef>();
-                itemDef.name = name;
                 string prefix = "ITEM_" + name.ToUpperInvariant();
-                itemDef.nameToken = prefix + "_NAME";
-                itemDef.pickupToken = prefix + "_PICKUP";
-                itemDef.descriptionToken = prefix + "_DESC";
-                ItemCatalog.Register(itemDef);
-                return itemDef;
+                return NewItem(name, prefix + "_NAME", prefix + "_PICKUP", prefix + "_DESC");
             }
             if (type == typeof(EquipmentDef))
             {
@@ -99,6 +93,18 @@ namespace RoR2
                 return relationshipType;
             }
             throw new NotSupportedException("StaticContent: no content of type " + type.Name + " (" + name + ").");
+        }
+
+        /// <summary>An item def named as given, with its three text tokens, indexed in the item catalog.</summary>
+        internal static ItemDef NewItem(string name, string nameToken, string pickupToken, string descriptionToken)
+        {
+            ItemDef itemDef = ScriptableObject.CreateInstance<ItemDef>();
+            itemDef.name = name;
+            itemDef.nameToken = nameToken;
+            itemDef.pickupToken = pickupToken;
+            itemDef.descriptionToken = descriptionToken;
+            ItemCatalog.Register(itemDef);
+            return itemDef;
         }
 
         private static EquipmentDef MakeEquipment(string name)
