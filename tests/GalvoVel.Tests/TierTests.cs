@@ -162,6 +162,20 @@ namespace GalvoVel.Tests
         }
 
         [Fact]
+        public void AVaseTunnelWatchesTheSeatOfEachVehicleItsZiplineBuilds()
+        {
+            Game.Start();
+            GameObject tunnel = Object.Instantiate(LegacyResourcesAPI.Load<GameObject>("Prefabs/NetworkedObjects/Zipline"));
+            var vase = tunnel.GetComponent<GalvoVel.Changes.BaseItemChanges.EquipmentChanges.NewVaseBehaviour>();
+            Time.time += 1f; // the next frame: Unity starts the new tunnel's behaviours
+            var zipline = tunnel.GetComponent<ZiplineController>();
+
+            zipline.RebuildZiplineVehicle();
+
+            Assert.Contains(zipline.currentZiplineVehicle.vehicleSeat, vase.vehicles);
+        }
+
+        [Fact]
         public void AnItemTurnedOffKeepsTheGameTextAndRuleAndAnEditedNumberShowsInItsTierText()
         {
             string folder = Game.NewFolder();
