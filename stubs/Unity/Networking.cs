@@ -30,7 +30,7 @@ namespace UnityEngine.Networking
     {
     }
 
-    // Values are written into a real byte buffer; a NetworkReader reads them back in the same order.
+    // Values are written into a real byte buffer, in the form a NetworkReader reads.
     public class NetworkWriter
     {
         private readonly List<byte> buffer = new List<byte>();
@@ -46,8 +46,6 @@ namespace UnityEngine.Networking
             }
             while (value != 0);
         }
-
-        public byte[] ToArray() => buffer.ToArray();
     }
 
     public class NetworkReader

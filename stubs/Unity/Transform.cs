@@ -50,8 +50,6 @@ namespace UnityEngine
 
         public Vector3 forward => rotation * Vector3.forward;
 
-        public Vector3 up => rotation * Vector3.up;
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 inParent = localPosition + localRotation * Vector3.Scale(localScale, point);

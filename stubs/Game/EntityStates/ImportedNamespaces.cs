@@ -47,10 +47,3 @@ namespace EntityStates.Missions.Goldshores
     {
     }
 }
-
-namespace EntityStates.Treebot
-{
-    public class BaseTreebotState : BaseState
-    {
-    }
-}

@@ -5,15 +5,6 @@ namespace EntityStates
 {
     public struct SerializableEntityStateType
     {
-        public SerializableEntityStateType(Type stateType)
-        {
-            if (stateType != null && !typeof(EntityState).IsAssignableFrom(stateType))
-            {
-                throw new ArgumentException(stateType.FullName + " is not an entity state.", nameof(stateType));
-            }
-            this.stateType = stateType;
-        }
-
         public Type stateType { get; }
     }
 }

@@ -11,7 +11,6 @@ namespace RoR2
     public class EffectDef
     {
         public GameObject prefab;
-        public EffectIndex index = EffectIndex.Invalid;
 
         public EffectDef(GameObject prefab) => this.prefab = prefab;
     }

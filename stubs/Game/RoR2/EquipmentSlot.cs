@@ -19,7 +19,6 @@ namespace RoR2
         public struct UserTargetInfo
         {
             public GameObject rootObject;
-            public HurtBox hurtBox;
             public GenericPickupController pickupController;
         }
 

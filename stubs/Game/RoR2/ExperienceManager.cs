@@ -7,21 +7,6 @@ namespace RoR2
 {
     public class ExperienceManager : MonoBehaviour
     {
-        private static ExperienceManager instanceValue;
-
-        /// <summary>The one experience manager of the game (made on first ask).</summary>
-        public static ExperienceManager instance
-        {
-            get
-            {
-                if (!instanceValue)
-                {
-                    instanceValue = new GameObject("ExperienceManager").AddComponent<ExperienceManager>();
-                }
-                return instanceValue;
-            }
-        }
-
         /// <summary>Gives amount of experience, from origin, to the body's team.</summary>
         public void AwardExperience(Vector3 origin, CharacterBody body, ulong amount) =>
             HookEndpointManager.Run<On.RoR2.ExperienceManager.orig_AwardExperience>(MethodBase.GetCurrentMethod(), AwardExperienceBody)(this, origin, body, amount);

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using EntityStates.TeleporterHealNovaController;
 using MonoMod.RuntimeDetour.HookGen;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -16,7 +15,6 @@ namespace RoR2
         // From 0 to 1 as the zone charges.
         public float charge;
 
-        private readonly Dictionary<TeamIndex, GameObject> healingNovaGenerators = new Dictionary<TeamIndex, GameObject>();
         private readonly Dictionary<TeamIndex, GameObject> blightZones = new Dictionary<TeamIndex, GameObject>();
 
         public float currentRadius { get; set; }
@@ -32,34 +30,6 @@ namespace RoR2
 
         private static bool IsBodyInChargingRadiusBody(HoldoutZoneController holdoutZoneController, Vector3 origin, float chargingRadiusSqr, CharacterBody characterBody) =>
             characterBody != null && (characterBody.corePosition - origin).sqrMagnitude <= chargingRadiusSqr;
-
-        // While the zone charges, each team holding the heal nova item keeps one generator on the zone; otherwise there is none.
-        public void UpdateHealingNovas(bool isCharging)
-        {
-            if (!NetworkServer.active)
-            {
-                return;
-            }
-            for (TeamIndex team = 0; team < TeamIndex.Count; team++)
-            {
-                bool wanted = isCharging && TeamHoldsItem(team, RoR2Content.Items.TPHealingNova);
-                healingNovaGenerators.TryGetValue(team, out GameObject generator);
-                if (wanted && generator == null)
-                {
-                    generator = new GameObject("TeleporterHealNovaGenerator");
-                    generator.transform.SetParent(transform, false);
-                    generator.AddComponent<TeamFilter>().teamIndex = team;
-                    generator.AddComponent<EntityStateMachine>().SetState(new TeleporterHealNovaGeneratorMain());
-                    NetworkServer.Spawn(generator);
-                    healingNovaGenerators[team] = generator;
-                }
-                else if (!wanted && generator != null)
-                {
-                    Destroy(generator);
-                    healingNovaGenerators.Remove(team);
-                }
-            }
-        }
 
         // While the zone is not yet charged, each team holding the blight item keeps one blight zone on it; otherwise there is none.
         public void UpdateBlightZones() =>

@@ -13,8 +13,6 @@ namespace RoR2
 
         private HealthComponent cachedHealthComponent;
 
-        public HurtBoxGroup hurtBoxGroup;
-
         /// <summary>The health component this hurtbox belongs to (by default, the nearest one up the hierarchy).</summary>
         public HealthComponent healthComponent
         {

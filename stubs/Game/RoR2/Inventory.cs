@@ -185,8 +185,6 @@ namespace RoR2
 
         public int GetItemCountPermanent(ItemIndex itemIndex) => itemStacks.TryGetValue(itemIndex, out int count) ? count : 0;
 
-        public int GetItemCountPermanent(ItemDef itemDef) => itemDef ? GetItemCountPermanent(itemDef.itemIndex) : 0;
-
         /// <summary>The count that counts for the item's effects: every item held here is held permanently.</summary>
         public int GetItemCountEffective(ItemIndex itemIndex) => GetItemCountPermanent(itemIndex);
 
@@ -213,8 +211,6 @@ namespace RoR2
                 GiveItemPermanent(itemDef.itemIndex, count);
             }
         }
-
-        public void GiveItem(ItemIndex itemIndex, int count = 1) => GiveItemPermanent(itemIndex, count);
 
         public void GiveItem(ItemDef itemDef, int count = 1) => GiveItemPermanent(itemDef, count);
 
@@ -244,8 +240,6 @@ namespace RoR2
                 RemoveItemPermanent(itemDef.itemIndex, count);
             }
         }
-
-        public void RemoveItem(ItemIndex itemIndex, int count = 1) => RemoveItemPermanent(itemIndex, count);
 
         public void RemoveItem(ItemDef itemDef, int count = 1) => RemoveItemPermanent(itemDef, count);
 

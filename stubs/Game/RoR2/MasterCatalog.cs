@@ -13,15 +13,7 @@ namespace RoR2
             // Kept one above the index, so that a default MasterIndex is none.
             private readonly int valuePlusOne;
 
-            internal MasterIndex(int value) => valuePlusOne = value + 1;
-
-            public static readonly MasterIndex none = new MasterIndex(-1);
-
             internal int value => valuePlusOne - 1;
-
-            public static bool operator ==(MasterIndex a, MasterIndex b) => a.valuePlusOne == b.valuePlusOne;
-
-            public static bool operator !=(MasterIndex a, MasterIndex b) => a.valuePlusOne != b.valuePlusOne;
 
             public override bool Equals(object obj) => obj is MasterIndex other && other.valuePlusOne == valuePlusOne;
 
@@ -40,17 +32,6 @@ namespace RoR2
         {
             int index = masterIndex.value;
             return index >= 0 && index < masterPrefabs.Count ? masterPrefabs[index] : null;
-        }
-
-        // Gives the prefab's master the next index; a prefab already registered keeps its own.
-        internal static void Register(GameObject masterPrefab)
-        {
-            if (masterPrefabs.Contains(masterPrefab))
-            {
-                return;
-            }
-            masterPrefab.GetComponent<CharacterMaster>().masterIndex = new MasterIndex(masterPrefabs.Count);
-            masterPrefabs.Add(masterPrefab);
         }
     }
 }

@@ -7,12 +7,6 @@ namespace On.RoR2
     public static class PickupDropTable
     {
         public delegate global::RoR2.UniquePickup orig_GeneratePickup(global::RoR2.PickupDropTable self, global::RoR2.Xoroshiro128Plus rng);
-        public delegate global::RoR2.UniquePickup hook_GeneratePickup(orig_GeneratePickup orig, global::RoR2.PickupDropTable self, global::RoR2.Xoroshiro128Plus rng);
-        public static event hook_GeneratePickup GeneratePickup
-        {
-            add => HookEndpointManager.Add(typeof(global::RoR2.PickupDropTable), "GeneratePickup", value);
-            remove => HookEndpointManager.Remove(typeof(global::RoR2.PickupDropTable), "GeneratePickup", value);
-        }
 
         public delegate void orig_GenerateDistinctPickups(global::RoR2.PickupDropTable self, List<global::RoR2.UniquePickup> dest, int desiredCount, global::RoR2.Xoroshiro128Plus rng, bool allowLoop);
         public delegate void hook_GenerateDistinctPickups(orig_GenerateDistinctPickups orig, global::RoR2.PickupDropTable self, List<global::RoR2.UniquePickup> dest, int desiredCount, global::RoR2.Xoroshiro128Plus rng, bool allowLoop);
