@@ -25,7 +25,7 @@ using RoR2.Items;
 using RoR2.Projectile;
 using UnityEngine.AddressableAssets;
 using R2API;
-using static RoR2BepInExPack.GameAssetPathsBetter;
+using RoR2BepInExPack.GameAssetPathsBetter;
 using Object = UnityEngine.Object;
 using GalvoVel.Modules;
 

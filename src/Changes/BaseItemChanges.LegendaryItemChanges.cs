@@ -21,7 +21,7 @@ using R2API;
 using RoR2;
 using RoR2.Navigation;
 using RoR2.Skills;
-using static RoR2BepInExPack.GameAssetPathsBetter;
+using RoR2BepInExPack.GameAssetPathsBetter;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.Networking;

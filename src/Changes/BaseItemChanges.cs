@@ -25,7 +25,7 @@ using On;
 using R2API;
 using RoR2;
 using RoR2.UI;
-using RoR2BepInExPack;
+using RoR2BepInExPack.GameAssetPathsBetter;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.Networking;

@@ -23,7 +23,7 @@ using Mono.Cecil.Cil;
 using UnityEngine.Networking;
 using TooManyItems;
 using On;
-using static RoR2BepInExPack.GameAssetPathsBetter;
+using RoR2BepInExPack.GameAssetPathsBetter;
 using RoR2BepInExPack;
 using UnityEngine.AddressableAssets;
 

@@ -16,7 +16,7 @@ using HG;
 using Mono.Cecil.Cil;
 using MonoMod.Cil;
 using RoR2;
-using static RoR2BepInExPack.GameAssetPathsBetter;
+using RoR2BepInExPack.GameAssetPathsBetter;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.Networking;

@@ -194,9 +194,8 @@ namespace GalvoVel.Changes {
 
 			[MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
 			private void TriggerPoisonSpread(CharacterBody self, DamageReport report) {
-				// The spread's radius and target count scale with the killer's stack of DLC2
-				// TriggerEnemyDebuffs, not with this item's count.
-				var count = self.inventory.GetItemCountEffective(DLC2Content.Items.TriggerEnemyDebuffs);
+				// The spread's radius and target count scale with the killer's stack of this item.
+				var count = self.inventory.GetItemCountEffective(ToxicodendronBrineDef);
 				
 				var list = new List<VineOrb.SplitDebuffInformation>();
 				var orig = report.damageInfo;

@@ -3,6 +3,7 @@ using R2API;
 using RoR2;
 using SeekingTheVoid;
 using TooManyItems.Items.Tier1;
+using UnityEngine;
 using Xunit;
 
 namespace GalvoVel.Tests
@@ -36,6 +37,23 @@ namespace GalvoVel.Tests
             GlobalEventManager.instance.OnHitEnemy(hit, victim.gameObject);
 
             Assert.True(victim.HasBuff(RoR2Content.Buffs.Poisoned));
+
+            // Killed while poisoned, the victim spreads the poison to two enemies within 25 m for one brine.
+            SkillLocator skills = attacker.skillLocator;
+            skills.primary = skills.secondary = skills.utility = skills.special = attacker.gameObject.AddComponent<GenericSkill>();
+            CharacterBody[] near = { Enemy(new Vector3(22f, 0f, 500f)), Enemy(new Vector3(0f, 22f, 500f)) };
+            victim.transform.position = new Vector3(0f, 0f, 500f);
+            victim.healthComponent.TakeDamage(new DamageInfo { attacker = attacker.gameObject, damage = victim.healthComponent.fullCombinedHealth });
+            Assert.All(near, enemy => Assert.True(enemy.HasBuff(RoR2Content.Buffs.Poisoned)));
+        }
+
+        private static CharacterBody Enemy(Vector3 position)
+        {
+            CharacterBody enemy = Game.Body(TeamIndex.Monster);
+            enemy.transform.position = position;
+            enemy.gameObject.layer = LayerIndex.entityPrecise.intVal;
+            enemy.gameObject.AddComponent<HurtBox>();
+            return enemy;
         }
 
         [Fact]
