@@ -36,7 +36,15 @@ namespace GalvoVel.Example
             foreach (string guid in companionGuids.Prepend(PluginGuid))
                 Chainloader.PluginInfos[guid] = new PluginInfo();
 
-            MainPlugin plugin = new GameObject("BepInEx_Manager").AddComponent<MainPlugin>();
+            // The companions load first, as this plug-in's dependencies: each whose plug-in class is here is added as BepInEx adds it.
+            var manager = new GameObject("BepInEx_Manager");
+            foreach (string guid in companionGuids)
+            {
+                Type companion = typeof(BaseUnityPlugin).Assembly.GetTypes().FirstOrDefault(type => type.GetCustomAttribute<BepInPlugin>()?.GUID == guid);
+                if (companion != null)
+                    manager.AddComponent(companion);
+            }
+            MainPlugin plugin = manager.AddComponent<MainPlugin>();
             ContentManager.LoadContent();
             RoR2Application.FinishLoad();
             return plugin;

@@ -10,26 +10,13 @@ namespace MonoMod.Cil
     /// <summary>
     /// Wraps a Mono.Cecil method for editing. Branch targets of the body are held as labels, so
     /// that code inserted in front of an instruction can take over the jumps to it. No game IL
-    /// exists here: the manipulators kept by the hook chains are never handed a context, but a
-    /// context made over any Cecil method edits its body for real.
+    /// exists here: the manipulators kept by the hook chains are never handed a context.
     /// </summary>
     public class ILContext
     {
         public delegate void Manipulator(ILContext il);
 
         private readonly List<ILLabel> labels = new List<ILLabel>();
-
-        public ILContext(MethodDefinition method)
-        {
-            Method = method;
-            foreach (Instruction instr in Instrs)
-            {
-                if (instr.Operand is Instruction target)
-                    instr.Operand = LabelFor(target);
-                else if (instr.Operand is Instruction[] targets)
-                    instr.Operand = targets.Select(LabelFor).ToArray();
-            }
-        }
 
         public MethodDefinition Method { get; }
 

@@ -38,15 +38,22 @@ namespace R2API
         }
 
         /// <summary>
-        /// Called by CharacterBody.RecalculateStats once it has computed the stats from the base values
-        /// and the level: raises GetStatCoefficients for the body, then applies what the handlers added
-        /// to those stats.
+        /// Called by CharacterBody.RecalculateStats before it computes anything: raises GetStatCoefficients
+        /// for the body, whose stats still hold the last values computed.
         /// </summary>
-        internal static void ApplyStatCoefficients(CharacterBody body)
+        internal static StatHookEventArgs GetStatCoefficientsFor(CharacterBody body)
         {
             var args = new StatHookEventArgs();
             GetStatCoefficients?.Invoke(body, args);
+            return args;
+        }
 
+        /// <summary>
+        /// Called by CharacterBody.RecalculateStats once it has computed the stats from the base values
+        /// and the level: applies what the handlers added to those stats.
+        /// </summary>
+        internal static void ApplyStatCoefficients(CharacterBody body, StatHookEventArgs args)
+        {
             float levelsGained = Math.Max(0f, body.level - 1f);
             body.maxHealth += args.baseHealthAdd + args.levelHealthAdd * levelsGained;
             body.maxShield += args.baseShieldAdd;

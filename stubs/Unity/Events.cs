@@ -10,14 +10,5 @@ namespace UnityEngine.Events
         private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-
-        // Calls each listener in the order they were added.
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> listener in listeners.ToArray())
-            {
-                listener(arg0);
-            }
-        }
     }
 }

@@ -53,8 +53,6 @@ namespace UnityEngine.Networking
         private readonly byte[] buffer;
         private int position;
 
-        public NetworkReader(byte[] buffer) => this.buffer = buffer;
-
         public uint ReadPackedUInt32()
         {
             uint value = 0;

@@ -34,6 +34,15 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> pendingStarts = new List<MonoBehaviour>();
         private static bool running;
 
+        // Runs a behaviour's due Start now rather than at the next frame; it still runs only once.
+        internal static void StartNow(MonoBehaviour behaviour)
+        {
+            if (pendingStarts.Remove(behaviour))
+            {
+                behaviour.SendMessageToSelf("Start");
+            }
+        }
+
         internal static void Run()
         {
             if (running)

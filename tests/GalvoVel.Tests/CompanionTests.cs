@@ -1,5 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
 using GalvoVel.Changes;
-using R2API;
 using RoR2;
 using SeekingTheVoid;
 using TooManyItems.Items.Tier1;
@@ -22,6 +23,23 @@ namespace GalvoVel.Tests
             body.healthComponent.ServerFixedUpdate(1f);
 
             Assert.Equal(0.02f * body.maxBarrier, body.healthComponent.barrier, 3);
+        }
+
+        [Fact]
+        public void BubbetsItems_WithSeepingOceanHeldEachItemDropBecomesAVoidItemOfItsTier()
+        {
+            Game.Start("bubbet.bubbetsitems");
+            BubbetsItems.SharedBase.TryGetInstance(out BubbetsItems.Items.VoidLunar.SeepingOcean seepingOcean);
+            Game.Body().inventory.GiveItem(seepingOcean.ItemDef);
+            Configs.LunarConfigs.seepingChance.Value = 1f; // every drop is replaced
+            var table = ScriptableObject.CreateInstance<PickupDropTable>();
+            table.entries.Add(PickupCatalog.FindPickupIndex(RoR2Content.Items.Crowbar.itemIndex));
+            table.entries.Add(PickupCatalog.FindPickupIndex(RoR2Content.Items.Bandolier.itemIndex));
+
+            var drops = new List<UniquePickup>();
+            table.GenerateDistinctPickups(drops, 2, new Xoroshiro128Plus(0), false);
+
+            Assert.Equal(new[] { ItemTier.VoidTier1, ItemTier.VoidTier2 }, drops.Select(drop => PickupCatalog.GetPickupDef(drop.pickupIndex).itemTier).OrderBy(tier => tier));
         }
 
         [Fact]
@@ -121,14 +139,14 @@ namespace GalvoVel.Tests
         public void Starstorm_CoffeeBuffStacksGiveTheConfiguredAttackSpeed()
         {
             Game.Start("com.TeamMoonstorm");
+            CharacterBody plain = Game.Body();
             CharacterBody body = Game.Body();
             body.AddBuff(SS2.SS2Content.Buffs.BuffCoffeeBag);
             body.AddBuff(SS2.SS2Content.Buffs.BuffCoffeeBag);
-            var args = new RecalculateStatsAPI.StatHookEventArgs();
 
-            new SS2.Items.CoffeeBag().CalculateStatsCoffeeBag(body, args);
+            body.RecalculateStats();
 
-            Assert.Equal(2f * Configs.CommonConfigs.coffeeAttackSpeed.Value, args.attackSpeedMultAdd, 4);
+            Assert.Equal(plain.attackSpeed * (1f + 2f * Configs.CommonConfigs.coffeeAttackSpeed.Value), body.attackSpeed, 4);
         }
     }
 }

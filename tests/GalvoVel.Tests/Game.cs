@@ -54,7 +54,7 @@ namespace GalvoVel.Tests
             bodyObject.AddComponent<SkillLocator>();
             CharacterBody body = bodyObject.AddComponent<CharacterBody>();
             body.master = master;
-            body.Start();
+            Time.time += Time.deltaTime; // the next frame: Unity starts the new body
             return body;
         }
     }

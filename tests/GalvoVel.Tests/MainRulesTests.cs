@@ -22,6 +22,10 @@ namespace GalvoVel.Tests
             float health = Configs.CommonConfigs.meatHealth.Value - 25f + Configs.BossConfigs.knurlHP.Value;
             Assert.Equal(plain.maxHealth + health, body.maxHealth, 3);
             Assert.Equal(plain.regen + Configs.BossConfigs.knurlRegen.Value, body.regen, 3);
+
+            // The shield rule reads the max health the last recalculation left, knurl and steak included.
+            body.inventory.GiveItem(RoR2Content.Items.PersonalShield, 2);
+            Assert.Equal(2 * Configs.CommonConfigs.psgShield.Value * body.maxHealth, body.maxShield, 3);
         }
 
         [Fact]
@@ -61,7 +65,6 @@ namespace GalvoVel.Tests
         [Fact]
         public void AKillByAHarpoonHolderGivesTheMoveSpeedStacks()
         {
-            DLC1Content.Buffs.KillMoveSpeed.canStack = true; // as the game's buff is
             CharacterBody attacker = Game.Body();
             attacker.inventory.GiveItem(DLC1Content.Items.MoveSpeedOnKill);
             CharacterBody victim = Game.Body(TeamIndex.Monster);
@@ -99,6 +102,22 @@ namespace GalvoVel.Tests
         }
 
         [Fact]
+        public void UsingASkillWithAnAlienHeadRechargesEachOtherSkillOnce()
+        {
+            CharacterBody body = Game.Body();
+            body.inventory.GiveItem(RoR2Content.Items.AlienHead);
+            GenericSkill used = body.skillLocator.secondary = body.gameObject.AddComponent<GenericSkill>();
+            GenericSkill other = body.skillLocator.primary = body.gameObject.AddComponent<GenericSkill>();
+            used.baseRechargeInterval = other.baseRechargeInterval = 100f;
+            Time.time += Time.deltaTime; // a frame passes with the item held
+
+            body.OnSkillActivated(used);
+
+            Assert.Equal(100f * Configs.LegendaryConfigs.alienRecharge.Value, other.rechargeStopwatch, 3);
+            Assert.Equal(0f, used.rechargeStopwatch);
+        }
+
+        [Fact]
         public void AGoldFrozenVictimDiesBelowTheAvariceThreshold()
         {
             CharacterBody frozen = Game.Body(TeamIndex.Monster);
@@ -111,6 +130,23 @@ namespace GalvoVel.Tests
 
             Assert.False(frozen.healthComponent.alive);
             Assert.True(plain.healthComponent.alive);
+        }
+
+        [Fact]
+        public void AHitThatDropsAStealthkitHolderLowCloaksItOnceUntilTheCooldown()
+        {
+            CharacterBody body = Game.Body();
+            body.inventory.GiveItem(RoR2Content.Items.Phasing);
+            float hit = body.healthComponent.fullCombinedHealth * (Configs.UncommonConfigs.stealthThreshold.Value + 0.1f);
+
+            body.healthComponent.TakeDamage(new DamageInfo { damage = hit });
+            body.RemoveBuff(RoR2Content.Buffs.Cloak);
+            body.healthComponent.TakeDamage(new DamageInfo { damage = 1f });
+
+            Assert.True(body.HasBuff(RoR2Content.Buffs.CloakSpeed));
+            Assert.False(body.hasCloakBuff);
+            Assert.True(body.TryGetTimedBuffHighestTotalDuration(RoR2Content.Buffs.PhasingCooldown.buffIndex, out float cooldown));
+            Assert.Equal(Configs.UncommonConfigs.stealthCooldown.Value, cooldown, 3);
         }
 
         [Fact]

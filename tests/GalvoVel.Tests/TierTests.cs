@@ -1,6 +1,4 @@
 using System.IO;
-using EntityStates;
-using EntityStates.VagrantNovaItem;
 using GalvoVel.Modules;
 using R2API;
 using RoR2;
@@ -73,8 +71,7 @@ namespace GalvoVel.Tests
 
             CharacterBody body = Game.Body();
             body.inventory.GiveItem(RoR2Content.Items.NovaOnLowHealth);
-            var nova = body.gameObject.AddComponent<EntityStateMachine>();
-            nova.SetState(new ReadyState());
+            Time.time += Time.deltaTime; // the next frame: the item's nova starts ready
             body.healthComponent.TakeDamage(new DamageInfo { damage = body.healthComponent.fullCombinedHealth / 10f });
 
             // 10% of the health lost, at charge% per 1% lost: one stack per 1% of charge.
@@ -116,7 +113,6 @@ namespace GalvoVel.Tests
             var zoneObject = new GameObject("BlightZone");
             zoneObject.AddComponent<TeamComponent>().teamIndex = TeamIndex.Player;
             var zone = zoneObject.AddComponent<BlightZoneController>();
-            zone.areaVisualizer = new GameObject("AreaVisualizer");
             zone.OnStartClient();
 
             int held = zone.GetTeamBlightZoneStackCount();

@@ -5,6 +5,11 @@ namespace EntityStates
 {
     public struct SerializableEntityStateType
     {
+        public SerializableEntityStateType(Type stateType)
+        {
+            this.stateType = stateType;
+        }
+
         public Type stateType { get; }
     }
 }

@@ -23,6 +23,16 @@ namespace RoR2
         public bool _setupComplete;
         public int _currentBlightCount;
 
+        // The zone comes with its area visualizer, a child object, as the game's zone prefab holds it.
+        private void Awake()
+        {
+            if (areaVisualizer == null)
+            {
+                areaVisualizer = new GameObject("AreaVisualizer");
+                areaVisualizer.transform.SetParent(transform, false);
+            }
+        }
+
         // Set-up on the zone's start: its team, the team's item count and its base radius.
         public void OnStartClient() =>
             HookEndpointManager.Run<Action<BlightZoneController>>(MethodBase.GetCurrentMethod(), OnStartClientBody)(this);

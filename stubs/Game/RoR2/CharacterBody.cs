@@ -279,32 +279,6 @@ namespace RoR2
             }
         }
 
-        /// <summary>One physics step: timed buffs run down, combat clocks run up, delayed damage comes due.</summary>
-        public void FixedUpdate()
-        {
-            float deltaTime = Time.fixedDeltaTime;
-            outOfCombatStopwatch += deltaTime;
-            outOfDangerStopwatch += deltaTime;
-            for (int i = timedBuffs.Count - 1; i >= 0; i--)
-            {
-                if (i >= timedBuffs.Count)
-                {
-                    continue;
-                }
-                TimedBuff timedBuff = timedBuffs[i];
-                timedBuff.timer -= deltaTime;
-                if (timedBuff.timer <= 0f)
-                {
-                    timedBuffs.Remove(timedBuff);
-                    RemoveBuff(timedBuff.buffIndex);
-                }
-            }
-            if (NetworkServer.active)
-            {
-                UpdateDelayedDamage(deltaTime);
-            }
-        }
-
         #region Buffs
 
         public int GetBuffCount(BuffIndex buffIndex) => buffCounts.TryGetValue(buffIndex, out int count) ? count : 0;
@@ -565,7 +539,7 @@ namespace RoR2
 
         #region Stats
 
-        /// <summary>Computes the stats from the base values and the level, then lets RecalculateStatsAPI apply its coefficients; a level above the last one announces a level-up.</summary>
+        /// <summary>Computes the stats from the base values and the level, then applies the coefficients RecalculateStatsAPI collected before; a level above the last one announces a level-up.</summary>
         public void RecalculateStats()
         {
             if (recalculating)
@@ -597,6 +571,7 @@ namespace RoR2
 
         private void ComputeStats()
         {
+            var args = R2API.RecalculateStatsAPI.GetStatCoefficientsFor(this);
             float levelsGained = Math.Max(0f, level - 1f);
             maxHealth = baseMaxHealth + levelMaxHealth * levelsGained;
             regen = baseRegen + levelRegen * levelsGained;
@@ -609,7 +584,7 @@ namespace RoR2
             maxJumpCount = baseJumpCount;
             jumpPower = baseJumpPower;
             critMultiplier = 2f;
-            R2API.RecalculateStatsAPI.ApplyStatCoefficients(this);
+            R2API.RecalculateStatsAPI.ApplyStatCoefficients(this, args);
             maxBarrier = maxHealth + maxShield;
             barrierDecayRate = maxBarrier / 30f;
             if (healthComponent)
@@ -643,7 +618,7 @@ namespace RoR2
                     behavior.stack = stack;
                     behavior.enabled = true;
                     // Unity would call Start before the next frame, once body and stack are set; no frames run here, so it is called now.
-                    behavior.SendMessageToSelf("Start");
+                    Scheduler.StartNow(behavior);
                     return behavior;
                 }
                 behavior.body = this;

@@ -7,6 +7,7 @@ namespace RoR2
         {
             public static readonly ItemDef DronesDropDynamite = StaticContent.Get<ItemDef>(typeof(Items), nameof(DronesDropDynamite));
             public static readonly ItemDef Duplicator = StaticContent.Get<ItemDef>(typeof(Items), nameof(Duplicator));
+            public static readonly ItemDef JumpDamageStrike = StaticContent.Get<ItemDef>(typeof(Items), nameof(JumpDamageStrike));
             public static readonly ItemDef ShockDamageAura = StaticContent.Get<ItemDef>(typeof(Items), nameof(ShockDamageAura));
             public static readonly ItemDef SpeedOnPickup = StaticContent.Get<ItemDef>(typeof(Items), nameof(SpeedOnPickup));
         }

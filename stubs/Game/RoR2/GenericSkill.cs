@@ -90,11 +90,6 @@ namespace RoR2
                 }
             }
         }
-
-        private void FixedUpdate()
-        {
-            RunRecharge(Time.fixedDeltaTime, true);
-        }
     }
 
     public class SkillLocator : MonoBehaviour

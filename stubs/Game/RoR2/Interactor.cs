@@ -5,14 +5,5 @@ namespace RoR2
 {
     public class Interactor : MonoBehaviour
     {
-        /// <summary>Interacts with an object that can be interacted with; the interaction is announced to OnInteractionsGlobal.</summary>
-        public void AttemptInteraction(GameObject interactableObject)
-        {
-            IInteractable interactable = interactableObject ? interactableObject.GetComponent<IInteractable>() : null;
-            if (interactable != null)
-            {
-                GlobalEventManager.Interaction(this, interactable, interactableObject);
-            }
-        }
     }
 }

@@ -13,6 +13,9 @@ namespace RoR2
 {
     public class LowHealthOrbSpawnerBehavior : BaseItemBodyBehavior
     {
+        [ItemDefAssociation]
+        private static ItemDef GetItemDef() => DLC4Content.Items.LowHealthOrbSpawner;
+
         // What one restoration undoes: a cooldown buff, or an item transformation.
         public struct RestorationInfo
         {

@@ -65,7 +65,7 @@ namespace RoR2
                         body.teamComponent.teamIndex = master.teamIndex;
                     }
                     body.master = master;
-                    body.Start();
+                    Scheduler.StartNow(body);
                 }
             }
             return master;

@@ -12,6 +12,7 @@ namespace RoR2
             public static readonly ItemDef BarrierOnKill = StaticContent.Get<ItemDef>(typeof(Items), nameof(BarrierOnKill));
             public static readonly ItemDef BarrierOnOverHeal = StaticContent.Get<ItemDef>(typeof(Items), nameof(BarrierOnOverHeal));
             public static readonly ItemDef Behemoth = StaticContent.Get<ItemDef>(typeof(Items), nameof(Behemoth));
+            public static readonly ItemDef BeetleGland = StaticContent.Get<ItemDef>(typeof(Items), nameof(BeetleGland));
             public static readonly ItemDef BleedOnHitAndExplode = StaticContent.Get<ItemDef>(typeof(Items), nameof(BleedOnHitAndExplode));
             public static readonly ItemDef BonusGoldPackOnKill = StaticContent.Get<ItemDef>(typeof(Items), nameof(BonusGoldPackOnKill));
             public static readonly ItemDef BoostAttackSpeed = StaticContent.Get<ItemDef>(typeof(Items), nameof(BoostAttackSpeed));
@@ -43,7 +44,9 @@ namespace RoR2
             public static readonly ItemDef ScrapWhite = StaticContent.Get<ItemDef>(typeof(Items), nameof(ScrapWhite));
             public static readonly ItemDef ScrapYellow = StaticContent.Get<ItemDef>(typeof(Items), nameof(ScrapYellow));
             public static readonly ItemDef SlowOnHit = StaticContent.Get<ItemDef>(typeof(Items), nameof(SlowOnHit));
+            public static readonly ItemDef ShockNearby = StaticContent.Get<ItemDef>(typeof(Items), nameof(ShockNearby));
             public static readonly ItemDef SprintArmor = StaticContent.Get<ItemDef>(typeof(Items), nameof(SprintArmor));
+            public static readonly ItemDef SprintWisp = StaticContent.Get<ItemDef>(typeof(Items), nameof(SprintWisp));
             public static readonly ItemDef TPHealingNova = StaticContent.Get<ItemDef>(typeof(Items), nameof(TPHealingNova));
             public static readonly ItemDef TeleportWhenOob = StaticContent.Get<ItemDef>(typeof(Items), nameof(TeleportWhenOob));
             public static readonly ItemDef UseAmbientLevel = StaticContent.Get<ItemDef>(typeof(Items), nameof(UseAmbientLevel));

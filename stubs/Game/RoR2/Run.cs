@@ -73,6 +73,25 @@ namespace RoR2
         private void Awake()
         {
             SetSeed(seed);
+            BuildDropTable();
+        }
+
+        // The void items that can drop, by tier, as the run builds its drop lists (every expansion is enabled here).
+        private void BuildDropTable()
+        {
+            for (int i = 0; i < ItemCatalog.itemCount; i++)
+            {
+                ItemDef itemDef = ItemCatalog.GetItemDef((ItemIndex)i);
+                List<PickupIndex> dropList = itemDef.tier switch
+                {
+                    ItemTier.VoidTier1 => availableVoidTier1DropList,
+                    ItemTier.VoidTier2 => availableVoidTier2DropList,
+                    ItemTier.VoidTier3 => availableVoidTier3DropList,
+                    ItemTier.VoidBoss => availableVoidBossDropList,
+                    _ => null
+                };
+                dropList?.Add(PickupCatalog.FindPickupIndex(itemDef.itemIndex));
+            }
         }
 
         private void OnEnable()

@@ -18,6 +18,57 @@ namespace RoR2
 
         private static readonly Dictionary<(Type, string), object> contents = new Dictionary<(Type, string), object>();
 
+        // The game's buffs, named above, that stack as the game has them (a buff not listed holds one stack):
+        // those the plug-in's rules give or count in stacks.
+        private static readonly HashSet<string> stackingBuffs = new HashSet<string>
+        {
+            "LaserTurbineKillCharge", "KillMoveSpeed", "ElementalRingVoidCooldown", "AttackSpeedPerNearbyAllyOrEnemyBuff",
+            "DelayedDamageBuff", "DelayedDamageDebuff", "ElusiveAntlersBuff", "ExtraBossMissile", "Frost",
+            "JumpDamageStrikeCharge", "MidasTouchCooldown"
+        };
+
+        // The elite aspect buffs named above, each with the name of the elite it marks: the game's aspect buff carries its EliteDef.
+        private static readonly Dictionary<string, string> aspectElites = new Dictionary<string, string>
+        {
+            ["EliteVoid"] = "Void"
+        };
+
+        // The game's tier of each item named above that has one (the others have none): the drop rules read it.
+        private static readonly Dictionary<string, ItemTier> itemTiers = new Dictionary<string, ItemTier>
+        {
+            // The base game.
+            ["AlienHead"] = ItemTier.Tier3, ["ArmorReductionOnHit"] = ItemTier.Tier3, ["AutoCastEquipment"] = ItemTier.Lunar,
+            ["Bandolier"] = ItemTier.Tier2, ["BarrierOnKill"] = ItemTier.Tier1, ["BarrierOnOverHeal"] = ItemTier.Tier3,
+            ["Behemoth"] = ItemTier.Tier3, ["BeetleGland"] = ItemTier.Boss, ["BleedOnHitAndExplode"] = ItemTier.Boss,
+            ["BonusGoldPackOnKill"] = ItemTier.Tier2,
+            ["BossDamageBonus"] = ItemTier.Tier1, ["BounceNearby"] = ItemTier.Tier3, ["Crowbar"] = ItemTier.Tier1,
+            ["DeathMark"] = ItemTier.Tier2, ["Feather"] = ItemTier.Tier2, ["FlatHealth"] = ItemTier.Tier1,
+            ["GhostOnKill"] = ItemTier.Tier3, ["HeadHunter"] = ItemTier.Tier3, ["HealOnCrit"] = ItemTier.Tier2,
+            ["HealWhileSafe"] = ItemTier.Tier1, ["Icicle"] = ItemTier.Tier3, ["IgniteOnKill"] = ItemTier.Tier1,
+            ["Knurl"] = ItemTier.Boss, ["LaserTurbine"] = ItemTier.Tier3, ["NovaOnHeal"] = ItemTier.Tier3,
+            ["NovaOnLowHealth"] = ItemTier.Boss, ["ParentEgg"] = ItemTier.Boss, ["PersonalShield"] = ItemTier.Tier1,
+            ["Phasing"] = ItemTier.Tier2, ["ScrapGreen"] = ItemTier.Tier2, ["ScrapRed"] = ItemTier.Tier3,
+            ["ScrapWhite"] = ItemTier.Tier1, ["ScrapYellow"] = ItemTier.Boss, ["ShockNearby"] = ItemTier.Tier3,
+            ["SlowOnHit"] = ItemTier.Tier2, ["SprintArmor"] = ItemTier.Tier2, ["SprintWisp"] = ItemTier.Boss,
+            ["TPHealingNova"] = ItemTier.Tier2, ["WardOnLevel"] = ItemTier.Tier1,
+            // The first expansion, with its void items.
+            ["BearVoid"] = ItemTier.VoidTier1, ["ChainLightningVoid"] = ItemTier.VoidTier2, ["CritDamage"] = ItemTier.Tier3,
+            ["CritGlassesVoid"] = ItemTier.VoidTier1, ["ElementalRingVoid"] = ItemTier.VoidTier2, ["FragileDamageBonus"] = ItemTier.Tier1,
+            ["FreeChest"] = ItemTier.Tier2, ["GoldOnHurt"] = ItemTier.Tier1, ["HealingPotion"] = ItemTier.Tier1,
+            ["ImmuneToDebuff"] = ItemTier.Tier3, ["MinorConstructOnKill"] = ItemTier.Boss, ["MissileVoid"] = ItemTier.VoidTier2,
+            ["MoreMissile"] = ItemTier.Tier3, ["MoveSpeedOnKill"] = ItemTier.Tier2, ["StrengthenBurn"] = ItemTier.Tier2,
+            // The second expansion.
+            ["AttackSpeedPerNearbyAllyOrEnemy"] = ItemTier.Tier1, ["BarrageOnBoss"] = ItemTier.Tier3, ["DelayedDamage"] = ItemTier.Tier1,
+            ["ExtraShrineItem"] = ItemTier.Tier2, ["ItemDropChanceOnKill"] = ItemTier.Tier3, ["KnockBackHitEnemies"] = ItemTier.Tier2,
+            ["OnLevelUpFreeUnlock"] = ItemTier.Lunar, ["SpeedBoostPickup"] = ItemTier.Tier1, ["TeleportOnLowHealth"] = ItemTier.Tier2,
+            ["TriggerEnemyDebuffs"] = ItemTier.Tier2,
+            // The third expansion.
+            ["DronesDropDynamite"] = ItemTier.Tier2, ["Duplicator"] = ItemTier.Tier3, ["JumpDamageStrike"] = ItemTier.Tier2,
+            ["ShockDamageAura"] = ItemTier.Boss, ["SpeedOnPickup"] = ItemTier.Tier2
+        };
+
+        private static readonly Dictionary<string, EliteDef> elitesByName = new Dictionary<string, EliteDef>();
+
         // Reads the fields of the content classes (reading metadata does not run their initializers,
         // which ask Get for the def) and makes one def per field: class by class, group by group,
         // field by field in declaration order. Body prefabs come last, when every catalog is full.
@@ -47,6 +98,14 @@ namespace RoR2
                     }
                 }
             }
+            // Each aspect buff gets its elite: the one named above, else one made here with its affix equipment.
+            foreach (BuffDef buffDef in contents.Values.OfType<BuffDef>())
+            {
+                if (aspectElites.TryGetValue(buffDef.name, out string eliteName))
+                {
+                    buffDef.eliteDef = elitesByName.TryGetValue(eliteName, out EliteDef eliteDef) ? eliteDef : MakeElite(eliteName);
+                }
+            }
             foreach ((Type group, FieldInfo field) in bodyFields)
             {
                 contents[(group, field.Name)] = MakeBodyPrefab(field.Name);
@@ -65,7 +124,12 @@ namespace RoR2
             if (type == typeof(ItemDef))
             {
                 string prefix = "ITEM_" + name.ToUpperInvariant();
-                return NewItem(name, prefix + "_NAME", prefix + "_PICKUP", prefix + "_DESC");
+                ItemDef itemDef = NewItem(name, prefix + "_NAME", prefix + "_PICKUP", prefix + "_DESC");
+                if (itemTiers.TryGetValue(name, out ItemTier tier))
+                {
+                    itemDef.tier = tier;
+                }
+                return itemDef;
             }
             if (type == typeof(EquipmentDef))
             {
@@ -75,15 +139,13 @@ namespace RoR2
             {
                 BuffDef buffDef = ScriptableObject.CreateInstance<BuffDef>();
                 buffDef.name = name;
+                buffDef.canStack = stackingBuffs.Contains(name);
                 BuffCatalog.Register(buffDef);
                 return buffDef;
             }
             if (type == typeof(EliteDef))
             {
-                EliteDef eliteDef = ScriptableObject.CreateInstance<EliteDef>();
-                eliteDef.name = name;
-                eliteDef.eliteEquipmentDef = MakeEquipment("Elite" + name + "Equipment");
-                return eliteDef;
+                return MakeElite(name);
             }
             if (type == typeof(ItemRelationshipType))
             {
@@ -105,6 +167,16 @@ namespace RoR2
             itemDef.descriptionToken = descriptionToken;
             ItemCatalog.Register(itemDef);
             return itemDef;
+        }
+
+        // An elite def named as given, with its affix equipment.
+        private static EliteDef MakeElite(string name)
+        {
+            EliteDef eliteDef = ScriptableObject.CreateInstance<EliteDef>();
+            eliteDef.name = name;
+            eliteDef.eliteEquipmentDef = MakeEquipment("Elite" + name + "Equipment");
+            elitesByName[name] = eliteDef;
+            return eliteDef;
         }
 
         private static EquipmentDef MakeEquipment(string name)

@@ -1,4 +1,5 @@
-// Stand-in for the Meltdown companion: its items and its two kinds of irradiation (damage over time), each made once.
+// Stand-in for the Meltdown companion: the plug-in BepInEx loads (it subscribes the battery's handler), its items and its two kinds of irradiation (damage over time), each made once.
+using BepInEx;
 using Meltdown.Items.Green;
 using Mods;
 using R2API;
@@ -6,12 +7,18 @@ using RoR2;
 
 namespace Meltdown
 {
-    public static class Meltdown
+    [BepInPlugin("com.pittabread.Meltdown", "Meltdown", "1.0.0")]
+    public class Meltdown : BaseUnityPlugin
     {
         public static readonly ItemSet items = new ItemSet();
 
         public static readonly Irradiation irradiated = new Irradiation("Irradiated");
         public static readonly Irradiation empoweredIrradiated = new Irradiation("EmpoweredIrradiated");
+
+        private void Awake()
+        {
+            items.volatileThoriumBattery.Hooks();
+        }
 
         /// <summary>The companion's items.</summary>
         public class ItemSet

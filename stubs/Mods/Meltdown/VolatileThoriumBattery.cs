@@ -1,5 +1,4 @@
 // Stand-in for the Meltdown companion: the Volatile Thorium Battery item and the controller an irradiated victim carries.
-using System;
 using System.Runtime.CompilerServices;
 using Mods;
 using RoR2;
@@ -15,10 +14,18 @@ namespace Meltdown.Items.Green
         public float ChanceToProc;
         public float Damage;
 
-        // The battery's burst on a server hit; the plug-in only rewrites it by IL, which is not applied here.
+        // The battery's burst on a server hit. The companion's own burst rule is not part of the stand-in,
+        // and the plug-in only rewrites it by IL, which is not applied here.
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void GlobalEventManager_onServerDamageDealt(DamageReport damageReport) =>
-            throw new NotSupportedException("Meltdown.Items.Green.VolatileThoriumBattery.GlobalEventManager_onServerDamageDealt: the companion's own burst rule is not part of the stand-in.");
+        private void GlobalEventManager_onServerDamageDealt(DamageReport damageReport)
+        {
+        }
+
+        /// <summary>Subscribes the battery's handler to the game's events, as the companion does when it loads.</summary>
+        internal void Hooks()
+        {
+            GlobalEventManager.onServerDamageDealt += GlobalEventManager_onServerDamageDealt;
+        }
     }
 
     /// <summary>Carried by an irradiated victim: the battery stacks of the body that irradiated it.</summary>

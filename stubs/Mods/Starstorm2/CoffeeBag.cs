@@ -1,4 +1,4 @@
-// Stand-in for the Starstorm 2 companion: the Coffee Bag item's stat and damage handlers.
+// Stand-in for the Starstorm 2 companion: the Coffee Bag item's stat and damage handlers, which the companion subscribes when it loads.
 using System;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -17,15 +17,19 @@ namespace SS2.Items
         public void CalculateStatsCoffeeBag(CharacterBody sender, RecalculateStatsAPI.StatHookEventArgs args) =>
             HookEndpointManager.Run<Action<CoffeeBag, CharacterBody, RecalculateStatsAPI.StatHookEventArgs>>(MethodBase.GetCurrentMethod(), CalculateStatsCoffeeBagBody)(this, sender, args);
 
-        private static void CalculateStatsCoffeeBagBody(CoffeeBag self, CharacterBody sender, RecalculateStatsAPI.StatHookEventArgs args) =>
-            throw new NotSupportedException("SS2.Items.CoffeeBag.CalculateStatsCoffeeBag: the companion's own stat rule is not part of the stand-in.");
+        // The companion's own stat rule is not part of the stand-in: the plug-in's hook replaces it.
+        private static void CalculateStatsCoffeeBagBody(CoffeeBag self, CharacterBody sender, RecalculateStatsAPI.StatHookEventArgs args)
+        {
+        }
 
         /// <summary>The item's handler of a server hit: runs its hook chain around the plain body.</summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OnServerDamageDealt(DamageReport report) =>
             HookEndpointManager.Run<Action<CoffeeBag, DamageReport>>(MethodBase.GetCurrentMethod(), OnServerDamageDealtBody)(this, report);
 
-        private static void OnServerDamageDealtBody(CoffeeBag self, DamageReport report) =>
-            throw new NotSupportedException("SS2.Items.CoffeeBag.OnServerDamageDealt: the companion's own bean drop rule is not part of the stand-in.");
+        // The companion's own bean drop rule is not part of the stand-in: the plug-in's hook replaces it.
+        private static void OnServerDamageDealtBody(CoffeeBag self, DamageReport report)
+        {
+        }
     }
 }

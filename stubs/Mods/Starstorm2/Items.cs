@@ -22,6 +22,9 @@ namespace SS2.Items
         /// <summary>The lamp a body carries while it holds the item (body and stack come from the base).</summary>
         public class LampBehavior : BaseItemBodyBehavior
         {
+            [ItemDefAssociation]
+            private static ItemDef GetItemDef() => SS2Content.Items.ShackledLamp;
+
             // The lamp's count of primary uses; the plug-in only rewrites it by IL, which is not applied here.
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void IncrementFire() =>

@@ -10,6 +10,7 @@ namespace SS2
         {
             public static readonly ItemDef UraniumHorseshoe = ModContent.Item("UraniumHorseshoe", "SS2_ITEM_URANIUMHORSESHOE_NAME", "SS2_ITEM_URANIUMHORSESHOE_PICKUP", "SS2_ITEM_URANIUMHORSESHOE_DESC");
             public static readonly ItemDef CoffeeBag = ModContent.Item("CoffeeBag", "SS2_ITEM_COFFEEBAG_NAME", "SS2_ITEM_COFFEEBAG_PICKUP", "SS2_ITEM_COFFEEBAG_DESC");
+            public static readonly ItemDef ShackledLamp = ModContent.Item("ShackledLamp", "SS2_ITEM_SHACKLEDLAMP_NAME", "SS2_ITEM_SHACKLEDLAMP_PICKUP", "SS2_ITEM_SHACKLEDLAMP_DESC");
         }
 
         public static class Buffs

@@ -27,8 +27,16 @@ namespace vanillaVoid.Items
         private void ExeBladeExtraDeath(DamageReport dmgReport) =>
             HookEndpointManager.Run<Action<ExeBlade, DamageReport>>(MethodBase.GetCurrentMethod(), ExeBladeExtraDeathBody)(this, dmgReport);
 
-        private static void ExeBladeExtraDeathBody(ExeBlade self, DamageReport dmgReport) =>
-            throw new NotSupportedException("vanillaVoid.Items.ExeBlade.ExeBladeExtraDeath: the companion's own rule for an elite's death is not part of the stand-in.");
+        // The companion's own rule for an elite's death is not part of the stand-in: the plug-in's hook replaces it.
+        private static void ExeBladeExtraDeathBody(ExeBlade self, DamageReport dmgReport)
+        {
+        }
+
+        /// <summary>Subscribes the blade's handlers to the game's events, as the companion does when it loads.</summary>
+        internal void Hooks()
+        {
+            GlobalEventManager.onCharacterDeathGlobal += ExeBladeExtraDeath;
+        }
     }
 
     /// <summary>Marks a victim whose death has already been handled by the blade.</summary>

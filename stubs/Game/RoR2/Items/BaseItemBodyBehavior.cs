@@ -69,7 +69,7 @@ namespace RoR2.Items
                         behavior.body = body;
                         behavior.stack = count;
                         // Unity would call Start before the next frame; no frames run here, so it is called now.
-                        behavior.SendMessageToSelf("Start");
+                        Scheduler.StartNow(behavior);
                     }
                     behavior.stack = count;
                 }

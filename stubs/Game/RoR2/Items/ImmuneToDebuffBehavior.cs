@@ -6,6 +6,9 @@ namespace RoR2.Items
 {
     public class ImmuneToDebuffBehavior : BaseItemBodyBehavior
     {
+        [ItemDefAssociation]
+        private static ItemDef GetItemDef() => DLC1Content.Items.ImmuneToDebuff;
+
         public HealthComponent healthComponent;
 
         // True from the moment the ready buff is spent until the next FixedUpdate: everything

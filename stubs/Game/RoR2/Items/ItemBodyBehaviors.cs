@@ -14,6 +14,9 @@ namespace RoR2.Items
     // Cloaks its body for a while when the body falls to low health, then cools down.
     public class PhasingBodyBehavior : BaseItemBodyBehavior
     {
+        [ItemDefAssociation]
+        private static ItemDef GetItemDef() => RoR2Content.Items.Phasing;
+
         private const float cooldownDuration = 30f;
 
         public float buffDuration = 5f;
@@ -42,6 +45,9 @@ namespace RoR2.Items
     // Fires a devil orb at the nearest enemy while its body sprints.
     public class SprintWispBodyBehavior : BaseItemBodyBehavior
     {
+        [ItemDefAssociation]
+        private static ItemDef GetItemDef() => RoR2Content.Items.SprintWisp;
+
         private const float fireRange = 40f;
 
         public GameObject projectilePrefab;
@@ -76,6 +82,9 @@ namespace RoR2.Items
     // Shocks the enemies near its body every interval.
     public class ShockNearbyBodyBehavior : BaseItemBodyBehavior
     {
+        [ItemDefAssociation]
+        private static ItemDef GetItemDef() => RoR2Content.Items.ShockNearby;
+
         private const float shockInterval = 0.5f;
 
         private float shockTimer;
@@ -120,6 +129,9 @@ namespace RoR2.Items
     // Has each drone its body's master owns throw dynamite at the nearest enemy every interval.
     public class DroneDynamiteBehaviour : BaseItemBodyBehavior
     {
+        [ItemDefAssociation]
+        private static ItemDef GetItemDef() => DLC3Content.Items.DronesDropDynamite;
+
         private const float throwInterval = 3f;
         private const float throwRange = 60f;
 
@@ -179,6 +191,9 @@ namespace RoR2.Items
     // Summons an allied beetle guard near its body every interval, up to one guard per stack.
     public class BeetleGlandBodyBehavior : BaseItemBodyBehavior
     {
+        [ItemDefAssociation]
+        private static ItemDef GetItemDef() => RoR2Content.Items.BeetleGland;
+
         private const float summonInterval = 30f;
 
         private static readonly CharacterSpawnCard guardSpawnCard = UnityEngine.AddressableAssets.Addressables.LoadAssetAsync<CharacterSpawnCard>("SpawnCards/CharacterSpawnCards/cscBeetleGuardAlly").WaitForCompletion();
@@ -237,6 +252,27 @@ namespace RoR2.Items
         private static ItemDef GetItemDefBody() => RoR2Content.Items.Icicle;
     }
 
+    // Carries the genesis loop's nova: an object attached to its body whose state machine starts ready.
+    public class VagrantNovaItemBodyAttachmentBehavior : BaseItemBodyBehavior
+    {
+        [ItemDefAssociation]
+        private static ItemDef GetItemDef() => RoR2Content.Items.NovaOnLowHealth;
+
+        private GameObject attachment;
+
+        private void Start()
+        {
+            attachment = new GameObject("VagrantNovaItemBodyAttachment");
+            attachment.transform.SetParent(body.transform, false);
+            attachment.AddComponent<EntityStateMachine>().initialStateType = new EntityStates.SerializableEntityStateType(typeof(EntityStates.VagrantNovaItem.ReadyState));
+        }
+
+        private void OnDestroy()
+        {
+            Destroy(attachment);
+        }
+    }
+
     // Shocks around its body's drones.
     public class DroneShockDamageBodyBehavior : BaseItemBodyBehavior
     {
@@ -250,6 +286,9 @@ namespace RoR2.Items
     // Brands enemies its body's skills hit often enough.
     public class CausticPheromonesBehavior : BaseItemBodyBehavior
     {
+        [ItemDefAssociation]
+        private static ItemDef GetItemDef() => DLC4Content.Items.CausticPheromones;
+
         // Only IL-edited by the plug-in. A brand is the game's soul-brand buff, which no content here holds.
         public void OnServerDamageDealt(DamageReport damageReport)
         {
@@ -274,6 +313,9 @@ namespace RoR2.Items
     // Lengthens the life of temporary items its body picks up.
     public class DuplicatorBehavior : BaseItemBodyBehavior
     {
+        [ItemDefAssociation]
+        private static ItemDef GetItemDef() => DLC3Content.Items.Duplicator;
+
         // Seconds a new temporary item lasts per stack.
         private const int decaySecondsPerStack = 10;
 

@@ -7,6 +7,9 @@ namespace RoR2.Items
 {
     public class JumpDamageStrikeBodyBehavior : BaseItemBodyBehavior
     {
+        [ItemDefAssociation]
+        private static ItemDef GetItemDef() => DLC3Content.Items.JumpDamageStrike;
+
         // Distance to run for one charge.
         public static float minDistancePerCharge = 1f;
 
