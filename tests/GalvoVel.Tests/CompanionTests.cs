@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using GalvoVel.Changes;
 using RoR2;
+using RoR2.Orbs;
 using SeekingTheVoid;
 using TooManyItems.Items.Tier1;
 using UnityEngine;
@@ -81,7 +82,7 @@ namespace GalvoVel.Tests
             CharacterBody elite = Game.Body(TeamIndex.Monster);
             var orb = new MilkCarton.MilkCartonOrb { target = elite.gameObject.AddComponent<HurtBox>(), damageTaken = 10f, itemCount = 1 };
 
-            orb.OnArrival();
+            OrbManager.instance.AddOrb(orb);
 
             Assert.Equal(10f * Configs.CommonConfigs.milkRetaliate.Value, elite.healthComponent.fullHealth - elite.healthComponent.health, 3);
         }
