@@ -32,7 +32,7 @@ namespace vanillaVoid.Items
         {
         }
 
-        /// <summary>Subscribes the blade's handlers to the game's events, as the companion does when it loads.</summary>
+        /// <summary>Subscribes the blade's death handler to the game's deaths, as the companion does when it loads.</summary>
         internal void Hooks()
         {
             GlobalEventManager.onCharacterDeathGlobal += ExeBladeExtraDeath;

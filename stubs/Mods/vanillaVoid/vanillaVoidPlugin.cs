@@ -1,4 +1,4 @@
-// Stand-in for the vanillaVoid companion: the plug-in BepInEx loads (it subscribes the blade's handlers), its asset bundle, the lotus field object, and the item found by name only.
+// Stand-in for the vanillaVoid companion: the plug-in BepInEx loads (it subscribes the blade's death handler), its asset bundle, the lotus field object, and the item found by name only.
 using BepInEx;
 using Mods;
 using vanillaVoid.Items;
