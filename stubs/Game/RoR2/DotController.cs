@@ -55,7 +55,6 @@ namespace RoR2
             public float totalDuration;
             public float damage;
             public DamageTypeCombo damageType;
-            internal float tickTimer;
         }
 
         private static readonly List<DotDef> dotDefs = new List<DotDef>();
