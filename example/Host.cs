@@ -38,9 +38,10 @@ namespace GalvoVel.Example
 
             // The companions load first, as this plug-in's dependencies: each whose plug-in class is here is added as BepInEx adds it.
             var manager = new GameObject("BepInEx_Manager");
+            Type[] stubTypes = typeof(BaseUnityPlugin).Assembly.GetTypes();
             foreach (string guid in companionGuids)
             {
-                Type companion = typeof(BaseUnityPlugin).Assembly.GetTypes().FirstOrDefault(type => type.GetCustomAttribute<BepInPlugin>()?.GUID == guid);
+                Type companion = stubTypes.FirstOrDefault(type => type.GetCustomAttribute<BepInPlugin>()?.GUID == guid);
                 if (companion != null)
                     manager.AddComponent(companion);
             }

@@ -67,8 +67,6 @@ namespace RoR2
             ["ShockDamageAura"] = ItemTier.Boss, ["SpeedOnPickup"] = ItemTier.Tier2
         };
 
-        private static readonly Dictionary<string, EliteDef> elitesByName = new Dictionary<string, EliteDef>();
-
         // Reads the fields of the content classes (reading metadata does not run their initializers,
         // which ask Get for the def) and makes one def per field: class by class, group by group,
         // field by field in declaration order. Body prefabs come last, when every catalog is full.
@@ -96,14 +94,6 @@ namespace RoR2
                         }
                         contents[(group, field.Name)] = Make(field.FieldType, field.Name);
                     }
-                }
-            }
-            // Each aspect buff gets its elite: the one named above, else one made here with its affix equipment.
-            foreach (BuffDef buffDef in contents.Values.OfType<BuffDef>())
-            {
-                if (aspectElites.TryGetValue(buffDef.name, out string eliteName))
-                {
-                    buffDef.eliteDef = elitesByName.TryGetValue(eliteName, out EliteDef eliteDef) ? eliteDef : MakeElite(eliteName);
                 }
             }
             foreach ((Type group, FieldInfo field) in bodyFields)
@@ -140,6 +130,10 @@ namespace RoR2
                 BuffDef buffDef = ScriptableObject.CreateInstance<BuffDef>();
                 buffDef.name = name;
                 buffDef.canStack = stackingBuffs.Contains(name);
+                if (aspectElites.TryGetValue(name, out string eliteName))
+                {
+                    buffDef.eliteDef = MakeElite(eliteName);
+                }
                 BuffCatalog.Register(buffDef);
                 return buffDef;
             }
@@ -175,7 +169,6 @@ namespace RoR2
             EliteDef eliteDef = ScriptableObject.CreateInstance<EliteDef>();
             eliteDef.name = name;
             eliteDef.eliteEquipmentDef = MakeEquipment("Elite" + name + "Equipment");
-            elitesByName[name] = eliteDef;
             return eliteDef;
         }
 
