@@ -173,7 +173,8 @@ namespace UnityEngine
 
         private Component MakeBlank(Type type)
         {
-            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type == typeof(Transform))
+            // The game's prefabs hold the engine's, the game's and the companions' components, never the plug-in's own.
+            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type == typeof(Transform) || type.Assembly != typeof(GameObject).Assembly)
             {
                 return null;
             }
@@ -248,7 +249,8 @@ namespace UnityEngine
             return copy;
         }
 
-        // Fields declared by the game's and mods' component classes (the engine's own are left as copied).
+        // Fields declared by the game's and mods' component classes (the engine's own are left as copied);
+        // a UnityEvent is copied without the listeners added at run time, as Unity copies only what is serialized.
         private static void RemapFields(Component component, Dictionary<Object, Object> map)
         {
             for (Type type = component.GetType(); type != null && type.Namespace?.StartsWith("UnityEngine") != true; type = type.BaseType)
@@ -259,6 +261,10 @@ namespace UnityEngine
                     if (value is Object obj && map.TryGetValue(obj, out Object mapped))
                     {
                         field.SetValue(component, mapped);
+                    }
+                    else if (value is Events.UnityEventBase)
+                    {
+                        field.SetValue(component, Activator.CreateInstance(value.GetType()));
                     }
                     else if (value is Array array)
                     {

@@ -133,18 +133,22 @@ namespace GalvoVel.Tests
         }
 
         [Fact]
-        public void AHitThatDropsAStealthkitHolderLowCloaksItOnceUntilTheCooldown()
+        public void AHitThatDropsAStealthkitHolderLowCloaksItOnceUntilTheCooldownAndTheCloakEndsInADamageWindow()
         {
             CharacterBody body = Game.Body();
             body.inventory.GiveItem(RoR2Content.Items.Phasing);
             float hit = body.healthComponent.fullCombinedHealth * (Configs.UncommonConfigs.stealthThreshold.Value + 0.1f);
 
             body.healthComponent.TakeDamage(new DamageInfo { damage = hit });
-            body.RemoveBuff(RoR2Content.Buffs.Cloak);
+            for (float cloak = body.GetComponent<RoR2.Items.PhasingBodyBehavior>().buffDuration; cloak >= 0f; cloak -= Time.fixedDeltaTime)
+            {
+                body.FixedUpdate(); // the engine's physics steps
+            }
             body.healthComponent.TakeDamage(new DamageInfo { damage = 1f });
 
-            Assert.True(body.HasBuff(RoR2Content.Buffs.CloakSpeed));
             Assert.False(body.hasCloakBuff);
+            Assert.True(body.TryGetTimedBuffHighestTotalDuration(Buffs.StealthDamageBuff.buffIndex, out float window));
+            Assert.Equal(Configs.UncommonConfigs.stealthWindow.Value, window, 3);
             Assert.True(body.TryGetTimedBuffHighestTotalDuration(RoR2Content.Buffs.PhasingCooldown.buffIndex, out float cooldown));
             Assert.Equal(Configs.UncommonConfigs.stealthCooldown.Value, cooldown, 3);
         }

@@ -49,6 +49,27 @@ namespace GalvoVel.Tests
         }
 
         [Fact]
+        public void UncommonShippingBeaconUsedByAPlayerSummonsTheConfiguredStrikeDrones()
+        {
+            Game.Start();
+            CharacterBody player = Game.Body();
+            player.master.teamIndex = TeamIndex.Player;
+            player.master.gameObject.AddComponent<PlayerCharacterMasterController>();
+            player.inventory.GiveItem(DLC1Content.Items.FreeChest, 2);
+            GameObject prefab = Changes.BaseItemChanges.UncommonItemChanges.beaconPrefab;
+            GameObject beacon = Object.Instantiate(prefab); // placed on the stage
+            Time.time += Time.deltaTime; // the next frame: Unity starts the beacon's behaviours
+            int masters = CharacterMaster.readOnlyInstancesList.Count;
+
+            player.gameObject.AddComponent<Interactor>().AttemptInteraction(beacon);
+
+            var drones = new System.Collections.Generic.List<CharacterMaster>(CharacterMaster.readOnlyInstancesList).GetRange(masters, CharacterMaster.readOnlyInstancesList.Count - masters);
+            Assert.Equal(UncommonConfigs.shippingDrones.Value + UncommonConfigs.shippingDroneStack.Value, drones.Count);
+            Assert.All(drones, drone => Assert.True(drone.GetBody().HasBuff(Buffs.StrikeDroneDebuff)));
+            Assert.Null(prefab.GetComponent<Changes.BaseItemChanges.UncommonItemChanges.DroneBeaconController>().purchaseInteraction); // the prefab never started in the scene
+        }
+
+        [Fact]
         public void LegendaryNetworkedSufferingTextAndThePoolTakesTheConfiguredShare()
         {
             Game.Start();

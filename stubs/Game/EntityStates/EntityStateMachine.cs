@@ -39,6 +39,22 @@ namespace RoR2
             EnterInitialState();
         }
 
+        public void FixedUpdate()
+        {
+            EnterInitialState();
+            if (nextState != null)
+            {
+                SetState(nextState);
+            }
+            state?.FixedUpdate();
+        }
+
+        public void Update()
+        {
+            EnterInitialState();
+            state?.Update();
+        }
+
         private void OnDestroy()
         {
             state?.OnExit();

@@ -279,6 +279,32 @@ namespace RoR2
             }
         }
 
+        /// <summary>One physics step: timed buffs run down, combat clocks run up, delayed damage comes due.</summary>
+        public void FixedUpdate()
+        {
+            float deltaTime = Time.fixedDeltaTime;
+            outOfCombatStopwatch += deltaTime;
+            outOfDangerStopwatch += deltaTime;
+            for (int i = timedBuffs.Count - 1; i >= 0; i--)
+            {
+                if (i >= timedBuffs.Count)
+                {
+                    continue;
+                }
+                TimedBuff timedBuff = timedBuffs[i];
+                timedBuff.timer -= deltaTime;
+                if (timedBuff.timer <= 0f)
+                {
+                    timedBuffs.Remove(timedBuff);
+                    RemoveBuff(timedBuff.buffIndex);
+                }
+            }
+            if (NetworkServer.active)
+            {
+                UpdateDelayedDamage(deltaTime);
+            }
+        }
+
         #region Buffs
 
         public int GetBuffCount(BuffIndex buffIndex) => buffCounts.TryGetValue(buffIndex, out int count) ? count : 0;

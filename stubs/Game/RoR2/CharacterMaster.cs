@@ -53,6 +53,16 @@ namespace RoR2
 
         public bool hasBody => GetBody();
 
+        // A master made on a placeholder prefab stands for one of the game's masters, each of which names its
+        // body: without one, it spawns as a placeholder body prefab named after it.
+        private void Awake()
+        {
+            if (!bodyPrefab && gameObject.isPlaceholder)
+            {
+                bodyPrefab = LegacyResourcesAPI.Load<GameObject>("Prefabs/CharacterBodies/" + gameObject.name.Replace("(Clone)", "").Replace("Master", "Body"));
+            }
+        }
+
         private void OnEnable() => instancesListValue.Add(this);
 
         private void OnDisable() => instancesListValue.Remove(this);

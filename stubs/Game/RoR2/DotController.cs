@@ -55,6 +55,7 @@ namespace RoR2
             public float totalDuration;
             public float damage;
             public DamageTypeCombo damageType;
+            internal float tickTimer;
         }
 
         private static readonly List<DotDef> dotDefs = new List<DotDef>();
@@ -209,6 +210,39 @@ namespace RoR2
             if (victimBody && dotStack.dotDef.associatedBuff)
             {
                 victimBody.RemoveBuff(dotStack.dotDef.associatedBuff);
+            }
+        }
+
+        /// <summary>One physics step: each stack ticks its damage at its interval and ends when its time is up.</summary>
+        private void FixedUpdate()
+        {
+            if (!NetworkServer.active)
+            {
+                return;
+            }
+            float deltaTime = Time.fixedDeltaTime;
+            HealthComponent healthComponent = victimObject ? victimObject.GetComponent<HealthComponent>() : null;
+            foreach (DotStack dotStack in dotStackList.ToArray())
+            {
+                dotStack.timer -= deltaTime;
+                dotStack.tickTimer += deltaTime;
+                while (dotStack.tickTimer >= dotStack.dotDef.interval && healthComponent && healthComponent.alive)
+                {
+                    dotStack.tickTimer -= dotStack.dotDef.interval;
+                    healthComponent.TakeDamage(new DamageInfo
+                    {
+                        attacker = dotStack.attackerObject,
+                        damage = dotStack.damage,
+                        position = victimObject.transform.position,
+                        procCoefficient = 0f,
+                        damageType = dotStack.damageType,
+                        damageColorIndex = dotStack.dotDef.damageColorIndex
+                    });
+                }
+                if (dotStack.timer <= 0f)
+                {
+                    RemoveDotStack(dotStack);
+                }
             }
         }
     }

@@ -90,6 +90,11 @@ namespace RoR2
                 }
             }
         }
+
+        private void FixedUpdate()
+        {
+            RunRecharge(Time.fixedDeltaTime, true);
+        }
     }
 
     public class SkillLocator : MonoBehaviour

@@ -174,6 +174,10 @@ namespace RoR2
         /// <summary>A character gained a level: raises onCharacterLevelUp.</summary>
         internal static void CharacterLevelUp(CharacterBody body) => onCharacterLevelUp?.Invoke(body);
 
+        /// <summary>Someone interacted with something: raises OnInteractionsGlobal.</summary>
+        internal static void Interaction(Interactor interactor, IInteractable interactable, GameObject interactableObject) =>
+            OnInteractionsGlobal?.Invoke(interactor, interactable, interactableObject);
+
         #endregion
     }
 }

@@ -318,6 +318,14 @@ namespace RoR2
             }
         }
 
+        private void FixedUpdate()
+        {
+            if (NetworkServer.active)
+            {
+                ServerFixedUpdate(Time.fixedDeltaTime);
+            }
+        }
+
         /// <summary>The health bar's values.</summary>
         public HealthBarValues GetHealthBarValues() =>
             HookEndpointManager.Run<On.RoR2.HealthComponent.orig_GetHealthBarValues>(MethodBase.GetCurrentMethod(), GetHealthBarValuesBody)(this);

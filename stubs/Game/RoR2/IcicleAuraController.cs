@@ -63,8 +63,8 @@ namespace RoR2
             }
         }
 
-        // Icicles melt as their lifetimes run out; while any are held, the aura strikes around
-        // its owner every attack interval, wider and harder for each icicle.
+        // Icicles melt as their lifetimes run out, and the owner's Frost Relics set how many count; while any
+        // are held, the aura strikes around its owner every attack interval, wider and harder for each icicle.
         public void FixedUpdate()
         {
             for (int i = icicleLifetimes.Count - 1; i >= 0; i--)
@@ -75,8 +75,11 @@ namespace RoR2
                     icicleLifetimes.RemoveAt(i);
                 }
             }
+            Inventory ownerInventory = cachedOwnerInfo.characterBody ? cachedOwnerInfo.characterBody.inventory : null;
+            int ownerStack = ownerInventory ? ownerInventory.GetItemCountEffective(RoR2Content.Items.Icicle) : 0;
+            maxIcicleCount = baseIcicleMax + icicleMaxPerStack * (ownerStack - 1);
             int previousCount = finalIcicleCount;
-            finalIcicleCount = maxIcicleCount > 0 ? Mathf.Min(icicleLifetimes.Count, maxIcicleCount) : icicleLifetimes.Count;
+            finalIcicleCount = Mathf.Min(icicleLifetimes.Count, maxIcicleCount);
             if (previousCount == 0 && finalIcicleCount > 0)
             {
                 OnIciclesActivated();

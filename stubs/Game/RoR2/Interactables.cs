@@ -26,6 +26,15 @@ namespace RoR2
         public bool isShrine;
         public bool available = true;
         public PurchaseEvent onPurchase = new PurchaseEvent();
+
+        // Used by the activator: while it is available, the purchase is made (onPurchase is raised).
+        public void OnInteractionBegin(Interactor activator)
+        {
+            if (available)
+            {
+                onPurchase.Invoke(activator);
+            }
+        }
     }
 
     // The group of terminals of one multishop: a purchase at one terminal closes the others unless told otherwise.

@@ -13,6 +13,8 @@ namespace RoR2
             // Kept one above the index, so that a default MasterIndex is none.
             private readonly int valuePlusOne;
 
+            internal MasterIndex(int value) => valuePlusOne = value + 1;
+
             internal int value => valuePlusOne - 1;
 
             public override bool Equals(object obj) => obj is MasterIndex other && other.valuePlusOne == valuePlusOne;
@@ -32,6 +34,13 @@ namespace RoR2
         {
             int index = masterIndex.value;
             return index >= 0 && index < masterPrefabs.Count ? masterPrefabs[index] : null;
+        }
+
+        // Each prefab's master takes the next index.
+        internal static void Register(GameObject masterPrefab)
+        {
+            masterPrefab.GetComponent<CharacterMaster>().masterIndex = new MasterIndex(masterPrefabs.Count);
+            masterPrefabs.Add(masterPrefab);
         }
     }
 }

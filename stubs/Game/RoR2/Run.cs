@@ -76,12 +76,16 @@ namespace RoR2
             BuildDropTable();
         }
 
-        // The void items that can drop, by tier, as the run builds its drop lists (every expansion is enabled here).
+        // The items that can drop, and the void ones by tier, as the run builds its drop lists (every expansion is enabled here).
         private void BuildDropTable()
         {
             for (int i = 0; i < ItemCatalog.itemCount; i++)
             {
                 ItemDef itemDef = ItemCatalog.GetItemDef((ItemIndex)i);
+                if (itemDef.tier != ItemTier.NoTier)
+                {
+                    availableItems.Add(itemDef.itemIndex);
+                }
                 List<PickupIndex> dropList = itemDef.tier switch
                 {
                     ItemTier.VoidTier1 => availableVoidTier1DropList,

@@ -100,6 +100,19 @@ namespace RoR2
             {
                 contents[(group, field.Name)] = MakeBodyPrefab(field.Name);
             }
+            // The masters the plug-in's rules look for (their prefabs answer for their AI): the greater wisp's,
+            // and two champions', whose bodies drop from the boss tier.
+            MakeMasterPrefab("GreaterWispMaster", RoR2Content.BodyPrefabs.GreaterWispBody);
+            foreach (string champion in new[] { "ElectricWorm", "TitanGold" })
+            {
+                CharacterBody body = MakeBodyPrefab(champion + "Body");
+                body.isChampion = true;
+                PickupDropTable bossDropTable = ScriptableObject.CreateInstance<PickupDropTable>();
+                bossDropTable.entries.AddRange(itemTiers.Where(pair => pair.Value == ItemTier.Boss)
+                    .Select(pair => PickupCatalog.FindPickupIndex(ItemCatalog.FindItemIndex(pair.Key))));
+                body.GetComponent<DeathRewards>().bossDropTable = bossDropTable;
+                MakeMasterPrefab(champion + "Master", body);
+            }
         }
 
         // Calling it makes sure the content above is made and registered.
@@ -187,10 +200,18 @@ namespace RoR2
         // A body prefab is a prefab object (it answers for the components the game's prefab holds) with its body.
         private static CharacterBody MakeBodyPrefab(string name)
         {
-            var prefab = new GameObject(name) { isPlaceholder = true };
+            var prefab = new GameObject(name) { isPlaceholder = true, isAsset = true };
             CharacterBody body = prefab.GetComponent<CharacterBody>();
             BodyCatalog.Register(prefab);
             return body;
+        }
+
+        // A master prefab, likewise, whose master spawns as the given body.
+        private static void MakeMasterPrefab(string name, CharacterBody body)
+        {
+            var prefab = new GameObject(name) { isPlaceholder = true, isAsset = true };
+            prefab.GetComponent<CharacterMaster>().bodyPrefab = body.gameObject;
+            MasterCatalog.Register(prefab);
         }
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace RoR2
 {
-    // Holds at most one passenger.
+    // Holds at most one passenger; ejecting it tells whoever listens.
     public class VehicleSeat : MonoBehaviour
     {
         public GameObject passengerBodyObject;
@@ -18,6 +18,26 @@ namespace RoR2
         public CharacterBody currentPassengerBody => passengerBodyObject != null ? passengerBodyObject.GetComponent<CharacterBody>() : null;
 
         public InputBankTest currentPassengerInputBank => passengerBodyObject != null ? passengerBodyObject.GetComponent<InputBankTest>() : null;
+
+        public void AssignPassenger(GameObject passenger)
+        {
+            if (hasPassenger)
+            {
+                EjectPassenger();
+            }
+            passengerBodyObject = passenger;
+        }
+
+        public void EjectPassenger()
+        {
+            GameObject passenger = passengerBodyObject;
+            if (passenger == null)
+            {
+                return;
+            }
+            passengerBodyObject = null;
+            onPassengerExit?.Invoke(passenger);
+        }
     }
 
     // The car on a zipline; it is spent when its passenger gets off.

@@ -7,13 +7,16 @@ using UnityEngine.Networking;
 
 namespace RoR2
 {
-    // Heals its team's members within its radius each time it heals its occupants.
+    // Heals its team's members within its radius every interval.
     public class HealingWard : NetworkBehaviour
     {
         public float radius = 10f;
+        public float interval = 1f;
         public float healPoints;
         public float healFraction;
         public TeamFilter teamFilter;
+
+        private float healTimer;
 
         public float Networkradius
         {
@@ -24,6 +27,16 @@ namespace RoR2
         private void Awake()
         {
             teamFilter = GetComponent<TeamFilter>();
+        }
+
+        public void Update()
+        {
+            healTimer += Time.deltaTime;
+            if (healTimer >= interval)
+            {
+                healTimer -= interval;
+                HealOccupants();
+            }
         }
 
         public void HealOccupants() =>
