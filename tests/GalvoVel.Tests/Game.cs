@@ -20,6 +20,8 @@ namespace GalvoVel.Tests
         /// <summary>Starts the plug-in, then a run, as a player starting a game.</summary>
         public static MainPlugin Start(params string[] companions)
         {
+            foreach (CharacterMaster master in new List<CharacterMaster>(CharacterMaster.readOnlyInstancesList))
+                Object.Destroy(master.gameObject); // the last game's characters are gone
             MainPlugin plugin = Host.Start(NewFolder(), companions);
             new GameObject("Run").AddComponent<Run>();
             return plugin;

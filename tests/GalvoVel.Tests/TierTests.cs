@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using GalvoVel.Modules;
 using R2API;
 using RoR2;
@@ -81,6 +82,50 @@ namespace GalvoVel.Tests
             pool.SendToDamagePool(new DamageReport(new DamageInfo { damage = 40f }, infected.healthComponent, 40f));
 
             Assert.Equal(40f * share, pool.damagePool);
+        }
+
+        [Fact]
+        public void LegendarySonorousShrinePlacedForAPlayerSummonsAnEliteChampionOnTheMonsterTeam()
+        {
+            Game.Start();
+            CharacterBody player = Game.Body();
+            player.master.gameObject.AddComponent<PlayerCharacterMasterController>();
+            player.inventory.GiveItem(DLC2Content.Items.ItemDropChanceOnKill);
+            new GameObject("Stage").AddComponent<Stage>();
+            Time.time += Time.deltaTime; // the next frame: the stage starts
+            Assert.Equal(1, Changes.Main.sonorousDrops);
+
+            Changes.BaseItemChanges.LegendaryItemChanges.sonorousShrinePrefab.AddComponent<Placed>(); // marks the shrine the director places
+            var stage = new GameObject("Scene");
+            SceneInfo scene = stage.AddComponent<SceneInfo>();
+            scene.countsAsStage = true;
+            scene.sceneDef = ScriptableObject.CreateInstance<SceneDef>();
+            scene.sceneDef.sceneType = SceneType.Stage;
+            scene.groundNodes = ScriptableObject.CreateInstance<RoR2.Navigation.NodeGraph>();
+            Vector3 farNode = new Vector3(40f, 0f, 0f);
+            scene.groundNodes.nodes = new[] { new RoR2.Navigation.NodeGraph.Node(), new RoR2.Navigation.NodeGraph.Node { position = farNode, flags = RoR2.Navigation.NodeFlags.NoShrineSpawn } };
+            stage.AddComponent<DirectorCore>();
+            stage.AddComponent<SceneDirector>().PopulateScene();
+            Time.time += Time.deltaTime; // the next frame: the shrine starts
+            Run.instance.stageClearCount = 5;
+            int masters = CharacterMaster.readOnlyInstancesList.Count;
+
+            player.gameObject.AddComponent<Interactor>().AttemptInteraction(Placed.shrine);
+
+            CharacterMaster boss = Assert.Single(new System.Collections.Generic.List<CharacterMaster>(CharacterMaster.readOnlyInstancesList).GetRange(masters, CharacterMaster.readOnlyInstancesList.Count - masters));
+            Assert.StartsWith("ElectricWormMaster", boss.name);
+            Assert.Equal(TeamIndex.Monster, boss.teamIndex);
+            Assert.True(boss.GetBody().healthComponent.alive);
+            Assert.Equal(farNode, boss.GetBody().transform.position);
+            Assert.Contains(boss.inventory.currentEquipmentIndex, new[] { RoR2Content.Elites.Ice, RoR2Content.Elites.Fire, RoR2Content.Elites.Lightning, DLC2Content.Elites.Aurelionite }.Select(elite => elite.eliteEquipmentDef.equipmentIndex));
+            Assert.Equal(10, boss.inventory.GetItemCount(RoR2Content.Items.BoostHp));
+        }
+
+        private class Placed : MonoBehaviour
+        {
+            public static GameObject shrine;
+
+            private void Awake() => shrine = gameObject;
         }
 
         [Fact]

@@ -116,7 +116,8 @@ namespace RoR2
         public float barrierDecayRate;
         public float cursePenalty = 1f;
 
-        public bool isPlayerControlled;
+        /// <summary>Whether the body's master is a player's.</summary>
+        public bool isPlayerControlled => master && master.playerCharacterMasterController;
         /// <summary>Whether the body has spawned as many pickups (Elusive Antlers shards) as it may.</summary>
         public bool isSpawnPickupsMaxed;
         public bool isChampion;

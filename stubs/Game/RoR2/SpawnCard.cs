@@ -43,6 +43,20 @@ namespace RoR2
 
     public class CharacterSpawnCard : SpawnCard
     {
+        // Summons the master at the place the director found, on the request's team, so its body spawns with it;
+        // the spawned instance is the master's object.
+        public override SpawnResult DoSpawn(Vector3 position, Quaternion rotation, DirectorSpawnRequest spawnRequest)
+        {
+            CharacterMaster master = new MasterSummon
+            {
+                masterPrefab = prefab,
+                position = position,
+                rotation = rotation,
+                teamIndexOverride = spawnRequest.teamIndexOverride,
+                ignoreTeamMemberLimit = spawnRequest.ignoreTeamMemberLimit
+            }.Perform();
+            return new SpawnResult { success = master, spawnedInstance = master ? master.gameObject : null, spawnRequest = spawnRequest };
+        }
     }
 
     public class InteractableSpawnCard : SpawnCard
