@@ -96,23 +96,23 @@ namespace GalvoVel.Tests
             Assert.Equal(1, Changes.Main.sonorousDrops);
 
             Changes.BaseItemChanges.LegendaryItemChanges.sonorousShrinePrefab.AddComponent<Placed>(); // marks the shrine the director places
-            var stage = new GameObject("Scene");
-            SceneInfo scene = stage.AddComponent<SceneInfo>();
+            var sceneObject = new GameObject("Scene");
+            SceneInfo scene = sceneObject.AddComponent<SceneInfo>();
             scene.countsAsStage = true;
             scene.sceneDef = ScriptableObject.CreateInstance<SceneDef>();
             scene.sceneDef.sceneType = SceneType.Stage;
             scene.groundNodes = ScriptableObject.CreateInstance<RoR2.Navigation.NodeGraph>();
             Vector3 farNode = new Vector3(40f, 0f, 0f);
             scene.groundNodes.nodes = new[] { new RoR2.Navigation.NodeGraph.Node(), new RoR2.Navigation.NodeGraph.Node { position = farNode, flags = RoR2.Navigation.NodeFlags.NoShrineSpawn } };
-            stage.AddComponent<DirectorCore>();
-            stage.AddComponent<SceneDirector>().PopulateScene();
+            sceneObject.AddComponent<DirectorCore>();
+            sceneObject.AddComponent<SceneDirector>().PopulateScene();
             Time.time += Time.deltaTime; // the next frame: the shrine starts
             Run.instance.stageClearCount = 5;
             int masters = CharacterMaster.readOnlyInstancesList.Count;
 
             player.gameObject.AddComponent<Interactor>().AttemptInteraction(Placed.shrine);
 
-            CharacterMaster boss = Assert.Single(new System.Collections.Generic.List<CharacterMaster>(CharacterMaster.readOnlyInstancesList).GetRange(masters, CharacterMaster.readOnlyInstancesList.Count - masters));
+            CharacterMaster boss = Assert.Single(CharacterMaster.readOnlyInstancesList.Skip(masters));
             Assert.StartsWith("ElectricWormMaster", boss.name);
             Assert.Equal(TeamIndex.Monster, boss.teamIndex);
             Assert.True(boss.GetBody().healthComponent.alive);
