@@ -64,7 +64,7 @@ namespace GalvoVel.Tests
 
             player.gameObject.AddComponent<Interactor>().AttemptInteraction(beacon);
 
-            var drones = new System.Collections.Generic.List<CharacterMaster>(CharacterMaster.readOnlyInstancesList).GetRange(masters, CharacterMaster.readOnlyInstancesList.Count - masters);
+            var drones = CharacterMaster.readOnlyInstancesList.Skip(masters).ToList();
             Assert.Equal(UncommonConfigs.shippingDrones.Value + UncommonConfigs.shippingDroneStack.Value, drones.Count);
             Assert.All(drones, drone => Assert.True(drone.GetBody().HasBuff(Buffs.StrikeDroneDebuff)));
             Assert.Null(prefab.GetComponent<Changes.BaseItemChanges.UncommonItemChanges.DroneBeaconController>().purchaseInteraction); // the prefab never started in the scene
