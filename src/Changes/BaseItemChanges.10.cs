@@ -506,7 +506,7 @@ namespace GalvoVel.Changes {
                                     EffectData effectData = new EffectData {
                                         origin = info.position,
                                         start = info.position,
-                                        rotation = Quaternion.Euler(attacker.corePosition - info.position),
+                                        rotation = Util.QuaternionSafeLookRotation(attacker.corePosition - info.position),
                                     };
                                     EffectManager.SpawnEffect(GlobalEventManager.CommonAssets.sureProcPrefab, effectData, transmit: true);
                                     // A 0.1-second HiddenDeusLuck is added, so the crit roll just
