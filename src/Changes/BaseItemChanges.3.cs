@@ -7,7 +7,7 @@
  * field, so extra distance added while charging feeds the threshold check that grants charge
  * buffs, and both radius and discharge damage scale with that buff count. The Daisy handlers
  * cooperate through DaisyFieldToken: each pulse attaches a token to the holdout zone, and the
- * radius check consumes its healReady flag to heal one body.
+ * radius check heals each body once a tick from the token's first tick (its healReady flag).
  */
 using System;
 using System.Collections.Generic;
@@ -643,9 +643,9 @@ namespace GalvoVel.Changes
                 {
                     if (characterBody.teamComponent)
                     {
-                        // The flag is cleared before healing, so one token heals only the first
-                        // in-radius body with a team that gets checked after the token appears.
-                        component.healReady = false;
+                        // Each in-radius body with a team is healed at most once per tick.
+                        if (!component.healedBodies.Add(characterBody))
+                            return orig_result;
 
                         //find out how many items we have total
                         var totalItemCount = 0;

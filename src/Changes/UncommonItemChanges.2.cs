@@ -8,6 +8,7 @@
  * interval.
  */
 using System;
+using System.Collections.Generic;
 using RoR2;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -298,6 +299,9 @@ public partial class BaseItemChanges
             public float stopwatch;
             public bool healReady = false;
 
+            // The bodies healed since the last tick, each at most once a tick.
+            public HashSet<CharacterBody> healedBodies = new HashSet<CharacterBody>();
+
             public void FixedUpdate()
             {
                 // Subtracting the interval instead of zeroing keeps the leftover time, so 1.02
@@ -307,9 +311,9 @@ public partial class BaseItemChanges
                 {
                     stopwatch -= interval;
 
-                    // Nothing here clears the flag; whatever reads it has to reset it to wait for
-                    // the next tick.
+                    // The flag stays set from the first tick on; each tick empties the healed set.
                     healReady = true;
+                    healedBodies.Clear();
                 }
             }
         }

@@ -71,6 +71,28 @@ namespace GalvoVel.Tests
         }
 
         [Fact]
+        public void UncommonDaisyHealsEachAllyInTheTeleporterZoneOnceASecond()
+        {
+            Game.Start();
+            CharacterBody holder = Game.Body(), ally = Game.Body();
+            holder.master.teamIndex = TeamIndex.Player;
+            holder.inventory.GiveItem(RoR2Content.Items.TPHealingNova);
+            var zone = new GameObject("Teleporter").AddComponent<HoldoutZoneController>();
+            var generator = new GameObject("HealNovaGenerator");
+            generator.transform.SetParent(zone.transform, false);
+            generator.AddComponent<EntityStateMachine>().SetState(new EntityStates.TeleporterHealNovaController.TeleporterHealNovaGeneratorMain());
+            var token = zone.GetComponent<Changes.BaseItemChanges.UncommonItemChanges.DaisyFieldToken>();
+            while (!token.healReady)
+                token.FixedUpdate(); // a second passes
+            holder.healthComponent.health = ally.healthComponent.health = 1f;
+
+            foreach (CharacterBody body in new[] { holder, ally, holder }) // the zone counts who stands in it
+                Assert.True(HoldoutZoneController.IsBodyInChargingRadius(zone, Vector3.zero, 100f, body));
+
+            Assert.All(new[] { holder, ally }, body => Assert.Equal(1f + (body.healthComponent.fullHealth - 1f) * UncommonConfigs.daisyHeal.Value, body.healthComponent.health));
+        }
+
+        [Fact]
         public void LegendaryNetworkedSufferingTextAndThePoolTakesTheConfiguredShare()
         {
             Game.Start();
