@@ -377,7 +377,7 @@ namespace GalvoVel.Changes
                                 }
                             });
                             // Jumps over the original instructions up to and including
-                            // AddTimedBuff, so only the delegate's buff application runs.
+                            // AddTimedBuff, so only the delegate's buff and damage run.
                             c.Emit(Mono.Cecil.Cil.OpCodes.Br, pos);
                         }
                         else Log.Error(il.Method.Name + " Hook 1.3 failed!");
