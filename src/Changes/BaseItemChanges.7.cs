@@ -393,8 +393,8 @@ namespace GalvoVel.Changes
 					// Argument 1 of TakeDamageProcess is the DamageInfo the delegate inspects.
 					c.Emit(OpCodes.Ldarg_1);
 					// Returns 1, leaving damage unchanged, unless the attacker has a
-					// CharacterBody, the extended damage type matches, and it holds more than one
-					// ShockDamageEnergized stack. With a single stack the multiplier stays 1.
+					// CharacterBody, the extended damage type matches, and it holds at least one
+					// ShockDamageEnergized stack. Without a stack the multiplier stays 1.
 					// Otherwise the multiplier is 1 plus Utils.GetStackedStats of the configured
 					// boost values.
 					c.EmitDelegate<Func<DamageInfo, float>>((info) =>
@@ -405,7 +405,7 @@ namespace GalvoVel.Changes
 							if (attacker != null && info.damageType.damageTypeExtended == (DamageTypeExtended)512) // (RoR2.DLC3Content.DamageTypes.ShockDamage) should be correct but checking against it doesnt work
 							{
 								int buffCount = attacker.GetBuffCount(RoR2.DLC3Content.Buffs.ShockDamageEnergized);
-								if (buffCount > 1)
+								if (buffCount > 0)
 								{
 									float damageMult = Utils.GetStackedStats(Configs.BossConfigs.conductorBoost.Value, Configs.BossConfigs.conductorBoostStack.Value, buffCount) + 1;
 									return damageMult;
