@@ -36,6 +36,8 @@ namespace GalvoVel.Changes
         public partial class VoidItemChanges
         {
             #region Singularity Band
+            private static float? singularityBaseForce;
+
             /// <summary>
             /// Runs before the original hit processing and always calls orig at the end, so the
             /// rest of the on-hit effects still happen whatever this block decides.
@@ -99,7 +101,11 @@ namespace GalvoVel.Changes
                                                 prefab.transform.localScale = new Vector3(area / 15f, area / 15f, area / 15f);
                                                 pullForce.radius = area;
                                                 Log.Message(pullForce.forceMagnitude);
-                                                pullForce.forceMagnitude = pullForce.forceMagnitude * (area / 15f);
+                                                if (singularityBaseForce == null)
+                                                {
+                                                    singularityBaseForce = pullForce.forceMagnitude;
+                                                }
+                                                pullForce.forceMagnitude = singularityBaseForce.Value * (area / 15f);
                                                 singularityExplosion.blastRadius = area;
                                                 singularityExplosion.blastProcCoefficient = VoidConfigs.singularityProc.Value;
                                                 // Util.OnHitProcDamage combines the triggering hit's
@@ -400,6 +406,7 @@ namespace GalvoVel.Changes
                     DLC4Content.Buffs.LowHealthOrbSpawnerReady.canStack = true;
                     DLC4Content.Buffs.LowHealthOrbSpawnerCooldown.canStack = true;
                     self.body.SetBuffCount(DLC4Content.Buffs.LowHealthOrbSpawnerReady.buffIndex, self.stack);
+                    buffCount = self.stack;
                     EntitySoundManager.EmitSoundServer(LowHealthOrbSpawnerBehavior.readySound.index, self.gameObject);
                 }
 

@@ -178,15 +178,27 @@ namespace GalvoVel.Tests
             attacker.inventory.GiveItem(DLC1Content.Items.ElementalRingVoid);
             attacker.AddBuff(DLC1Content.Buffs.ElementalRingVoidReady);
             CharacterBody victim = Game.Body(TeamIndex.Monster);
+            GameObject prefab = LegacyResourcesAPI.Load<GameObject>("Prefabs/Projectiles/ElementalRingVoidBlackHole");
+            prefab.GetComponent<RadialForce>().forceMagnitude = 10f; // the game's pull
             var hit = new DamageInfo { attacker = attacker.gameObject, damage = attacker.damage * (threshold + 1f), procCoefficient = 1f };
             GlobalEventManager.instance.OnHitEnemy(hit, victim.gameObject);
 
             Assert.False(attacker.HasBuff(DLC1Content.Buffs.ElementalRingVoidReady));
             Assert.True(attacker.TryGetTimedBuffHighestTotalDuration(DLC1Content.Buffs.ElementalRingVoidCooldown.buffIndex, out float cooldown));
             Assert.Equal(20f, cooldown);
-            var blackHole = LegacyResourcesAPI.Load<GameObject>("Prefabs/Projectiles/ElementalRingVoidBlackHole").GetComponent<ProjectileExplosion>();
+            var blackHole = prefab.GetComponent<ProjectileExplosion>();
             Assert.Equal(VoidConfigs.singularityRadius.Value, blackHole.blastRadius);
             Assert.Equal(VoidConfigs.singularityProc.Value, blackHole.blastProcCoefficient);
+
+            // Two bands, ready twice: the pull follows the larger area once, not again on each black hole.
+            attacker.inventory.GiveItem(DLC1Content.Items.ElementalRingVoid);
+            for (int i = 0; i < 2; i++)
+            {
+                attacker.AddBuff(DLC1Content.Buffs.ElementalRingVoidReady);
+                GlobalEventManager.instance.OnHitEnemy(hit, victim.gameObject);
+            }
+            float area = VoidConfigs.singularityRadius.Value + VoidConfigs.singularityRadiusStack.Value;
+            Assert.Equal(10f * area / 15f, prefab.GetComponent<RadialForce>().forceMagnitude, 3);
         }
 
         [Fact]
