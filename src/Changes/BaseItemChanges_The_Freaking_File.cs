@@ -150,7 +150,7 @@ namespace GalvoVel.Changes
                     timeUntilDamage = Modules.Utils.GetStackedStats(Configs.CommonConfigs.warpedEchoDuration.Value, Configs.CommonConfigs.warpedEchoDurationStack.Value, itemcount);
                 }
                 // make it bypass armor
-                halfDamage.damageType = DamageType.BypassArmor;
+                halfDamage.damageType |= DamageType.BypassArmor;
                 orig(self, halfDamage, timeUntilDamage);
             }
 

@@ -64,6 +64,13 @@ namespace RoR2
         public bool IsDamageSourceSkillBased => (damageSource & (DamageSource.Primary | DamageSource.Secondary | DamageSource.Utility | DamageSource.Special)) != 0;
 
         public static implicit operator DamageTypeCombo(DamageType damageType) => new DamageTypeCombo(damageType, DamageTypeExtended.Generic, DamageSource.NoneSpecified);
+
+        /// <summary>Adds damage kind bits, keeping the extended bits, the source and the modded types.</summary>
+        public static DamageTypeCombo operator |(DamageTypeCombo combo, DamageType damageType)
+        {
+            combo.damageType |= damageType;
+            return combo;
+        }
     }
 
     public enum ProcType
