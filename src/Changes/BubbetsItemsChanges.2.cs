@@ -158,9 +158,11 @@ namespace GalvoVel.Changes
                 // Index 0 of the freshly shuffled copy is one random void item of the same tier.
                 if (voids is {Count: > 0} && b)
                     __result = uniquePickup.WithPickupIndex(voids[0 % voids.Count]);
+                else
+                    b = false;
             }
 
-            // Once a tier branch matched, the original lunar check is skipped.
+            // Once a void item was chosen, the original lunar check is skipped.
             return !b;
         }
     }

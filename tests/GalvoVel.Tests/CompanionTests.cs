@@ -41,6 +41,12 @@ namespace GalvoVel.Tests
             table.GenerateDistinctPickups(drops, 2, new Xoroshiro128Plus(0), false);
 
             Assert.Equal(new[] { ItemTier.VoidTier1, ItemTier.VoidTier2 }, drops.Select(drop => PickupCatalog.GetPickupDef(drop.pickupIndex).itemTier).OrderBy(tier => tier));
+
+            // A run with no void boss items keeps a boss drop.
+            Run.instance.availableVoidBossDropList.Clear();
+            var bossTable = ScriptableObject.CreateInstance<PickupDropTable>();
+            bossTable.entries.Add(PickupCatalog.FindPickupIndex(RoR2Content.Items.Knurl.itemIndex));
+            Assert.Equal(bossTable.entries[0], bossTable.GeneratePickup(new Xoroshiro128Plus(0)).pickupIndex);
         }
 
         [Fact]
