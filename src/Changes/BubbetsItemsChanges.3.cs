@@ -66,6 +66,7 @@ namespace GalvoVel.Changes
                 harmony.Unpatch(lunReplArray, HarmonyPatchType.Prefix, "bubbet.bubbetsitems");
 
                 On.RoR2.PickupDropTable.GenerateDistinctPickups += OnGenerateDistinctPickups;
+                On.RoR2.PickupDropTable.GeneratePickup += OnGeneratePickup;
 
                 string seepingOceanDesc = $"Item drops have a <style=cIsUtility>{Main.seepingChance.Value * 100}% " +
                     $"<style=cStack>(+{Main.seepingChanceStack.Value * 100}% per stack)</style></style> " +
@@ -322,7 +323,7 @@ namespace GalvoVel.Changes
                 return;
             }
             
-            if (Util.CheckRoll(Main.boneProcChance.Value + Util.ConvertAmplificationPercentageIntoReductionPercentage((Main.boneProcStack.Value * count) - 1f) * report.damageInfo.procCoefficient, report.attackerMaster))
+            if (Util.CheckRoll(Main.boneProcChance.Value + Util.ConvertAmplificationPercentageIntoReductionPercentage(Main.boneProcStack.Value * (count - 1f)) * report.damageInfo.procCoefficient, report.attackerMaster))
             {
                 var range = UnityEngine.Random.Range(-2f, 2f);
                 var range2 = UnityEngine.Random.Range(-2f, 2f);
