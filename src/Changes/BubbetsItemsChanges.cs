@@ -449,7 +449,7 @@ namespace GalvoVel.Changes
             // Only the stacking term, the converted boneProcStack times boneCount minus one, is
             // scaled by procCoefficient. The base chance applies in full even to low-coefficient
             // hits. CheckRoll takes the attacker master, so luck-style modifiers on it apply.
-            if (boneCount > 0 && Util.CheckRoll(CommonConfigs.boneProcChance.Value + Util.ConvertAmplificationPercentageIntoReductionPercentage(CommonConfigs.boneProcStack.Value * boneCount - 1) * report.damageInfo.procCoefficient, report.attackerMaster))
+            if (boneCount > 0 && Util.CheckRoll(CommonConfigs.boneProcChance.Value + Util.ConvertAmplificationPercentageIntoReductionPercentage(CommonConfigs.boneProcStack.Value * (boneCount - 1)) * report.damageInfo.procCoefficient, report.attackerMaster))
             {
                 // The shard lands up to 2 units away on X and Z at the victim's height, so several
                 // shards from rapid hits do not stack on one point.
