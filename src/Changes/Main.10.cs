@@ -96,10 +96,10 @@ namespace GalvoVel.Changes
                             if (damageInfo.attacker.TryGetComponent(out OilController oilController)) { // its probably just oil
                                 // modded ignition compat, if someone owns scepter variant i want the dots to be correct
                                 var projectile = damageInfo.attacker.GetComponent<ProjectileController>();
-                                var projectileOwnerMaster = projectile.owner.GetComponent<CharacterMaster>();
+                                var projectileOwnerBody = projectile && projectile.owner ? projectile.owner.GetComponent<CharacterBody>() : null;
 
-                                if (projectile && projectileOwnerMaster) {
-                                    StrengthenBurnUtils.CheckDotForUpgrade(projectileOwnerMaster.inventory, ref inflictDotInfo);
+                                if (projectile && projectileOwnerBody) {
+                                    StrengthenBurnUtils.CheckDotForUpgrade(projectileOwnerBody.inventory, ref inflictDotInfo);
                                 }
                             }
                             else {
@@ -223,7 +223,7 @@ namespace GalvoVel.Changes
 
 
             }
-            halfDamage.damageType = DamageType.BypassArmor;
+            halfDamage.damageType |= DamageType.BypassArmor;
 
             orig(self, halfDamage, timeUntilDamage);
         }
