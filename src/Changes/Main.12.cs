@@ -302,6 +302,18 @@ namespace GalvoVel.Changes
                 CharacterMaster characterMaster = body.master;
                 prevMoney = characterMaster.money;
                 characterMaster.OnGoldCollected += this.CollectedMoney;
+                subscribedMaster = characterMaster;
+            }
+
+            private CharacterMaster subscribedMaster;
+
+            private void OnDestroy()
+            {
+                if (subscribedMaster)
+                {
+                    subscribedMaster.OnGoldCollected -= this.CollectedMoney;
+                }
+                subscribedMaster = null;
             }
 
             private void CollectedMoney(float amount)
