@@ -433,6 +433,11 @@ namespace GalvoVel.Changes
                 ghostBodies.Clear();
             }
 
+            private void OnDestroy()
+            {
+                Stage.onStageStartGlobal -= this.OnMaskStageStart;
+            }
+
             List<CharacterBody> ghostBodies = new List<CharacterBody>();
             /// <summary>
             /// Runs only on the server. Every early return leaves the list unchanged and spawns
@@ -555,7 +560,7 @@ namespace GalvoVel.Changes
                 CharacterBody ghostBody = ghostMaster.GetBody();
                 if (ghostBody)
                 {
-                    foreach (EntityStateMachine entityStateMachine in this.body.GetComponents<EntityStateMachine>())
+                    foreach (EntityStateMachine entityStateMachine in ghostBody.GetComponents<EntityStateMachine>())
                     {
                         entityStateMachine.initialStateType = entityStateMachine.mainStateType;
                     }
@@ -833,6 +838,8 @@ namespace GalvoVel.Changes
 
             private float timer;
 
+            private CharacterMaster goldMaster;
+
             /// <summary>
             /// Loads both prefabs asynchronously, and each field stays null until its load
             /// completes. It runs at catalog initialization and again on every Awake.
@@ -887,11 +894,20 @@ namespace GalvoVel.Changes
                 CharacterMaster master = this.body.master;
                 this.prevMoney = master.money;
                 master.OnGoldCollected += this.CollectedMoney;
+                this.goldMaster = master;
             }
 
             private void CollectedMoney(float amount)
             {
                 this.gainedMoney += amount;
+            }
+
+            private void OnDestroy()
+            {
+                if (this.goldMaster)
+                {
+                    this.goldMaster.OnGoldCollected -= this.CollectedMoney;
+                }
             }
 
             void Update()
@@ -1948,9 +1964,9 @@ namespace GalvoVel.Changes
             }
             else
             {
-                // Only a negative rate from the original is replaced. Other rates pass through
+                // Only a positive rate from the original is replaced. Other rates pass through
                 // untouched.
-                if(currentDecay < 0) // ignore healing barriers
+                if(currentDecay > 0) // ignore healing barriers
                 {
                     // Ben's Raincoat
                     Inventory bodyInventory = body.inventory;
@@ -2017,11 +2033,11 @@ namespace GalvoVel.Changes
                                         hitHurtBox = damageInfo.inflictedHurtbox
                                     };
                                     // For an attacker with an OilController, the burn upgrade is
-                                    // checked against the owner master's inventory.
+                                    // checked against the owner body's inventory.
                                     if(damageInfo.attacker.GetComponent<OilController>())
                                     {
                                         ProjectileController projController = damageInfo.attacker.GetComponent<ProjectileController>();
-                                        CharacterMaster projOwner = projController.owner.GetComponent<CharacterMaster>();
+                                        CharacterBody projOwner = projController && projController.owner ? projController.owner.GetComponent<CharacterBody>() : null;
                                         if(projController && projOwner)
                                         {
                                             StrengthenBurnUtils.CheckDotForUpgrade(projOwner.inventory, ref dotInfo);
@@ -2055,7 +2071,7 @@ namespace GalvoVel.Changes
 
         private void AddNewItemBehaviours(On.RoR2.CharacterBody.orig_OnInventoryChanged orig, CharacterBody self)
         {
-            // Runs only on the server and before the original. A count of zero removes an existing
+            // Runs before the original, and except for Alien Head only on the server. A count of zero removes an existing
             // behaviour, which fires its OnDisable and unhooks its events.
             if (NetworkServer.active)
             {
@@ -2079,10 +2095,6 @@ namespace GalvoVel.Changes
                 {
                     self.AddItemBehavior<NewBarrageOnBossBehaviour>(self.inventory.GetItemCountEffective(DLC2Content.Items.BarrageOnBoss));
                 }
-                if (GalvoVel.Configs.LegendaryConfigs.alienEnable.Value)
-                {
-                    self.AddItemBehavior<NewAlienHeadBehaviour>(self.inventory.GetItemCountEffective(RoR2Content.Items.AlienHead));
-                }
                 if (GalvoVel.Configs.LegendaryConfigs.maskEnable.Value)
                 {
                     self.AddItemBehavior<NewMaskBehaviour>(self.inventory.GetItemCountEffective(RoR2Content.Items.GhostOnKill));
@@ -2099,6 +2111,10 @@ namespace GalvoVel.Changes
                 {
                     self.AddItemBehavior<NewPlanulaBehaviour>(self.inventory.GetItemCountEffective(RoR2Content.Items.ParentEgg));
                 }
+            }
+            if (GalvoVel.Configs.LegendaryConfigs.alienEnable.Value)
+            {
+                self.AddItemBehavior<NewAlienHeadBehaviour>(self.inventory.GetItemCountEffective(RoR2Content.Items.AlienHead));
             }
             orig(self);
         }
