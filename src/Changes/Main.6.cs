@@ -526,7 +526,7 @@ namespace GalvoVel.Changes
                         if (attackerBody != null && info.damageType.damageTypeExtended == DamageTypeExtended.Shock)
                         {
                             int buffCount = attackerBody.GetBuffCount(DLC3Content.Buffs.ShockDamageEnergized);
-                            if (buffCount > 1)
+                            if (buffCount > 0)
                             {
                                 float conductorDamage = GetStackedStats(conductorBoost.Value, conductorBoostStack.Value, buffCount) + 1;
                                 return conductorDamage;
