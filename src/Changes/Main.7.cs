@@ -412,17 +412,23 @@ namespace GalvoVel.Changes
                     float healFraction = GetStackedStats(daisyHeal.Value, daisyHealStack.Value, count);
 
 
-                    if (characterBody.healthComponent)
+                    ReadOnlyCollection<TeamComponent> allies = TeamComponent.GetTeamMembers(characterBody.teamComponent.teamIndex);
+                    for (int j = 0; j < allies.Count; j++)
                     {
-                        float missingHealth = characterBody.healthComponent.fullHealth - characterBody.healthComponent.health;
-                        float healAmount = missingHealth * healFraction;
-
-
-                        if (healAmount < 1f)
+                        CharacterBody ally = allies[j].body;
+                        if (!ally || !orig(holdoutZoneController, origin, chargingRadiusSqr, ally)) continue;
+                        if (ally.healthComponent)
                         {
-                            healAmount = 1f;
+                            float missingHealth = ally.healthComponent.fullHealth - ally.healthComponent.health;
+                            float healAmount = missingHealth * healFraction;
+
+
+                            if (healAmount < 1f)
+                            {
+                                healAmount = 1f;
+                            }
+                            ally.healthComponent.Heal(healAmount, default(ProcChainMask), true);
                         }
-                        characterBody.healthComponent.Heal(healAmount, default(ProcChainMask), true);
                     }
                 }
             }
