@@ -82,6 +82,8 @@ namespace GalvoVel.Changes
             }
         }
 
+        private static float? singularityBaseForce;
+
         static void OnProcessSingularityBand(On.RoR2.GlobalEventManager.orig_ProcessHitEnemy orig, GlobalEventManager self, DamageInfo damageInfo, GameObject victim)
         {
             if (damageInfo.procCoefficient != 0f && !damageInfo.rejected && NetworkServer.active && damageInfo.attacker && damageInfo.procCoefficient > 0f)
@@ -119,7 +121,11 @@ namespace GalvoVel.Changes
                                         original.transform.localScale = new Vector3(radius / 15f, radius / 15f, radius / 15f);
                                         component.radius = radius;
                                         Log.Message(component.forceMagnitude);
-                                        component.forceMagnitude *= radius / 15;
+                                        if (singularityBaseForce == null)
+                                        {
+                                            singularityBaseForce = component.forceMagnitude;
+                                        }
+                                        component.forceMagnitude = singularityBaseForce.Value * radius / 15;
                                         myVariable.blastRadius = radius;
                                         myVariable.blastProcCoefficient = singularityProc.Value;
 
