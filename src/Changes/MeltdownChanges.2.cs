@@ -47,7 +47,7 @@ namespace GalvoVel.Changes
             MoveType after = MoveType.After;
             MoveType before = MoveType.Before;
 
-            if (c.TryGotoNext(after,
+            if (c.TryGotoNext(before,
                 x => x.MatchLdfld(typeof(VolatileThoriumBattery), "Damage")
                 ))
             {
@@ -74,7 +74,7 @@ namespace GalvoVel.Changes
                     damageCoefficient *= 100f;
                     return damageCoefficient;
                 });
-                if (c.TryGotoPrev(after,
+                if (c.TryGotoPrev(before,
                   x => x.MatchLdfld(typeof(VolatileThoriumBattery), "ChanceToProc")
                   ))
                 {
