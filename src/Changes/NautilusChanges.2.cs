@@ -96,7 +96,7 @@ namespace GalvoVel.Changes
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
         private static void AddWelliesBehaviour(On.RoR2.CharacterBody.orig_OnInventoryChanged orig, CharacterBody self)
         {
-            if (NetworkServer.active && welliesDef != null)
+            if ((NetworkServer.active || self.hasEffectiveAuthority) && welliesDef != null)
             {
                 self.AddItemBehavior<WelliesBehaviour>(self.inventory.GetItemCountEffective(welliesDef));
             }
