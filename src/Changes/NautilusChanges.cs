@@ -379,10 +379,10 @@ namespace GalvoVel.Changes
         public static void IL_RemoveOpticsMethod2(ILContext il)
         {
             ILCursor c = new ILCursor(il);
-            // Stops the method just before the first store to local 0, so nothing after that point
+            // Stops the method just after the first store to local 0, so nothing after that point
             // runs. If no such store exists, only an error is logged and the method is left
             // unchanged.
-            if (c.TryGotoNext(MoveType.AfterLabel, x => x.MatchStloc(0)))
+            if (c.TryGotoNext(MoveType.After, x => x.MatchStloc(0)))
             {
                 c.Emit(OpCodes.Ldloc_0);
                 c.Emit(OpCodes.Ret);
