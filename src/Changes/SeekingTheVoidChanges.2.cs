@@ -87,7 +87,7 @@ namespace GalvoVel.Changes
             private void CharacterBody_OnKilledOtherServer(On.RoR2.CharacterBody.orig_OnKilledOtherServer orig, CharacterBody self, DamageReport report)
             {
                 orig(self, report);
-                if (self.inventory && report.attackerBody)
+                if (self == body && self.inventory && report.attackerBody)
                 {
                     int brineCount = self.inventory.GetItemCountEffective(ToxicodendronBrineDef);
                     if (brineCount > 0)
@@ -139,7 +139,7 @@ namespace GalvoVel.Changes
             [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
             private void TriggerPoisonSpread(CharacterBody self, DamageReport report)
             {
-                int itemCount = self.inventory.GetItemCountEffective(TriggerEnemyDebuffs);
+                int itemCount = self.inventory.GetItemCountEffective(ToxicodendronBrineDef);
 
                 List<SplitDebuffInformation> toxicoOrbs = new List<SplitDebuffInformation>();
                 DamageInfo damageInformation = report.damageInfo;
@@ -191,7 +191,7 @@ namespace GalvoVel.Changes
                 if (damageInfo.attacker)
                 {
                     CharacterBody attackerCB = damageInfo.attacker.GetComponent<CharacterBody>();
-                    if (attackerCB && !attackerCB.HasBuff(SeekingTheVoid.ToxicodendronBrine.CrippleOnLargeHitCooldown))
+                    if (attackerCB && attackerCB == body && !attackerCB.HasBuff(SeekingTheVoid.ToxicodendronBrine.CrippleOnLargeHitCooldown))
                     {
                         Inventory inventory = attackerCB.inventory;
                         if (inventory)
