@@ -135,7 +135,7 @@ namespace GalvoVel.Changes
                 {
                     for (int i = 0; i < crucifixCount; i++)
                     {
-                        amount *= Main.crucifixHealReduction.Value;
+                        amount *= 1f - Main.crucifixHealReduction.Value;
                     }
                 }
             }
