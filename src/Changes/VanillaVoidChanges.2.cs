@@ -27,6 +27,7 @@ namespace GalvoVel.Changes
         private static ILHook cryoHook;
         private static Hook cryoConfigHook;
         private static ILHook lotusNovaHook;
+        private static bool lotusClapScaled;
         private static Hook burdenDeathHook, burdenExecuteHook;
         
         public static BuffDef DreadBuff;
@@ -363,7 +364,11 @@ namespace GalvoVel.Changes
                                 EffectComponent effectComponent = gameObject.GetComponent<EffectComponent>();
                                 effectComponent.applyScale = true;
                                 effectComponent.referencedObject = gameObject;
-                                gameObject.transform.localScale *= 4f;
+                                if (!lotusClapScaled)
+                                {
+                                    gameObject.transform.localScale *= 4f;
+                                    lotusClapScaled = true;
+                                }
                                 EffectManager.SimpleImpactEffect(gameObject, CrystalLotus.teleporterPos, new Vector3(0f, 0f, 0f), true);
 
                             }
@@ -373,6 +378,7 @@ namespace GalvoVel.Changes
                 }
                 orig(self, isCharging);
             });
+            c.Emit(OpCodes.Ret);
         }
 
 
@@ -572,7 +578,7 @@ namespace GalvoVel.Changes
                             if (damageInfo.attacker.GetComponent<OilController>())
                             {
                                 var projectileController = damageInfo.attacker.GetComponent<RoR2.Projectile.ProjectileController>();
-                                var attacker = projectileController.owner.GetComponent<CharacterMaster>();
+                                var attacker = projectileController && projectileController.owner ? projectileController.owner.GetComponent<CharacterBody>() : null;
                                 if (projectileController && attacker)
                                 {
                                     RoR2.StrengthenBurnUtils.CheckDotForUpgrade(attacker.inventory, ref inflictDotInfo);
