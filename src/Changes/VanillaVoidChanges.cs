@@ -38,6 +38,7 @@ namespace GalvoVel.Changes {
         static Hook cryoConfigHook;
 
         static ILHook lotusNovaHook;
+        static GameObject lotusClapEffect;
 
         static Hook burdenDeathHook;
         static Hook burdenExecuteHook;
@@ -417,11 +418,15 @@ namespace GalvoVel.Changes {
                                 // Loads the suppressor clap effect and spawns it, networked, at
                                 // the lotus item's recorded teleporter position.
                                 string effectPrefab = "RoR2/DLC1/VoidSuppressor/SuppressorClapEffect.prefab";
-                                GameObject effect = Addressables.LoadAssetAsync<GameObject>(effectPrefab).WaitForCompletion();
-                                EffectComponent effEffect = effect.GetComponent<EffectComponent>();
-                                effEffect.applyScale = true;
-                                effEffect.referencedObject = effect;
-                                effect.transform.localScale *= 4f;
+                                GameObject effect = lotusClapEffect;
+                                if (!effect) {
+                                    effect = Addressables.LoadAssetAsync<GameObject>(effectPrefab).WaitForCompletion();
+                                    lotusClapEffect = effect;
+                                    EffectComponent effEffect = effect.GetComponent<EffectComponent>();
+                                    effEffect.applyScale = true;
+                                    effEffect.referencedObject = effect;
+                                    effect.transform.localScale *= 4f;
+                                }
                                 EffectManager.SimpleImpactEffect(effect, vanillaVoid.Items.CrystalLotus.teleporterPos, new Vector3(0, 0, 0), true);
                             }
                         }
@@ -431,6 +436,7 @@ namespace GalvoVel.Changes {
                 // continues.
                 orig(self, isCharging);
             });
+            c.Emit(OpCodes.Ret);
         }
 
 
