@@ -154,7 +154,12 @@ namespace GalvoVel.Modules
 
             if (newObject.GetComponent<EffectComponent>() == null)
             {
-                newObject.AddComponent<EffectComponent>();
+                EffectComponent addedEffectComponent = newObject.AddComponent<EffectComponent>();
+                addedEffectComponent.applyScale = true;
+                addedEffectComponent.effectIndex = EffectIndex.Invalid;
+                addedEffectComponent.parentToReferencedTransform = parentToTransform;
+                addedEffectComponent.positionAtReferencedTransform = true;
+                addedEffectComponent.soundName = soundName;
             }
 
             if (newObject.GetComponent<VFXAttributes>() == null)
@@ -218,7 +223,11 @@ namespace GalvoVel.Modules
             foreach (ParticleSystem particleSystem in thingToColor.GetComponentsInChildren<ParticleSystem>())
             {
                 ParticleSystem.MainModule particleMain = particleSystem.main;
-                particleMain.startSize = new ParticleSystem.MinMaxCurve(particleMain.startSize.constant * widthMult);
+                ParticleSystem.MinMaxCurve startSize = particleMain.startSize;
+                startSize.constantMin *= widthMult;
+                startSize.constantMax *= widthMult;
+                startSize.curveMultiplier *= widthMult;
+                particleMain.startSize = startSize;
                 particleMain.startColor = new ParticleSystem.MinMaxGradient(color1);
 
                 ParticleSystem.TrailModule trails = particleSystem.trails;
