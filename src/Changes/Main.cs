@@ -1208,14 +1208,14 @@ namespace GalvoVel.Changes
                                     };
                                     // Attackers that carry an oil controller have their burn
                                     // upgrade checked against the inventory of the projectile
-                                    // owner's master. All other attackers use their own inventory.
+                                    // owner's body. All other attackers use their own inventory.
                                     if (damageInfo.attacker.GetComponent<OilController>())
                                     {
                                         ProjectileController projectileController = damageInfo.attacker.GetComponent<ProjectileController>();
-                                        CharacterMaster ownerMaster = projectileController.owner.GetComponent<CharacterMaster>();
-                                        if (projectileController && ownerMaster)
+                                        CharacterBody ownerBody = projectileController && projectileController.owner ? projectileController.owner.GetComponent<CharacterBody>() : null;
+                                        if (projectileController && ownerBody)
                                         {
-                                            StrengthenBurnUtils.CheckDotForUpgrade(ownerMaster.inventory, ref dotInfo);
+                                            StrengthenBurnUtils.CheckDotForUpgrade(ownerBody.inventory, ref dotInfo);
                                         }
                                     }
                                     else
@@ -1241,7 +1241,8 @@ namespace GalvoVel.Changes
         /// <summary>
         /// On the server, keeps one replacement behaviour per enabled item in step with its current
         /// count before the original runs. AddItemBehavior adds the component when the count is
-        /// positive and removes it at zero, so these behaviours exist only on the server.
+        /// positive and removes it at zero, so these behaviours exist only on the server, except
+        /// Alien Head's, which listens on the body's authority.
         /// </summary>
         private void AddNewItemBehaviours(On.RoR2.CharacterBody.orig_OnInventoryChanged orig, CharacterBody self)
         {
@@ -1275,10 +1276,6 @@ namespace GalvoVel.Changes
                 {
                     self.AddItemBehavior<NewBarrageOnBossBehaviour>(self.inventory.GetItemCountEffective(DLC2Content.Items.BarrageOnBoss));
                 }
-                if (Configs.LegendaryConfigs.alienEnable.Value)
-                {
-                    self.AddItemBehavior<NewAlienHeadBehaviour>(self.inventory.GetItemCountEffective(RoR2Content.Items.AlienHead));
-                }
                 if (Configs.LegendaryConfigs.maskEnable.Value)
                 {
                     self.AddItemBehavior<NewMaskBehaviour>(self.inventory.GetItemCountEffective(RoR2Content.Items.GhostOnKill));
@@ -1295,6 +1292,10 @@ namespace GalvoVel.Changes
                 {
                     self.AddItemBehavior<NewPlanulaBehaviour>(self.inventory.GetItemCountEffective(RoR2Content.Items.ParentEgg));
                 }
+            }
+            if (Configs.LegendaryConfigs.alienEnable.Value)
+            {
+                self.AddItemBehavior<NewAlienHeadBehaviour>(self.inventory.GetItemCountEffective(RoR2Content.Items.AlienHead));
             }
             orig(self);
         }
@@ -1634,6 +1635,10 @@ namespace GalvoVel.Changes
             private void Start()
             {
                 Stage.onStageStartGlobal += OnMaskStageStart;
+            }
+            private void OnDestroy()
+            {
+                Stage.onStageStartGlobal -= OnMaskStageStart;
             }
             /// <summary>
             /// Disabling the behaviour, for example when the item count drops to zero, kills every
@@ -2084,6 +2089,15 @@ namespace GalvoVel.Changes
                 CharacterMaster master = body.master;
                 prevMoney = master.money;
                 master.OnGoldCollected += CollectedMoney;
+                goldMaster = master;
+            }
+            private CharacterMaster goldMaster;
+            private void OnDestroy()
+            {
+                if (goldMaster)
+                {
+                    goldMaster.OnGoldCollected -= CollectedMoney;
+                }
             }
             private void CollectedMoney(float amount)
             {
