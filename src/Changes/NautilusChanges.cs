@@ -137,13 +137,13 @@ namespace GalvoVel.Changes
         private static ItemDef welliesDef = ItemInit.Wellies.ItemDef;
 
         /// <summary>
-        /// Server-only: the count is passed as the behaviour's stack, and this runs before the
-        /// original inventory handling. Clients never get a WelliesBehaviour from this hook.
+        /// On the server and on the body's authority: the count is passed as the behaviour's stack,
+        /// and this runs before the original inventory handling.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
         private static void AddWelliesBehaviour(On.RoR2.CharacterBody.orig_OnInventoryChanged orig, RoR2.CharacterBody self)
         {
-            if (NetworkServer.active && welliesDef != null)
+            if ((NetworkServer.active || self.hasEffectiveAuthority) && welliesDef != null)
             {
                 self.AddItemBehavior<WelliesBehaviour>(self.inventory.GetItemCountEffective(welliesDef));
             }

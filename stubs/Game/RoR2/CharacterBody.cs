@@ -244,6 +244,9 @@ namespace RoR2
         /// <summary>Whether this body is the local player's (on a single-player host, any player's body).</summary>
         public bool localPlayerAuthority => isPlayerControlled;
 
+        /// <summary>Whether this peer moves the body; the host, the only peer here, moves every body.</summary>
+        public bool hasEffectiveAuthority => true;
+
         public bool hasCloakBuff => HasBuff(RoR2Content.Buffs.Cloak);
 
         public bool outOfCombat => outOfCombatStopwatch >= outOfCombatDelay;
