@@ -130,9 +130,9 @@ namespace GalvoVel.Changes {
 				// after the game has processed the kill.
 				orig(self, report);
 
-				// self is the killer; attackerBody must exist because its skills are recharged
-				// below.
-				if (self.inventory && report.attackerBody) {
+				// self is the killer, and only its own behaviour handles the kill; attackerBody
+				// must exist because its skills are recharged below.
+				if (self == body && self.inventory && report.attackerBody) {
 					var count = self.inventory.GetItemCountEffective(ToxicodendronBrineDef);
 					if (count > 0) {
 						// The victim's buff list is checked at death, so only enemies still
@@ -267,9 +267,9 @@ namespace GalvoVel.Changes {
 				if (damageInfo.attacker) {
 					var body = damageInfo.attacker.GetComponent<CharacterBody>();
 					
-					// The CrippleOnLargeHitCooldown buff on the attacker acts as the gate, and no
-					// poison is applied while it is present.
-					if (body && !body.HasBuff(CrippleOnLargeHitCooldown)) {
+					// Only the attacker's own behaviour handles the hit. The CrippleOnLargeHitCooldown
+					// buff on the attacker acts as the gate, and no poison is applied while it is present.
+					if (body && body == base.body && !body.HasBuff(CrippleOnLargeHitCooldown)) {
 						var component = body.inventory;
 						if (component) {
 							// The ratio of hit damage to base damage. A base of 12 and a hit of 48

@@ -55,6 +55,7 @@ namespace GalvoVel.Tests
             Game.Start("acanthi.seekingthevoid");
             CharacterBody attacker = Game.Body();
             attacker.inventory.GiveItem(ToxicodendronBrine.ToxicodendronBrineDef);
+            Game.Body().inventory.GiveItem(ToxicodendronBrine.ToxicodendronBrineDef); // an ally holds one too
             CharacterBody victim = Game.Body(TeamIndex.Monster);
             var hit = new DamageInfo { attacker = attacker.gameObject, damage = attacker.damage * 4f, procCoefficient = 1f };
 
@@ -63,13 +64,16 @@ namespace GalvoVel.Tests
 
             Assert.True(victim.HasBuff(RoR2Content.Buffs.Poisoned));
 
-            // Killed while poisoned, the victim spreads the poison to two enemies within 25 m for one brine.
+            // Killed while poisoned, the victim spreads the poison to two enemies within 25 m for one brine,
+            // and the killer's four skill slots (here one skill) each recharge by the brine's share once.
             SkillLocator skills = attacker.skillLocator;
             skills.primary = skills.secondary = skills.utility = skills.special = attacker.gameObject.AddComponent<GenericSkill>();
+            skills.primary.baseRechargeInterval = 10f;
             CharacterBody[] near = { Enemy(new Vector3(22f, 0f, 500f)), Enemy(new Vector3(0f, 22f, 500f)) };
             victim.transform.position = new Vector3(0f, 0f, 500f);
             victim.healthComponent.TakeDamage(new DamageInfo { attacker = attacker.gameObject, damage = victim.healthComponent.fullCombinedHealth });
             Assert.All(near, enemy => Assert.True(enemy.HasBuff(RoR2Content.Buffs.Poisoned)));
+            Assert.Equal(4 * 10f * Configs.VoidConfigs.toxicoRecharge.Value, skills.primary.rechargeStopwatch, 3);
         }
 
         private static CharacterBody Enemy(Vector3 position)
