@@ -146,8 +146,8 @@ namespace GalvoVel.Modules
         }
         /// <summary>
         /// Returns null if the asset cannot be loaded. Otherwise it returns a clone with
-        /// EffectComponent and VFXAttributes ensured, optionally recoloured, and already registered
-        /// through CreateEffectFromObject.
+        /// VFXAttributes ensured, optionally recoloured, and already registered through
+        /// CreateEffectFromObject, which adds the EffectComponent where the asset has none.
         /// </summary>
         private static GameObject CloneObject(string originalObjectName, string newObjectName, Color color1, Color color2, float scaleMult = 1f, float colorTemp = 0f, bool colorMesh = true, string soundName = "", bool parentToTransform = false, bool recolor = true, bool overrideEffect = false)
         {
@@ -163,10 +163,6 @@ namespace GalvoVel.Modules
 
             // The false argument asks PrefabAPI not to register the clone as a network prefab.
             GameObject clonedObject = PrefabAPI.InstantiateClone(originalObject, newObjectName, false);
-            if (clonedObject.GetComponent<EffectComponent>() == null)
-            {
-                clonedObject.AddComponent<EffectComponent>();
-            }
             if (clonedObject.GetComponent<VFXAttributes>() == null)
             {
                 clonedObject.AddComponent<VFXAttributes>();
@@ -257,9 +253,13 @@ namespace GalvoVel.Modules
                 // particle.main is a struct that forwards writes to the particle system, so
                 // assigning its properties changes the system without any reassignment.
                 ParticleSystem.MainModule particleMain = particle.main;
-                // This replaces any curve or range with one constant. For example, a constant of 2
-                // with a scale of 0.6 becomes 1.2.
-                particleMain.startSize = new ParticleSystem.MinMaxCurve(particleMain.startSize.constant * widthMult);
+                // Scales a constant, a range or a curve alike. For example, a constant of 2 with a
+                // scale of 0.6 becomes 1.2.
+                ParticleSystem.MinMaxCurve startSize = particleMain.startSize;
+                startSize.constantMin *= widthMult;
+                startSize.constantMax *= widthMult;
+                startSize.curveMultiplier *= widthMult;
+                particleMain.startSize = startSize;
                 // Particles start in flat color1. color2 is used only for the trail gradients and
                 // the _TintColor property.
                 particleMain.startColor = new ParticleSystem.MinMaxGradient(color1);
@@ -352,8 +352,9 @@ namespace GalvoVel.Modules
         }
 
         /// <summary>
-        /// When reached from CloneObject, both VFXAttributes and EffectComponent already exist, so
-        /// only overrideEffect decides whether sound, scale and positioning are written.
+        /// When reached from CloneObject, VFXAttributes already exists, and for an asset with its
+        /// own EffectComponent only overrideEffect decides whether sound, scale and positioning
+        /// are written.
         /// </summary>
         internal static void CreateEffectFromObject(GameObject newEffect, string soundName, bool parentToTransform, bool overrideEffect)
         {

@@ -38,11 +38,21 @@ namespace UnityEngine
 
         public void Play() => isPlaying = true;
 
+        /// <summary>A size: a constant, a range between two constants, or a curve scaled by a multiplier.</summary>
         public struct MinMaxCurve
         {
-            public MinMaxCurve(float constant) => this.constant = constant;
+            public MinMaxCurve(float constant)
+            {
+                constantMin = constant;
+                constantMax = constant;
+                curveMultiplier = 1f;
+            }
 
-            public float constant { get; }
+            public float constantMin { get; set; }
+
+            public float constantMax { get; set; }
+
+            public float curveMultiplier { get; set; }
         }
 
         public struct MinMaxGradient
