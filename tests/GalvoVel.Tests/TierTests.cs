@@ -11,7 +11,7 @@ using static GalvoVel.Changes.Configs;
 namespace GalvoVel.Tests
 {
     /// <summary>
-    /// Jobs 11-18: each tier of BaseItemChanges, started through the host with default settings, registers an
+    /// Each tier of BaseItemChanges, started through the host with default settings, registers an
     /// item's text built from its settings, and one of its hooks changes what the stand-in game does.
     /// </summary>
     public class TierTests
