@@ -721,8 +721,7 @@ namespace GalvoVel.Changes
             {
                 amount *= 3f;
             }
-            float healed = orig(self, amount, procChainMask, nonRegen);
-            return healed;
+            return orig(self, amount, procChainMask, nonRegen);
         }
         /// <summary>
         /// Runs before the original SendHeal and turns healing on an aegis holder into barrier. A
@@ -775,8 +774,8 @@ namespace GalvoVel.Changes
             if (self.body && self.body.inventory)
             {
                 Inventory inventory = self.body.inventory;
-                int count = inventory.GetItemCountEffective(DLC1Content.Items.MinorConstructOnKill);
-                if (Configs.BossConfigs.nucleusEnable.Value && count > 0)
+                int nucleusCount = inventory.GetItemCountEffective(DLC1Content.Items.MinorConstructOnKill);
+                if (Configs.BossConfigs.nucleusEnable.Value && nucleusCount > 0)
                 {
                     // Progress per call is the barrier amount as a share of full combined health,
                     // scaled by 100 / nucleusConstruct and by the stacking divisor. With
@@ -877,7 +876,7 @@ namespace GalvoVel.Changes
                         MasterSummon masterSummon = new MasterSummon();
                         // The summon ignores the team member limit, so constructs can always be
                         // added. The item counts given before spawning use the summoner's current
-                        // nucleus count, captured in count.
+                        // nucleus count, captured in nucleusCount.
                         masterSummon.masterPrefab = constructMasterPrefab.gameObject;
                         masterSummon.ignoreTeamMemberLimit = true;
                         masterSummon.position = positions[index];
@@ -891,9 +890,9 @@ namespace GalvoVel.Changes
                                 Inventory constructInventory = master.inventory;
                                 if (constructInventory)
                                 {
-                                    int healthBoost = Utils.GetStackedStatsInt(Configs.BossConfigs.nucleusConstructHealth.Value, Configs.BossConfigs.nucleusConstructHealthStack.Value, count);
+                                    int healthBoost = Utils.GetStackedStatsInt(Configs.BossConfigs.nucleusConstructHealth.Value, Configs.BossConfigs.nucleusConstructHealthStack.Value, nucleusCount);
                                     constructInventory.GiveItemPermanent(RoR2Content.Items.BoostHp, healthBoost);
-                                    int speedBoost = Utils.GetStackedStatsInt(Configs.BossConfigs.nucleusConstructSpeed.Value, Configs.BossConfigs.nucleusConstructSpeedStack.Value, count);
+                                    int speedBoost = Utils.GetStackedStatsInt(Configs.BossConfigs.nucleusConstructSpeed.Value, Configs.BossConfigs.nucleusConstructSpeedStack.Value, nucleusCount);
                                     constructInventory.GiveItemPermanent(RoR2Content.Items.BoostAttackSpeed, speedBoost);
                                     // Decay uses the rounded construct duration config, the
                                     // lifetime that the item text gives the constructs.
@@ -1195,12 +1194,11 @@ namespace GalvoVel.Changes
                                 // The counter is cleared and the cooldown starts.
                                 if (attackerBody.GetBuffCount(Buffs.IgnitionHitBuff) >= Configs.UncommonConfigs.ignitionHits.Value)
                                 {
-                                    float burnDamage = Configs.UncommonConfigs.ignitionBurnDamage.Value;
                                     InflictDotInfo dotInfo = new InflictDotInfo
                                     {
                                         attackerObject = damageInfo.attacker,
                                         victimObject = victim,
-                                        totalDamage = burnDamage * attackerBody.damage,
+                                        totalDamage = Configs.UncommonConfigs.ignitionBurnDamage.Value * attackerBody.damage,
                                         damageMultiplier = 1f,
                                         dotIndex = DotController.DotIndex.Burn,
                                         maxStacksFromAttacker = uint.MaxValue,
@@ -1433,8 +1431,8 @@ namespace GalvoVel.Changes
                 // The interval is planulaInterval divided by a stacking divisor. It is recomputed
                 // at start and after each new stack, so a change in item count affects the next
                 // wait.
-                float speed = 1f / Utils.ConvertReductionIntoStackingDivision(Configs.BossConfigs.planulaIntervalStack.Value, stack);
-                interval = Configs.BossConfigs.planulaInterval.Value * speed;
+                float intervalScale = 1f / Utils.ConvertReductionIntoStackingDivision(Configs.BossConfigs.planulaIntervalStack.Value, stack);
+                interval = Configs.BossConfigs.planulaInterval.Value * intervalScale;
             }
         }
         /// <summary>
@@ -1510,12 +1508,12 @@ namespace GalvoVel.Changes
                     // The refund is the used skill's final recharge interval times the stacked
                     // fraction. An 8-second skill with a fraction of 0.1 gives each other skill
                     // 0.8 seconds.
-                    float num = genericSkill.finalRechargeInterval * Utils.GetStackedStats(Configs.LegendaryConfigs.alienRecharge.Value, Configs.LegendaryConfigs.alienRechargeStack.Value, stack);
+                    float rechargeAmount = genericSkill.finalRechargeInterval * Utils.GetStackedStats(Configs.LegendaryConfigs.alienRecharge.Value, Configs.LegendaryConfigs.alienRechargeStack.Value, stack);
 
-                    if (body.skillLocator.primary && genericSkill != body.skillLocator.primary) body.skillLocator.primary.RunRecharge(num);
-                    if (body.skillLocator.secondary && genericSkill != body.skillLocator.secondary) body.skillLocator.secondary.RunRecharge(num);
-                    if (body.skillLocator.utility && genericSkill != body.skillLocator.utility) body.skillLocator.utility.RunRecharge(num);
-                    if (body.skillLocator.special && genericSkill != body.skillLocator.special) body.skillLocator.special.RunRecharge(num);
+                    if (body.skillLocator.primary && genericSkill != body.skillLocator.primary) body.skillLocator.primary.RunRecharge(rechargeAmount);
+                    if (body.skillLocator.secondary && genericSkill != body.skillLocator.secondary) body.skillLocator.secondary.RunRecharge(rechargeAmount);
+                    if (body.skillLocator.utility && genericSkill != body.skillLocator.utility) body.skillLocator.utility.RunRecharge(rechargeAmount);
+                    if (body.skillLocator.special && genericSkill != body.skillLocator.special) body.skillLocator.special.RunRecharge(rechargeAmount);
                 }
             }
         }
@@ -1570,11 +1568,11 @@ namespace GalvoVel.Changes
                 sphereSearch.RefreshCandidates();
                 // The mask contains only the holder's own team, so the 45-unit pulse energizes
                 // allies, the holder included.
-                TeamMask enemyTeams = new TeamMask();
-                enemyTeams.AddTeam(body.teamComponent.teamIndex);
+                TeamMask allyTeams = new TeamMask();
+                allyTeams.AddTeam(body.teamComponent.teamIndex);
                 sphereSearch.FilterCandidatesByDistinctHurtBoxEntities();
                 sphereSearch.OrderCandidatesByDistance();
-                sphereSearch.FilterCandidatesByHurtBoxTeam(enemyTeams);
+                sphereSearch.FilterCandidatesByHurtBoxTeam(allyTeams);
                 sphereSearch.GetHurtBoxes(hurtBoxes);
                 sphereSearch.ClearCandidates();
                 foreach (HurtBox hurtBox in hurtBoxes)
@@ -1696,7 +1694,7 @@ namespace GalvoVel.Changes
                     {
                         return;
                     }
-                    bool flight = targetBody.isFlying;
+                    bool isFlying = targetBody.isFlying;
                     bool isBoss = targetBody.isBoss;
                     GameObject bodyPrefab = BodyCatalog.FindBodyPrefab(targetBody);
                     if (!bodyPrefab)
@@ -1707,16 +1705,16 @@ namespace GalvoVel.Changes
                     if (isBoss)
                     {
                         bodyPrefab = RoR2Content.BodyPrefabs.GreaterWispBody.gameObject;
-                        flight = true;
+                        isFlying = true;
                     }
                     // Uses the first AI master whose body prefab matches. A body with no matching
                     // master cannot be copied.
-                    CharacterMaster victimMaster = MasterCatalog.allAiMasters.FirstOrDefault<CharacterMaster>((CharacterMaster master) => master.bodyPrefab == bodyPrefab);
-                    if (!victimMaster)
+                    CharacterMaster ghostMasterPrefab = MasterCatalog.allAiMasters.FirstOrDefault<CharacterMaster>((CharacterMaster master) => master.bodyPrefab == bodyPrefab);
+                    if (!ghostMasterPrefab)
                     {
                         return;
                     }
-                    List<Vector3> list = new List<Vector3>();
+                    List<Vector3> spawnPositions = new List<Vector3>();
                     if (!SceneInfo.instance)
                     {
                         return;
@@ -1724,7 +1722,7 @@ namespace GalvoVel.Changes
                     // Flying bodies are placed on air nodes and others on ground nodes. The hull
                     // mask matches the attacker's size class so large ghosts only get nodes they
                     // fit on.
-                    NodeGraph nodeGraph = flight ? SceneInfo.instance.airNodes : SceneInfo.instance.groundNodes;
+                    NodeGraph nodeGraph = isFlying ? SceneInfo.instance.airNodes : SceneInfo.instance.groundNodes;
                     if (nodeGraph == null)
                     {
                         Debug.LogWarning("No nodes available!");
@@ -1744,21 +1742,21 @@ namespace GalvoVel.Changes
                     List<NodeGraph.NodeIndex> nodesInRange = nodeGraph.FindNodesInRange(body.corePosition, body.radius + 7.5f, body.radius + 40f, hullMask);
                     foreach (NodeGraph.NodeIndex nodeIndex in nodesInRange)
                     {
-                        Vector3 item;
-                        if (nodeGraph.GetNodePosition(nodeIndex, out item))
+                        Vector3 nodePosition;
+                        if (nodeGraph.GetNodePosition(nodeIndex, out nodePosition))
                         {
-                            list.Add(item);
+                            spawnPositions.Add(nodePosition);
                         }
                     }
-                    if (list.Count > 0)
+                    if (spawnPositions.Count > 0)
                     {
-                        Util.ShuffleList<Vector3>(list);
+                        Util.ShuffleList<Vector3>(spawnPositions);
                         MasterSummon masterSummon = new MasterSummon();
-                        masterSummon.masterPrefab = victimMaster.gameObject;
+                        masterSummon.masterPrefab = ghostMasterPrefab.gameObject;
                         masterSummon.ignoreTeamMemberLimit = false;
-                        masterSummon.position = list[0];
-                        CharacterDirection component = targetBody.GetComponent<CharacterDirection>();
-                        masterSummon.rotation = (component != null) ? Quaternion.Euler(0f, component.yaw, 0f) : targetBody.transform.rotation;
+                        masterSummon.position = spawnPositions[0];
+                        CharacterDirection characterDirection = targetBody.GetComponent<CharacterDirection>();
+                        masterSummon.rotation = (characterDirection != null) ? Quaternion.Euler(0f, characterDirection.yaw, 0f) : targetBody.transform.rotation;
                         masterSummon.summonerBodyObject = (body != null) ? body.gameObject : null;
                         // The ghost copies the attacker's inventory and then receives the Ghost
                         // item, extra damage items, and decay stacks equal to the rounded
@@ -1774,23 +1772,23 @@ namespace GalvoVel.Changes
                                 if (inventory)
                                 {
                                     inventory.GiveItemPermanent(RoR2Content.Items.Ghost, 1);
-                                    int itemcount = Utils.GetStackedStatsInt(Configs.LegendaryConfigs.maskDamage.Value, Configs.LegendaryConfigs.maskDamageStack.Value, stack);
-                                    inventory.GiveItemPermanent(RoR2Content.Items.BoostDamage, itemcount);
+                                    int damageBoost = Utils.GetStackedStatsInt(Configs.LegendaryConfigs.maskDamage.Value, Configs.LegendaryConfigs.maskDamageStack.Value, stack);
+                                    inventory.GiveItemPermanent(RoR2Content.Items.BoostDamage, damageBoost);
                                     inventory.GiveItemPermanent(RoR2Content.Items.HealthDecay, Mathf.RoundToInt(Configs.LegendaryConfigs.maskDuration.Value));
                                 }
                             }
                         };
-                        CharacterMaster res = masterSummon.Perform();
-                        if (!res)
+                        CharacterMaster newGhostMaster = masterSummon.Perform();
+                        if (!newGhostMaster)
                         {
                             return;
                         }
-                        CharacterBody resBody = res.GetBody();
-                        if (resBody)
+                        CharacterBody newGhostBody = newGhostMaster.GetBody();
+                        if (newGhostBody)
                         {
                             // Every state machine starts directly in its main state, so the ghost
                             // acts as soon as it spawns.
-                            foreach (EntityStateMachine entityStateMachine in resBody.GetComponents<EntityStateMachine>())
+                            foreach (EntityStateMachine entityStateMachine in newGhostBody.GetComponents<EntityStateMachine>())
                             {
                                 entityStateMachine.initialStateType = entityStateMachine.mainStateType;
                             }
@@ -1818,7 +1816,7 @@ namespace GalvoVel.Changes
                             }
                             // The new ghost is added to the list after the damage pass, so it
                             // never damages itself.
-                            ghostBodies.Add(resBody);
+                            ghostBodies.Add(newGhostBody);
                         }
                     }
                 }
@@ -1846,8 +1844,7 @@ namespace GalvoVel.Changes
                     {
                         genericSkill.ApplyAmmoPack();
                     }
-                    int prev = base.body.GetBuffCount(Buffs.SpareAmmunition.buffIndex) - 1;
-                    base.body.SetBuffCount(Buffs.SpareAmmunition.buffIndex, prev);
+                    base.body.SetBuffCount(Buffs.SpareAmmunition.buffIndex, base.body.GetBuffCount(Buffs.SpareAmmunition.buffIndex) - 1);
                 }
             }
         }
@@ -1875,8 +1872,7 @@ namespace GalvoVel.Changes
                     {
                         genericSkill.ApplyAmmoPack();
                     }
-                    int prev = base.body.GetBuffCount(Buffs.SpareAmmunition.buffIndex) - 1;
-                    base.body.SetBuffCount(Buffs.SpareAmmunition.buffIndex, prev);
+                    base.body.SetBuffCount(Buffs.SpareAmmunition.buffIndex, base.body.GetBuffCount(Buffs.SpareAmmunition.buffIndex) - 1);
                 }
             }
         }
@@ -1929,8 +1925,7 @@ namespace GalvoVel.Changes
                         body.StartCoroutine(StartCooldown());
                     }
 
-                    float barrierAdded = body.maxHealth * Configs.UncommonConfigs.transmitterBarrier.Value;
-                    body.healthComponent.AddBarrier(barrierAdded);
+                    body.healthComponent.AddBarrier(body.maxHealth * Configs.UncommonConfigs.transmitterBarrier.Value);
 
                     // Barrier scales with max health, and 0.2 seconds of invincibility cover the
                     // moment of activation.
@@ -2108,7 +2103,7 @@ namespace GalvoVel.Changes
                 // Money minus this frame's pickups is compared with last frame's money, and any
                 // drop counts as spending. With 100 before, 10 collected and 20 spent, the current
                 // money is 90. The adjusted value of 80 shows the 20 spent.
-                uint currMoney = (uint)(((float)body.master.money) - gainedMoney);
+                uint currMoney = (uint)(body.master.money - gainedMoney);
                 if (currMoney < prevMoney)
                 {
                     UpdateExtraMissileMoneyCount(prevMoney - currMoney);
@@ -2145,14 +2140,14 @@ namespace GalvoVel.Changes
             {
                 totalMoney += amount;
 
-                uint num = (uint)Run.instance.GetDifficultyScaledCost(Configs.LegendaryConfigs.warbondsGoldCost.Value);
-                while (totalMoney >= num && body.GetBuffCount(DLC2Content.Buffs.ExtraBossMissile) < maxBuffCount)
+                uint missileCost = (uint)Run.instance.GetDifficultyScaledCost(Configs.LegendaryConfigs.warbondsGoldCost.Value);
+                while (totalMoney >= missileCost && body.GetBuffCount(DLC2Content.Buffs.ExtraBossMissile) < maxBuffCount)
                 {
                     for (int i = 0; i < stack; i++)
                     {   
                         body.AddBuff(DLC2Content.Buffs.ExtraBossMissile.buffIndex);
                     }
-                    totalMoney -= num;
+                    totalMoney -= missileCost;
                 }
             }
             /// <summary>
@@ -2161,11 +2156,11 @@ namespace GalvoVel.Changes
             /// </summary>
             private Vector3 MoveTargetToGround(Vector3 target)
             {
-                int num = Physics.RaycastNonAlloc(target, traceDirection, hits, 350f, missileCollisionMask, QueryTriggerInteraction.Ignore);
-                if (num > 0)
+                int hitCount = Physics.RaycastNonAlloc(target, traceDirection, hits, 350f, missileCollisionMask, QueryTriggerInteraction.Ignore);
+                if (hitCount > 0)
                 {
                     Vector3 result = hits[0].point;
-                    for (int i = 1; i < num; i++)
+                    for (int i = 1; i < hitCount; i++)
                     {
                         if (result.y < hits[i].point.y)
                         {
@@ -2186,15 +2181,15 @@ namespace GalvoVel.Changes
                 {
                     characterBody = body;
                 }
-                int itemCountEffective = body.inventory ? body.inventory.GetItemCountEffective(DLC1Content.Items.MoreMissile) : 0;
+                int icbmCount = body.inventory ? body.inventory.GetItemCountEffective(DLC1Content.Items.MoreMissile) : 0;
                 // Damage is the holder's damage times the stacked war bonds factor. Max distance
                 // stops the missile 4 units short of the origin height.
-                float damageMult = body.damage * Utils.GetStackedStats(Configs.LegendaryConfigs.warbondsDamage.Value, Configs.LegendaryConfigs.warbondsDamageStack.Value, stack);
+                float missileDamage = body.damage * Utils.GetStackedStats(Configs.LegendaryConfigs.warbondsDamage.Value, Configs.LegendaryConfigs.warbondsDamageStack.Value, stack);
                 float adjustedDistance = MissileOriginHeight - 4f;
-                Component[] list = missilePrefab.GetComponentsInChildren(typeof(Component));
-                foreach (var jeff in list)
+                Component[] components = missilePrefab.GetComponentsInChildren(typeof(Component));
+                foreach (var component in components)
                 {
-                    Log.Message(jeff);
+                    Log.Message(component);
                 }
                 FireProjectileInfo fireProjectileInfo = new FireProjectileInfo
                 {
@@ -2203,13 +2198,13 @@ namespace GalvoVel.Changes
                     position = characterBody.gameObject.transform.position + heightOffset,
                     projectilePrefab = missilePrefab,
                     rotation = Util.QuaternionSafeLookRotation(Vector3.down),
-                    damage = damageMult,
+                    damage = missileDamage,
                     maxDistance = adjustedDistance
                 };
                 ProjectileManager.instance.FireProjectile(fireProjectileInfo);
                 // Holding the extra-missile item fires a second missile along the same path at
                 // half damage.
-                if (itemCountEffective > 0)
+                if (icbmCount > 0)
                 {
                     fireProjectileInfo.damage *= 0.5f;
                     fireProjectileInfo.position = characterBody.gameObject.transform.position + heightOffset;
@@ -2223,8 +2218,8 @@ namespace GalvoVel.Changes
             private Vector3 CalculateHitPosition(GameObject target)
             {
                 Vector3 position = MoveTargetToGround(target.transform.position);
-                Vector2 vector = UnityEngine.Random.insideUnitCircle.normalized;
-                return position + new Vector3(vector.x, 0f, vector.y);
+                Vector2 direction = UnityEngine.Random.insideUnitCircle.normalized;
+                return position + new Vector3(direction.x, 0f, direction.y);
             }
             #endregion
         }
@@ -2254,12 +2249,12 @@ namespace GalvoVel.Changes
                     {
                         stopwatch = 0f;
                         interval = Configs.LegendaryConfigs.icbmCooldown.Value / Utils.ConvertReductionIntoStackingDivision(Configs.LegendaryConfigs.icbmCooldownStack.Value, stack);
-                        float damage = Utils.GetStackedStats(Configs.LegendaryConfigs.icbmDamage.Value, Configs.LegendaryConfigs.icbmDamageStack.Value, stack);
+                        float damageCoefficient = Utils.GetStackedStats(Configs.LegendaryConfigs.icbmDamage.Value, Configs.LegendaryConfigs.icbmDamageStack.Value, stack);
                         // The crit chance uses the holder's crit stat with its master's luck.
                         // Damage is the holder's damage times the stacked factor.
                         bool isCrit = Util.CheckRoll(body.crit, body.master);
 
-                        MissileUtils.FireMissile(body.corePosition, body, (default), null, body.damage * damage, isCrit, projectilePrefab, DamageColorIndex.Item, false);
+                        MissileUtils.FireMissile(body.corePosition, body, (default), null, body.damage * damageCoefficient, isCrit, projectilePrefab, DamageColorIndex.Item, false);
                     }
                 }
             }
@@ -2314,7 +2309,7 @@ namespace GalvoVel.Changes
             }
             private void FixedUpdate()
             {
-                int num = 0;
+                int icicleCount = 0;
                 if (this.icicleAura != null)
                 {
                     // The base radius is reduced by the stacked per-icicle radius, so with one
@@ -2322,16 +2317,16 @@ namespace GalvoVel.Changes
                     // tick, so config and stack changes take effect at once.
                     this.icicleAura.icicleBaseRadius = Configs.LegendaryConfigs.frostRadius.Value - Utils.GetStackedStats(Configs.LegendaryConfigs.frostRadiusScale.Value, Configs.LegendaryConfigs.frostRadiusScaleStack.Value, stack);
                     this.icicleAura.icicleRadiusPerIcicle = Utils.GetStackedStats(Configs.LegendaryConfigs.frostRadiusScale.Value, Configs.LegendaryConfigs.frostRadiusScaleStack.Value, stack);
-                    num = this.icicleAura.finalIcicleCount;
+                    icicleCount = this.icicleAura.finalIcicleCount;
                 }
-                if (num > 0)
+                if (icicleCount > 0)
                 {
                     // The buff fills by 100 over frostDuration seconds while any icicle exists, is
                     // capped at 100, and drops straight to 0 once none remain.
                     buffCount = Mathf.Min(100f, buffCount + (100f * (Time.fixedDeltaTime / Configs.LegendaryConfigs.frostDuration.Value)));
-                    if ((bool)body) body.SetBuffCount(Buffs.IcicleBuff.buffIndex, (int)Math.Floor(buffCount));
+                    if (body) body.SetBuffCount(Buffs.IcicleBuff.buffIndex, (int)Math.Floor(buffCount));
                 }
-                else if (buffCount > 0 && (bool)body)
+                else if (buffCount > 0 && body)
                 {
                     buffCount = 0;
                     body.SetBuffCount(Buffs.IcicleBuff.buffIndex, 0);
@@ -2343,7 +2338,7 @@ namespace GalvoVel.Changes
                     // In combat, the first icicle arrives after the stacked frostTimer and later
                     // ones every second. Each is added with lifetime 100. A new icicle needs an
                     // existing one, or combat less than 1 second old.
-                    if (this.stopwatch >= this.interval && (num > 0 || this.body.outOfCombatStopwatch < 1f))
+                    if (this.stopwatch >= this.interval && (icicleCount > 0 || this.body.outOfCombatStopwatch < 1f))
                     {
                         this.stopwatch = 0f;
                         this.interval = 1f;
