@@ -46,16 +46,14 @@ namespace GalvoVel.Modules
             // overrideEffect rewrites the stock EffectComponent so that this sound, scaling and
             // positioning apply. Because colorTemp is 0, colour temperature is switched off on
             // every light.
-            GameObject teamWarCry = CloneObject(RoR2BepInExPack.GameAssetPathsBetter.RoR2_Base_TeamWarCry.TeamWarCryActivation_prefab, "BraleriaBeaconPulseEffect", Color.yellow, Color.yellow, 1.5f, 0, true, "Play_GG_StageEvent_AccessCodes_CorrectActivation", overrideEffect: true);
-            return teamWarCry;
+            return CloneObject(RoR2BepInExPack.GameAssetPathsBetter.RoR2_Base_TeamWarCry.TeamWarCryActivation_prefab, "BraleriaBeaconPulseEffect", Color.yellow, Color.yellow, 1.5f, 0, true, "Play_GG_StageEvent_AccessCodes_CorrectActivation", overrideEffect: true);
         }
 
         private static GameObject CreateGestureEffect()
         {
             // A scale of 0.6 shrinks particle start sizes, line widths and light transforms to 60
             // percent of their stock values.
-            GameObject failGesture = CloneObject(RoR2BepInExPack.GameAssetPathsBetter.RoR2_Base_DeathProjectile.DeathProjectileTickEffect_prefab, "BraleriaGestureFailEffect", new Color(0f, 0f, 1f, 1f), new Color(0f, 0f, 1f, 1f), 0.6f, 0.0f, true, "Play_ui_artifact_delusion_failure", overrideEffect: true);
-            return failGesture;
+            return CloneObject(RoR2BepInExPack.GameAssetPathsBetter.RoR2_Base_DeathProjectile.DeathProjectileTickEffect_prefab, "BraleriaGestureFailEffect", new Color(0f, 0f, 1f, 1f), new Color(0f, 0f, 1f, 1f), 0.6f, 0.0f, true, "Play_ui_artifact_delusion_failure", overrideEffect: true);
         }
 
         private static GameObject CreateTransmitterEffect()
@@ -63,8 +61,7 @@ namespace GalvoVel.Modules
             // colorMesh false leaves mesh materials untouched. colorTemp 50 is above zero, so
             // every light gets colorTemperature 50 with useColorTemperature enabled. No override
             // is set, so the stock EffectComponent keeps its own sound and settings.
-            GameObject transmitter = CloneObject("RoR2/DLC3/Items/ShieldBooster/ShieldEMPPulseEffectVoid.prefab", "BraleriaUnstableTransmitterPulse", new Color(1f, 0.2f, 0f, 1f), new Color(1f, 0.3f, 0f, 1f), 1f, 50, false);
-            return transmitter;
+            return CloneObject("RoR2/DLC3/Items/ShieldBooster/ShieldEMPPulseEffectVoid.prefab", "BraleriaUnstableTransmitterPulse", new Color(1f, 0.2f, 0f, 1f), new Color(1f, 0.3f, 0f, 1f), 1f, 50, false);
         }
 
 
@@ -77,14 +74,14 @@ namespace GalvoVel.Modules
 
             // The array is fetched once before the loop, so destroying objects inside the loop
             // does not change which entries are iterated.
-            foreach (Transform s in scopeCrit.GetComponentsInChildren<Transform>())
+            foreach (Transform childTransform in scopeCrit.GetComponentsInChildren<Transform>())
             {
                 // Transform.ToString includes the object's name, so this matches any descendant
                 // whose name contains "Splatter". DestroyImmediate removes it at once, before the
                 // prefab is returned.
-                if (s.ToString().Contains("Splatter"))
+                if (childTransform.ToString().Contains("Splatter"))
                 {
-                    GameObject.DestroyImmediate(s.gameObject);
+                    GameObject.DestroyImmediate(childTransform.gameObject);
                 }
             }
             return scopeCrit;
@@ -94,8 +91,7 @@ namespace GalvoVel.Modules
         {
             // Everything after the colours is left at its default: scale 1 leaves sizes alone,
             // with no sound and no override.
-            GameObject discCharge = CloneObject(RoR2BepInExPack.GameAssetPathsBetter.RoR2_DLC3_Items_ShockDamageAura.ShockDamageAuraPulse_prefab, "BraleriaResonanceDiscCharge", new Color(0.9f, 0f, 0.6f, 1f), new Color(0.9f, 0f, 0.8f, 1f));
-            return discCharge;
+            return CloneObject(RoR2BepInExPack.GameAssetPathsBetter.RoR2_DLC3_Items_ShockDamageAura.ShockDamageAuraPulse_prefab, "BraleriaResonanceDiscCharge", new Color(0.9f, 0f, 0.6f, 1f), new Color(0.9f, 0f, 0.8f, 1f));
         }
 
         /// <summary>
@@ -108,8 +104,7 @@ namespace GalvoVel.Modules
 
         private static GameObject CreateBurdenWaveEffect()
         {
-            GameObject wave = CloneObject("RoR2/Base/IgniteOnKill/IgniteExplosionVFX.prefab", "BraleriaBurdenWave", new Color(1f, 0f, 1f, 1f), new Color(1f, 0f, 1f, 1f), 1f, 0.0f, false);
-            return wave;
+            return CloneObject("RoR2/Base/IgniteOnKill/IgniteExplosionVFX.prefab", "BraleriaBurdenWave", new Color(1f, 0f, 1f, 1f), new Color(1f, 0f, 1f, 1f), 1f, 0.0f, false);
         }
 
 
@@ -273,17 +268,17 @@ namespace GalvoVel.Modules
                     // The trail fades in both colour and alpha from color1 at the start of its
                     // lifetime to color2 at the end.
                     Gradient gradient = new Gradient();
-                    GradientColorKey[] array = new GradientColorKey[2];
-                    array[0].color = color1;
-                    array[0].time = 0f;
-                    array[1].color = color2;
-                    array[1].time = 1f;
-                    GradientAlphaKey[] array2 = new GradientAlphaKey[2];
-                    array2[0].alpha = color1.a;
-                    array2[0].time = 0f;
-                    array2[1].alpha = color2.a;
-                    array2[1].time = 1f;
-                    gradient.SetKeys(array, array2);
+                    GradientColorKey[] colorKeys = new GradientColorKey[2];
+                    colorKeys[0].color = color1;
+                    colorKeys[0].time = 0f;
+                    colorKeys[1].color = color2;
+                    colorKeys[1].time = 1f;
+                    GradientAlphaKey[] alphaKeys = new GradientAlphaKey[2];
+                    alphaKeys[0].alpha = color1.a;
+                    alphaKeys[0].time = 0f;
+                    alphaKeys[1].alpha = color2.a;
+                    alphaKeys[1].time = 1f;
+                    gradient.SetKeys(colorKeys, alphaKeys);
                     trailMain.colorOverLifetime = new ParticleSystem.MinMaxGradient(gradient);
                 }
 

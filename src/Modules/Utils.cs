@@ -108,8 +108,7 @@ namespace GalvoVel.Modules
         /// </summary>
         public static float GetStackedStats(float baseStat, float stackStat, int itemCount)
         {
-            var newStat = (baseStat - stackStat) + (stackStat * itemCount);
-            return newStat;
+            return (baseStat - stackStat) + (stackStat * itemCount);
         }
 
         /// <summary>
@@ -117,8 +116,7 @@ namespace GalvoVel.Modules
         /// </summary>
         public static int GetStackedStatsInt(int baseStat, int stackStat, int itemCount)
         {
-            var newStat = (baseStat - stackStat) + (stackStat * itemCount);
-            return newStat;
+            return (baseStat - stackStat) + (stackStat * itemCount);
         }
 
         /// <summary>
@@ -168,11 +166,11 @@ namespace GalvoVel.Modules
         {
             // Returns an existing component of type T when one is found and adds one only
             // otherwise, so repeated calls do not add duplicates.
-            T t = gameObject.GetComponent<T>();
+            T component = gameObject.GetComponent<T>();
 
-            if (t == null) t = gameObject.AddComponent<T>();
+            if (component == null) component = gameObject.AddComponent<T>();
 
-            return t;
+            return component;
         }
 
         /// <summary>
