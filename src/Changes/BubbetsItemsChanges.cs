@@ -60,15 +60,15 @@ namespace GalvoVel.Changes
                 // and kills spawn nothing through it.
                 boneKillHook = new Hook(boneDeath, OnBoneKill);
 
-                var pickup = AccessTools.Method(typeof(BubbetsItems.Items.BarrierItems.BonePickup), nameof(BubbetsItems.Items.BarrierItems.BonePickup.OnTriggerStay));
+                var onTriggerStayMethod = AccessTools.Method(typeof(BubbetsItems.Items.BarrierItems.BonePickup), nameof(BubbetsItems.Items.BarrierItems.BonePickup.OnTriggerStay));
 
                 // Routes every trigger-stay call of a shard through OnBonePickup, which decides
                 // alone whether it is collected.
-                bonePickupHook = new Hook(pickup, OnBonePickup);
+                bonePickupHook = new Hook(onTriggerStayMethod, OnBonePickup);
 
                 // Builds the per-stack suffix texts, one with a percent unit and one with a
                 // seconds unit, that follow the base values in the description.
-                var procChance = Utils.GetStackDesc(CommonConfigs.boneProcStack.Value, "%");
+                var procStack = Utils.GetStackDesc(CommonConfigs.boneProcStack.Value, "%");
 
                 var durationStack = Utils.GetStackDesc(CommonConfigs.boneDurationStack.Value, "s");
 
@@ -76,7 +76,7 @@ namespace GalvoVel.Changes
                 // "10%" and a boneDuration of 3 as "3s". The barrier figure of 1% per second is
                 // fixed text and is not read from config.
                 string boneDesc = "<style=cIsUtility>" + $"{CommonConfigs.boneProcChance.Value}%" + "</style>" +
-                    $"{procChance}" + " chance on hit to drop a "
+                    $"{procStack}" + " chance on hit to drop a "
                     + "<style=cIsDamage>" + $"bone shard" + "</style>" +
                     " that grants "
                     + "<style=cIsHealing>" + $"barrier regeneration" + "</style>"
@@ -110,7 +110,7 @@ namespace GalvoVel.Changes
                 // First throws if no generic definition with this name exists. The found
                 // definition is closed over IList<UniquePickup> so that Unpatch targets that
                 // concrete instantiation.
-                var floccMethod = typeof(RandomlyLunarUtils).GetMethods().First((MethodInfo x) => x.IsGenericMethodDefinition && x.Name == "CheckForLunarReplacementUniqueArray").MakeGenericMethod
+                var uniqueArrayMethod = typeof(RandomlyLunarUtils).GetMethods().First((MethodInfo x) => x.IsGenericMethodDefinition && x.Name == "CheckForLunarReplacementUniqueArray").MakeGenericMethod
 
         (typeof(IList<UniquePickup>));
 
@@ -118,8 +118,8 @@ namespace GalvoVel.Changes
                 // Only prefixes registered under the "bubbet.bubbetsitems" id are removed, which
                 // stops that pack's replacement logic from running here. Other owners' patches on
                 // these methods stay.
-                harmony.Unpatch((MethodBase)randomlyLunarUtilsCheckForLunarReplacementMethod, HarmonyPatchType.Prefix, "bubbet.bubbetsitems");
-                harmony.Unpatch((MethodBase)floccMethod, HarmonyPatchType.Prefix, "bubbet.bubbetsitems");
+                harmony.Unpatch(randomlyLunarUtilsCheckForLunarReplacementMethod, HarmonyPatchType.Prefix, "bubbet.bubbetsitems");
+                harmony.Unpatch(uniqueArrayMethod, HarmonyPatchType.Prefix, "bubbet.bubbetsitems");
 
                 // Void replacement is applied here instead, after the table has generated its
                 // distinct pickups.
@@ -143,11 +143,11 @@ namespace GalvoVel.Changes
 
             // Lists every method patched by any Harmony instance, not only this one, and logs each
             // to show the final patch state.
-            var mylist = Harmony.GetAllPatchedMethods();
+            var patchedMethods = Harmony.GetAllPatchedMethods();
 
-            foreach(var i in mylist)
+            foreach(var patchedMethod in patchedMethods)
             {
-                Log.Message(i);
+                Log.Message(patchedMethod);
             }
         }
 
@@ -193,7 +193,7 @@ namespace GalvoVel.Changes
 
             // Without a registered seeping item there is no ItemDef to count, so no replacement
             // can happen.
-            if (!BubbetsItems.SharedBase.TryGetInstance<BubbetsItems.Items.VoidLunar.SeepingOcean>(out BubbetsItems.Items.VoidLunar.SeepingOcean seepingInfo))
+            if (!BubbetsItems.SharedBase.TryGetInstance<BubbetsItems.Items.VoidLunar.SeepingOcean>(out BubbetsItems.Items.VoidLunar.SeepingOcean seepingOcean))
             {
                 Log.Message("OOPS!!!");
                 return uniquePickup;
@@ -201,7 +201,7 @@ namespace GalvoVel.Changes
 
             // Counts copies held by every player, so one holder raises the chance for drops that
             // anyone sees.
-            var count = Util.GetItemCountGlobal(seepingInfo.ItemDef.itemIndex, false);
+            var count = Util.GetItemCountGlobal(seepingOcean.ItemDef.itemIndex, false);
 
             if (count <= 0)
             {
@@ -210,8 +210,8 @@ namespace GalvoVel.Changes
             }
 
             Log.Message("HI!!!");
-            List<PickupIndex> availableReplacementInfo = null;
             List<PickupIndex> availableReplacementCommon = null;
+            List<PickupIndex> availableReplacementUncommon = null;
             List<PickupIndex> availableReplacementRare = null;
             List<PickupIndex> availableReplacementBoss = null;
 
@@ -224,33 +224,33 @@ namespace GalvoVel.Changes
             if (pickupDef.equipmentIndex == EquipmentIndex.None && pickupDef.itemIndex != ItemIndex.None && rng.nextNormalizedFloat < seepingChance)
             {
                 List<PickupIndex> replacement = null;
-                bool canResortFound = false;
+                bool replacementFound = false;
 
                 // Tier1, Tier2, Tier3 and Boss map to the matching void drop lists. Any other
-                // tier, lunar included, leaves canResortFound false and the pickup unchanged.
+                // tier, lunar included, leaves replacementFound false and the pickup unchanged.
                 if (CanReplaceTier1(pickupDef))
                 {
 
-                    if (availableReplacementInfo == null)
+                    if (availableReplacementCommon == null)
                     {
                         // The run's list is copied before shuffling, so Run.instance's own drop
                         // list keeps its order, and the shuffle uses the same rng as the roll.
-                        availableReplacementInfo = new List<PickupIndex>(Run.instance.availableVoidTier1DropList);
-                        Util.ShuffleList(availableReplacementInfo, rng);
+                        availableReplacementCommon = new List<PickupIndex>(Run.instance.availableVoidTier1DropList);
+                        Util.ShuffleList(availableReplacementCommon, rng);
                     }
 
-                    canResortFound = true;
-                    replacement = availableReplacementInfo;
+                    replacementFound = true;
+                    replacement = availableReplacementCommon;
                 }
                 else if (CanReplaceTier2(pickupDef))
                 {
-                    if (availableReplacementCommon == null)
+                    if (availableReplacementUncommon == null)
                     {
-                        availableReplacementCommon = new List<PickupIndex>(Run.instance.availableVoidTier2DropList);
-                        Util.ShuffleList(availableReplacementCommon, rng);
+                        availableReplacementUncommon = new List<PickupIndex>(Run.instance.availableVoidTier2DropList);
+                        Util.ShuffleList(availableReplacementUncommon, rng);
                     }
-                    canResortFound = true;
-                    replacement = availableReplacementCommon;
+                    replacementFound = true;
+                    replacement = availableReplacementUncommon;
                 }
                 else if (CanReplaceTier3(pickupDef))
                 {
@@ -259,7 +259,7 @@ namespace GalvoVel.Changes
                         availableReplacementRare = new List<PickupIndex>(Run.instance.availableVoidTier3DropList);
                         Util.ShuffleList(availableReplacementRare, rng);
                     }
-                    canResortFound = true;
+                    replacementFound = true;
                     replacement = availableReplacementRare;
                 }
                 else if (CanReplaceBossTier(pickupDef))
@@ -269,13 +269,13 @@ namespace GalvoVel.Changes
                         availableReplacementBoss = new List<PickupIndex>(Run.instance.availableVoidBossDropList);
                         Util.ShuffleList(availableReplacementBoss, rng);
                     }
-                    canResortFound = true;
+                    replacementFound = true;
                     replacement = availableReplacementBoss;
                 }
 
                 // An empty void list for that tier, for example when none are available this run,
                 // skips replacement instead of indexing an empty list.
-                if (replacement != null && replacement.Count > 0 && canResortFound)
+                if (replacement != null && replacement.Count > 0 && replacementFound)
                 {
                     Log.Message("HI!!!!" + replacement[0]);
                     // 0 % Count is always 0, so the first entry of the freshly shuffled list is
@@ -297,19 +297,19 @@ namespace GalvoVel.Changes
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
         public static void CheckForVoidReplacementUniqueArray<TList>(TList pickups, Xoroshiro128Plus rng) where TList : IList<UniquePickup>
         {
-            if (!BubbetsItems.SharedBase.TryGetInstance<BubbetsItems.Items.VoidLunar.SeepingOcean>(out BubbetsItems.Items.VoidLunar.SeepingOcean seepingInfo))
+            if (!BubbetsItems.SharedBase.TryGetInstance<BubbetsItems.Items.VoidLunar.SeepingOcean>(out BubbetsItems.Items.VoidLunar.SeepingOcean seepingOcean))
             {
                 return;
             }
-            var count = Util.GetItemCountGlobal(seepingInfo.ItemDef.itemIndex, false);
+            var count = Util.GetItemCountGlobal(seepingOcean.ItemDef.itemIndex, false);
 
             if (count <= 0)
             {
                 return;
             }
 
-            List<PickupIndex> availableReplacementInfo = null;
             List<PickupIndex> availableReplacementCommon = null;
+            List<PickupIndex> availableReplacementUncommon = null;
             List<PickupIndex> availableReplacementRare = null;
             List<PickupIndex> availableReplacementBoss = null;
 
@@ -326,29 +326,29 @@ namespace GalvoVel.Changes
                 if (pickupDef.equipmentIndex == EquipmentIndex.None && pickupDef.itemIndex != ItemIndex.None && rng.nextNormalizedFloat < seepingChance)
                 {
                     List<PickupIndex> replacement = null;
-                    bool canResortFound = false;
+                    bool replacementFound = false;
 
                     if (CanReplaceTier1(pickupDef))
                     {
 
-                        if (availableReplacementInfo == null)
+                        if (availableReplacementCommon == null)
                         {
-                            availableReplacementInfo = new List<PickupIndex>(Run.instance.availableVoidTier1DropList);
-                            Util.ShuffleList(availableReplacementInfo, rng);
+                            availableReplacementCommon = new List<PickupIndex>(Run.instance.availableVoidTier1DropList);
+                            Util.ShuffleList(availableReplacementCommon, rng);
                         }
 
-                        canResortFound = true;
-                        replacement = availableReplacementInfo;
+                        replacementFound = true;
+                        replacement = availableReplacementCommon;
                     }
                     else if (CanReplaceTier2(pickupDef))
                     {
-                        if (availableReplacementCommon == null)
+                        if (availableReplacementUncommon == null)
                         {
-                            availableReplacementCommon = new List<PickupIndex>(Run.instance.availableVoidTier2DropList);
-                            Util.ShuffleList(availableReplacementCommon, rng);
+                            availableReplacementUncommon = new List<PickupIndex>(Run.instance.availableVoidTier2DropList);
+                            Util.ShuffleList(availableReplacementUncommon, rng);
                         }
-                        canResortFound = true;
-                        replacement = availableReplacementCommon;
+                        replacementFound = true;
+                        replacement = availableReplacementUncommon;
                     }
                     else if (CanReplaceTier3(pickupDef))
                     {
@@ -357,7 +357,7 @@ namespace GalvoVel.Changes
                             availableReplacementRare = new List<PickupIndex>(Run.instance.availableVoidTier3DropList);
                             Util.ShuffleList(availableReplacementRare, rng);
                         }
-                        canResortFound = true;
+                        replacementFound = true;
                         replacement = availableReplacementRare;
                     }
                     else if (CanReplaceBossTier(pickupDef))
@@ -367,11 +367,11 @@ namespace GalvoVel.Changes
                             availableReplacementBoss = new List<PickupIndex>(Run.instance.availableVoidBossDropList);
                             Util.ShuffleList(availableReplacementBoss, rng);
                         }
-                        canResortFound = true;
+                        replacementFound = true;
                         replacement = availableReplacementBoss;
                     }
 
-                    if (replacement != null && replacement.Count > 0 && canResortFound)
+                    if (replacement != null && replacement.Count > 0 && replacementFound)
                     {
                         // Indexing by i % Count spreads entries across the shuffled list. With
                         // three pickups and two void items, positions 0, 1 and 2 take entries 0, 1
@@ -458,23 +458,23 @@ namespace GalvoVel.Changes
 
                 Vector3 spawnOffset = new Vector3(randX, 0f, randZ);
 
-                GameObject gameObject = UnityEngine.Object.Instantiate(BubbetsItems.Items.BarrierItems.BoneVisor.ShardPrefab, report.victim.transform.position + spawnOffset, UnityEngine.Random.rotation);
+                GameObject shardObject = UnityEngine.Object.Instantiate(BubbetsItems.Items.BarrierItems.BoneVisor.ShardPrefab, report.victim.transform.position + spawnOffset, UnityEngine.Random.rotation);
 
-                if (!gameObject)
+                if (!shardObject)
                 {
                     return;
                 }
 
                 // The team is set before spawning, and OnBonePickup accepts only colliders on this
                 // team, so only the attacker's side can collect the shard.
-                TeamFilter teamFilter = gameObject.GetComponent<TeamFilter>();
+                TeamFilter teamFilter = shardObject.GetComponent<TeamFilter>();
                 if (teamFilter)
                 {
                     teamFilter.teamIndex = report.attackerTeamIndex;
                 }
                 // The shard is created on the server and replicated to clients through
                 // NetworkServer.Spawn.
-                NetworkServer.Spawn(gameObject);
+                NetworkServer.Spawn(shardObject);
             }
         }
 
@@ -507,13 +507,13 @@ namespace GalvoVel.Changes
                 return;
             }
 
-            int total = inventory.GetItemCountEffective(boneVisor.ItemDef);
+            int visorCount = inventory.GetItemCountEffective(boneVisor.ItemDef);
 
             // A same-team body with no copies of the item still collects the shard and gets the
             // single-stack duration.
-            if (!(total > 0))
+            if (!(visorCount > 0))
             {
-                total = 1;
+                visorCount = 1;
             }
 
 
@@ -527,12 +527,12 @@ namespace GalvoVel.Changes
             characterBody.healthComponent.AddBarrier(5f);
 
             // Duration stacks with the collector's own item count, not the dropper's.
-            float buffStack = Utils.GetStackedStats(Configs.CommonConfigs.boneDuration.Value, Configs.CommonConfigs.boneDurationStack.Value, total);
+            float buffDuration = Utils.GetStackedStats(Configs.CommonConfigs.boneDuration.Value, Configs.CommonConfigs.boneDurationStack.Value, visorCount);
 
 
             // The last argument caps the buff at 5 stacks, so collecting more shards past that
             // refreshes timers rather than adding stacks.
-            characterBody.AddTimedBuff(BubbetsItems.Items.BarrierItems.BoneVisor.BuffDef, buffStack, 5);
+            characterBody.AddTimedBuff(BubbetsItems.Items.BarrierItems.BoneVisor.BuffDef, buffDuration, 5);
 
             // The shard's baseObject is destroyed, so the whole shard object goes away, not only
             // this trigger.

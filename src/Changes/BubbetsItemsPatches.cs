@@ -53,8 +53,8 @@ namespace GalvoVel.Changes
             {
                 if (!SharedBase.TryGetInstance(out BoneVisor visorClass))
                     return;
-                var count1 = inventory.GetItemCountEffective(visorClass.ItemDef);
-                count1 = count1 > 0 ? count1 : 1;
+                var visorCount = inventory.GetItemCountEffective(visorClass.ItemDef);
+                visorCount = visorCount > 0 ? visorCount : 1;
                 var visorBuffs = body.GetBuffCount(BoneVisor.BuffDef);
                 // Without visor buffs the game's own decay rate is kept.
                 if (!(visorBuffs > 0))
@@ -90,9 +90,9 @@ namespace GalvoVel.Changes
             if (!SharedBase.TryGetInstance(out SeepingOcean seepingClass))
                 return true;
 
-            var count1 = Util.GetItemCountGlobal(seepingClass.ItemDef.itemIndex, false);
+            var seepingCount = Util.GetItemCountGlobal(seepingClass.ItemDef.itemIndex, false);
 
-            if (count1 <= 0)
+            if (seepingCount <= 0)
                 return true;
 
             // The lists start null on every call, so each matching branch builds and shuffles a
@@ -102,9 +102,9 @@ namespace GalvoVel.Changes
             List<PickupIndex> voidItems3 = null;
             List<PickupIndex> voidItemsBoss = null;
             
-            var b = false;
+            var replaced = false;
 
-            var chance = Utils.GetStackedStats(LunarConfigs.seepingChance.Value, LunarConfigs.seepingChanceStack.Value, count1);
+            var chance = Utils.GetStackedStats(LunarConfigs.seepingChance.Value, LunarConfigs.seepingChanceStack.Value, seepingCount);
             // Only items are eligible, never equipment. nextNormalizedFloat lies in [0,1), so a
             // stacked chance of 1 or more always passes.
             if (pickup.equipmentIndex == EquipmentIndex.None && pickup.itemIndex != ItemIndex.None && rng.nextNormalizedFloat < chance)
@@ -118,7 +118,7 @@ namespace GalvoVel.Changes
                         Util.ShuffleList(voidItems1, rng);
                     }
 
-                    b = true;
+                    replaced = true;
                     voids = voidItems1;
                 }
                 else if (BubbetsItemsChanges.CanReplaceTier2(pickup))
@@ -129,7 +129,7 @@ namespace GalvoVel.Changes
                         Util.ShuffleList(voidItems2, rng);
                     }
 
-                    b = true;
+                    replaced = true;
                     voids = voidItems2;
                 }
                 else if (BubbetsItemsChanges.CanReplaceTier3(pickup))
@@ -140,7 +140,7 @@ namespace GalvoVel.Changes
                         Util.ShuffleList(voidItems3, rng);
                     }
 
-                    b = true;
+                    replaced = true;
                     voids = voidItems3;
                 }
                 else if (BubbetsItemsChanges.CanReplaceBossTier(pickup))
@@ -151,19 +151,19 @@ namespace GalvoVel.Changes
                         Util.ShuffleList(voidItemsBoss, rng);
                     }
 
-                    b = true;
+                    replaced = true;
                     voids = voidItemsBoss;
                 }
 
                 // Index 0 of the freshly shuffled copy is one random void item of the same tier.
-                if (voids is {Count: > 0} && b)
+                if (voids is {Count: > 0} && replaced)
                     __result = uniquePickup.WithPickupIndex(voids[0 % voids.Count]);
                 else
-                    b = false;
+                    replaced = false;
             }
 
             // Once a void item was chosen, the original lunar check is skipped.
-            return !b;
+            return !replaced;
         }
     }
 }

@@ -45,10 +45,10 @@ namespace GalvoVel.Changes {
 				}
 
 				// The per-stack fraction is shown as a percentage, e.g. 0.25 becomes 25.
-				string stack = Utils.GetStackDesc(batteryDamageStack.Value * 100, "%");
+				string damageStack = Utils.GetStackDesc(batteryDamageStack.Value * 100, "%");
 				// The damage config is a fraction shown ×100, e.g. 0.5 reads 50%, while the chance
 				// config is shown as stored.
-				string text = $"Gain <style=cIsDamage>5%</style> chance on hit to <color=#7fff00>Irradiate</color> enemies. <color=#7fff00>Irradiated</color> enemies have a <style=cIsDamage>{batteryDamageChance.Value}%</style> chance per tick to deal <style=cIsDamage>{batteryDamage.Value * 100}%</style>{stack} damage in a <style=cIsDamage>12m</style> <style=cStack>(+4m per stack)</style> radius, applying <color=#7fff00>Irradiated</color>.";
+				string text = $"Gain <style=cIsDamage>5%</style> chance on hit to <color=#7fff00>Irradiate</color> enemies. <color=#7fff00>Irradiated</color> enemies have a <style=cIsDamage>{batteryDamageChance.Value}%</style> chance per tick to deal <style=cIsDamage>{batteryDamage.Value * 100}%</style>{damageStack} damage in a <style=cIsDamage>12m</style> <style=cStack>(+4m per stack)</style> radius, applying <color=#7fff00>Irradiated</color>.";
 				
 				// Registers a new token instead of overlaying the old one, and the next line
 				// switches the item to it. The text is built once here, so later config edits are

@@ -59,24 +59,24 @@ namespace GalvoVel.Changes
                     // Logging every found method shows which entry each index below picks.
                     Log.Message(method);
                 }
-                MethodInfo info = anonMethods[1];
-                MethodInfo info2 = anonMethods[2];
-                MethodInfo info3 = anonMethods[3];
-                if (info != null)
+                MethodInfo opticsLambda1 = anonMethods[1];
+                MethodInfo opticsLambda2 = anonMethods[2];
+                MethodInfo opticsLambda3 = anonMethods[3];
+                if (opticsLambda1 != null)
                 {
                     // Storing the ILHook in a static field keeps the rewrite referenced for the
                     // rest of the process.
-                    opticsHook1 = new ILHook(info, IL_RemoveOpticsMethod1);
+                    opticsHook1 = new ILHook(opticsLambda1, IL_RemoveOpticsMethod1);
                     Log.Message("Success!");
                 }
-                if (info2 != null)
+                if (opticsLambda2 != null)
                 {
-                    opticsHook2 = new ILHook(info2, IL_RemoveOpticsMethod2);
+                    opticsHook2 = new ILHook(opticsLambda2, IL_RemoveOpticsMethod2);
                     Log.Message("Success!!");
                 }
-                if (info3 != null)
+                if (opticsLambda3 != null)
                 {
-                    opticsHook3 = new ILHook(info3, IL_RemoveOpticsMethod3);
+                    opticsHook3 = new ILHook(opticsLambda3, IL_RemoveOpticsMethod3);
                     Log.Message("Success!!!");
                 }
                 // Both hooks are subscribed whenever optics is enabled, but they only change
@@ -104,10 +104,10 @@ namespace GalvoVel.Changes
                 }
                 // Only the first lambda of Wellies.RegisterHooks is replaced, so that list must
                 // not be empty.
-                MethodInfo info = anonMethods[0];
-                if (info != null)
+                MethodInfo welliesLambda = anonMethods[0];
+                if (welliesLambda != null)
                 {
-                    welliesHook = new ILHook(info, IL_RemoveWelliesMethod);
+                    welliesHook = new ILHook(welliesLambda, IL_RemoveWelliesMethod);
                     Log.Message("Success!");
                 }
                 // Three hooks work together: the stat bonus, the crit pull-down, and attaching
@@ -173,19 +173,17 @@ namespace GalvoVel.Changes
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
         private static void OnWelliesStats(CharacterBody sender, RecalculateStatsAPI.StatHookEventArgs args)
         {
-            if (sender && sender.inventory && sender.TryGetComponent<CharacterMotor>(out var motor) && (bool)welliesDef)
+            if (sender && sender.inventory && sender.TryGetComponent<CharacterMotor>(out var motor) && welliesDef)
             {
                 int count = sender.inventory.GetItemCountEffective(welliesDef);
                 if (count > 0)
                 {
                     if (motor.isGrounded)
                     {
-                        float critDamageAdd = count * Configs.VoidConfigs.welliesDamage.Value;
-                        args.critDamageMultAdd += critDamageAdd;
+                        args.critDamageMultAdd += count * Configs.VoidConfigs.welliesDamage.Value;
                     } else
                     {
-                        float critAdd = count * Configs.VoidConfigs.welliesChance.Value;
-                        args.critAdd += critAdd;
+                        args.critAdd += count * Configs.VoidConfigs.welliesChance.Value;
                     }
                 }
             }
@@ -217,7 +215,7 @@ namespace GalvoVel.Changes
                     {
                         force = Vector3.down * force
                     };
-                    PhysForceInfo physForceInfo2 = new()
+                    PhysForceInfo massIsOneForceInfo = new()
                     {
                         force = Vector3.down * force / 100f,
                         massIsOne = true
@@ -228,13 +226,13 @@ namespace GalvoVel.Changes
                     if (victimBody.TryGetComponent<CharacterMotor>(out var charMotor) && !charMotor.isGrounded)
                     {
                         charMotor.ApplyForceImpulse(ref physForceInfo);
-                        charMotor.ApplyForceImpulse(ref physForceInfo2);
+                        charMotor.ApplyForceImpulse(ref massIsOneForceInfo);
                         victimBody.AddTimedBuff(RoR2Content.Buffs.Weak, duration);
                         Util.PlaySound("Play_voidBarnacle_m1_chargeUp", victimBody.gameObject);
                     } else if (victimBody.TryGetComponent<RigidbodyMotor>(out var rigMotor))
                     {
                         rigMotor.ApplyForceImpulse(ref physForceInfo);
-                        rigMotor.ApplyForceImpulse(ref physForceInfo2);
+                        rigMotor.ApplyForceImpulse(ref massIsOneForceInfo);
                         victimBody.AddTimedBuff(RoR2Content.Buffs.Weak, duration);
                         Util.PlaySound("Play_voidBarnacle_m1_chargeUp", victimBody.gameObject);
                     }
@@ -261,8 +259,8 @@ namespace GalvoVel.Changes
                         // The chance is a percent scaled by stacks and proc coefficient. Example:
                         // opticsChance 5, 2 stacks and coefficient 0.5 give a 5% roll, adjusted by
                         // the master's luck.
-                        float chanceAdd = Configs.VoidConfigs.opticsChance.Value * OpticsStacks * damageInfo.procCoefficient;
-                        if (Util.CheckRoll(chanceAdd, attackerBody.master.luck, attackerBody.master))
+                        float collapseChance = Configs.VoidConfigs.opticsChance.Value * OpticsStacks * damageInfo.procCoefficient;
+                        if (Util.CheckRoll(collapseChance, attackerBody.master.luck, attackerBody.master))
                         {
                             DotController.DotDef dotDef = DotController.GetDotDef(DotController.DotIndex.Fracture);
                             // Inflicts Fracture with its own tick interval as the duration and a

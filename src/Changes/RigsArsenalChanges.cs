@@ -48,10 +48,10 @@ namespace GalvoVel.Changes
                 {
                     Log.Message(method?.ToString() + " " + method.GetParameters()?.ToString());
                 }
-                MethodInfo info = anonMethods[0];
-                if (info != null)
+                MethodInfo setupLambda = anonMethods[0];
+                if (setupLambda != null)
                 {
-                    rigsVoidHook = new ILHook(info, IL_RigsSetupVoidItem);
+                    rigsVoidHook = new ILHook(setupLambda, IL_RigsSetupVoidItem);
                     Log.Message("Success!");
                 }
                 string stackDesc = Utils.GetStackDesc(VoidConfigs.coreDurationStack.Value, "s");

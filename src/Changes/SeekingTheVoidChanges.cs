@@ -42,11 +42,11 @@ namespace GalvoVel.Changes {
 		public void Initialize() {
 			// Every change, including the text overlays, applies only when this option is on.
 			if (toxicoEnable.Value) {
-				var toxicItemBehaviourHook = AccessTools.Method(typeof(ToxicodendronBrineBehavior), "GetItemDef");
+				var getItemDefMethod = AccessTools.Method(typeof(ToxicodendronBrineBehavior), "GetItemDef");
 
 				// The replacement never calls orig, so every call to the source behaviour's
 				// GetItemDef yields null.
-				toxicHook = new Hook(toxicItemBehaviourHook, new Func<Func<ItemDef>, ItemDef>(RemoveItemBehaviour));
+				toxicHook = new Hook(getItemDefMethod, new Func<Func<ItemDef>, ItemDef>(RemoveItemBehaviour));
 
 				On.RoR2.CharacterBody.OnInventoryChanged += AddNewToxicoBehaviour;
 
@@ -82,7 +82,7 @@ namespace GalvoVel.Changes {
 			
 			// A positive cooldown such as 5 gives ", recharging after 5s" in utility style; zero
 			// or less gives an empty string.
-			string seconds = toxicoCooldown.Value > 0 ? ", recharging after " + $"<style=cIsUtility>{toxicoCooldown.Value}s</style>" : "";
+			string cooldownText = toxicoCooldown.Value > 0 ? ", recharging after " + $"<style=cIsUtility>{toxicoCooldown.Value}s</style>" : "";
 			
 			string hitStack = Utils.GetStackDesc(toxicoTargetsStack.Value, "");
 			string rangeStack = Utils.GetStackDesc(toxicoRangeStack.Value, "m");
@@ -168,22 +168,22 @@ namespace GalvoVel.Changes {
 								// The recharge credit is a fraction of this skill's own interval.
 								// For example, a stacked fraction of 0.25 on an 8 s skill gives 2
 								// s.
-								var time = skill.finalRechargeInterval * Utils.GetStackedStats(toxicoRecharge.Value, toxicoRechargeStack.Value, count);
+								var rechargeCredit = skill.finalRechargeInterval * Utils.GetStackedStats(toxicoRecharge.Value, toxicoRechargeStack.Value, count);
 					
 								// Spends the credit across stocks. With an interval of 8,
 								// stopwatch 7, credit 2, stock 0 and max 2, the first pass
 								// finishes the charge and leaves credit 1. The second pass sets
 								// the stopwatch to 1. Any credit left once stocks are full is
 								// dropped.
-								while (time > 0f && skill.maxStock > skill.stock) {
-									if (skill.finalRechargeInterval - skill.rechargeStopwatch < time) {
-										time -= skill.finalRechargeInterval - skill.rechargeStopwatch;
+								while (rechargeCredit > 0f && skill.maxStock > skill.stock) {
+									if (skill.finalRechargeInterval - skill.rechargeStopwatch < rechargeCredit) {
+										rechargeCredit -= skill.finalRechargeInterval - skill.rechargeStopwatch;
 										skill.stock += 1;
 										skill.rechargeStopwatch = 0f;
 									}
 									else {
-										skill.rechargeStopwatch += time;
-										time = 0f;
+										skill.rechargeStopwatch += rechargeCredit;
+										rechargeCredit = 0f;
 									}
 								}
 							}
@@ -197,12 +197,12 @@ namespace GalvoVel.Changes {
 				// The spread's radius and target count scale with the killer's stack of this item.
 				var count = self.inventory.GetItemCountEffective(ToxicodendronBrineDef);
 				
-				var list = new List<VineOrb.SplitDebuffInformation>();
-				var orig = report.damageInfo;
+				var debuffs = new List<VineOrb.SplitDebuffInformation>();
+				var damageInfo = report.damageInfo;
 				var dot = DotController.FindDotController(report.victimBody.gameObject);
 				// The single debuff each orb carries is a timed Poisoned buff with one stack for
 				// 10 s, credited to this object and the killer's master.
-				var item = new VineOrb.SplitDebuffInformation {
+				var poisonDebuff = new VineOrb.SplitDebuffInformation {
 					attacker = gameObject,
 					attackerMaster = self.master,
 					index = RoR2Content.Buffs.Poisoned.buffIndex,
@@ -211,12 +211,12 @@ namespace GalvoVel.Changes {
 					count = 1
 				};
 				
-				list.Add(item);
+				debuffs.Add(poisonDebuff);
 
 				var sphereSearch = new SphereSearch();
 				// Rented from a shared pool; the loop only breaks, so the return at the end is
 				// always reached.
-				var list2 = HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection();
+				var hurtBoxes = HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection();
 				sphereSearch.mask = LayerIndex.entityPrecise.mask;
 				sphereSearch.origin = report.victimBody.gameObject.transform.position;
 				sphereSearch.radius = Utils.GetStackedStats(toxicoRange.Value, toxicoRangeStack.Value, count);
@@ -227,35 +227,35 @@ namespace GalvoVel.Changes {
 				sphereSearch.FilterCandidatesByHurtBoxTeam(TeamMask.GetEnemyTeams(self.teamComponent.teamIndex));
 				sphereSearch.OrderCandidatesByDistance();
 				sphereSearch.FilterCandidatesByDistinctHurtBoxEntities();
-				sphereSearch.GetHurtBoxes(list2);
+				sphereSearch.GetHurtBoxes(hurtBoxes);
 				sphereSearch.ClearCandidates();
 				
 				// Each orb sent lowers this budget, and the check comes after the decrement. A
 				// budget of 2 reaches the two nearest eligible enemies. A budget of zero or less
 				// still sends one orb when any enemy qualifies.
-				var targets = Utils.GetStackedStatsInt(toxicoTargets.Value, toxicoTargetsStack.Value, count);
-				for (var i = 0; i < list2.Count; i++) {
-					var target = list2[i];
+				var targetsLeft = Utils.GetStackedStatsInt(toxicoTargets.Value, toxicoTargetsStack.Value, count);
+				for (var i = 0; i < hurtBoxes.Count; i++) {
+					var target = hurtBoxes[i];
 
 					if (target && target.healthComponent && target.healthComponent.alive) {
-						var target2 = target.healthComponent.body;
+						var targetBody = target.healthComponent.body;
 						// Skips the dying victim and enemies that already have Poisoned, so the
 						// spread only reaches fresh targets.
-						if (target2 && target2 != report.victimBody && target2 != this &&
-						    !target2.HasBuff(RoR2Content.Buffs.Poisoned)) {
+						if (targetBody && targetBody != report.victimBody && targetBody != this &&
+						    !targetBody.HasBuff(RoR2Content.Buffs.Poisoned)) {
 							// The orb chain starts at the dead victim's object and carries the
 							// poison entry built above.
-							self.CreateVineOrbChain(report.victimBody.gameObject, target, list);
+							self.CreateVineOrbChain(report.victimBody.gameObject, target, debuffs);
 
-							targets--;
-							if (targets <= 0) {
+							targetsLeft--;
+							if (targetsLeft <= 0) {
 								break;
 							}
 						}
 					}
 				}
 
-				HG.CollectionPool<HurtBox, List<HurtBox>>.ReturnCollection(list2);
+				HG.CollectionPool<HurtBox, List<HurtBox>>.ReturnCollection(hurtBoxes);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
@@ -265,26 +265,26 @@ namespace GalvoVel.Changes {
 				orig(self, damageInfo, victim);
 
 				if (damageInfo.attacker) {
-					var body = damageInfo.attacker.GetComponent<CharacterBody>();
+					var attackerBody = damageInfo.attacker.GetComponent<CharacterBody>();
 					
 					// Only the attacker's own behaviour handles the hit. The CrippleOnLargeHitCooldown
 					// buff on the attacker acts as the gate, and no poison is applied while it is present.
-					if (body && body == base.body && !body.HasBuff(CrippleOnLargeHitCooldown)) {
-						var component = body.inventory;
-						if (component) {
+					if (attackerBody && attackerBody == base.body && !attackerBody.HasBuff(CrippleOnLargeHitCooldown)) {
+						var inventory = attackerBody.inventory;
+						if (inventory) {
 							// The ratio of hit damage to base damage. A base of 12 and a hit of 48
 							// give 4, which qualifies; a hit of 47 gives about 3.92, which does
 							// not.
-							var originalOverride = damageInfo.damage / body.damage; 
-							if (originalOverride >= 4 && component.GetItemCountEffective(ToxicodendronBrineDef.itemIndex) > 0) {
+							var damageRatio = damageInfo.damage / attackerBody.damage; 
+							if (damageRatio >= 4 && inventory.GetItemCountEffective(ToxicodendronBrineDef.itemIndex) > 0) {
 								// Poison lasts 10 s at damage multiplier 1, capped at one stack
 								// from this attacker.
-								InflictDot(victim, body.gameObject, DotIndex.Poison, 10f, 1f, 1u);
+								InflictDot(victim, attackerBody.gameObject, DotIndex.Poison, 10f, 1f, 1u);
 								
 								if (toxicoCooldown.Value > 0) {
 									// The buff lasts the configured number of seconds; a value of
 									// zero or less applies no cooldown.
-									body.AddTimedBuff(CrippleOnLargeHitCooldown, toxicoCooldown.Value);
+									attackerBody.AddTimedBuff(CrippleOnLargeHitCooldown, toxicoCooldown.Value);
 								}
 							}
 						}					

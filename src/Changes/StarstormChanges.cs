@@ -55,42 +55,42 @@ namespace GalvoVel.Changes
         {
             if (UncommonConfigs.jetBootsEnable.Value)
             {
-                var m = AccessTools.Method(typeof(SS2.Items.JetBoots), nameof(SS2.Items.JetBoots.DoJumpAuthority));
-                jetBootsHook = new ILHook(m, IL_JetBoots);
+                var doJumpMethod = AccessTools.Method(typeof(SS2.Items.JetBoots), nameof(SS2.Items.JetBoots.DoJumpAuthority));
+                jetBootsHook = new ILHook(doJumpMethod, IL_JetBoots);
                 // Percentages are the config fractions times 100, so a damage of 1.5 with 0.75 per
                 // stack reads 150% (+75% per stack). The radius and recharge figures are fixed
                 // text and are not read from config.
-                string s = $"Gain <style=cIsUtility>+1 extra jump</style> that <style=cIsDamage>ignites</style> enemies for <style=cIsDamage>{UncommonConfigs.jetBootsDamage.Value * 100}%</style> <style=cStack>(+{UncommonConfigs.jetBootsDamageStack.Value * 100}% per stack)</style> base damage in a <style=cIsDamage>7.5m</style> <style=cStack>(+5m per stack)</style> radius. Recharges <style=cIsUtility>5s</style> after landing.";
+                string jetBootsDesc = $"Gain <style=cIsUtility>+1 extra jump</style> that <style=cIsDamage>ignites</style> enemies for <style=cIsDamage>{UncommonConfigs.jetBootsDamage.Value * 100}%</style> <style=cStack>(+{UncommonConfigs.jetBootsDamageStack.Value * 100}% per stack)</style> base damage in a <style=cIsDamage>7.5m</style> <style=cStack>(+5m per stack)</style> radius. Recharges <style=cIsUtility>5s</style> after landing.";
 
-                LanguageAPI.Add("SS2_ITEM_JETBOOTS_DESC", s);
+                LanguageAPI.Add("SS2_ITEM_JETBOOTS_DESC", jetBootsDesc);
             }
             if (BossConfigs.lampEnable.Value)
             {
-                var m = AccessTools.Method(typeof(SS2.Items.ShackledLamp.LampBehavior), nameof(SS2.Items.ShackledLamp.LampBehavior.IncrementFire));
-                lampFireHook = new ILHook(m, IL_LampFire);
-                string s = $"Every <style=cIsDamage>5 primary skill uses</style>, fire a haunted projectile for <style=cIsDamage>{BossConfigs.lampDamage.Value * 100}%</style> <style=cStack>(+{BossConfigs.lampDamageStack.Value * 100}% per stack)</style> <style=cIsDamage>base damage</style>.";
-                LanguageAPI.Add("SS2_ITEM_SHACKLEDLAMP_DESC", s);
+                var incrementFireMethod = AccessTools.Method(typeof(SS2.Items.ShackledLamp.LampBehavior), nameof(SS2.Items.ShackledLamp.LampBehavior.IncrementFire));
+                lampFireHook = new ILHook(incrementFireMethod, IL_LampFire);
+                string lampDesc = $"Every <style=cIsDamage>5 primary skill uses</style>, fire a haunted projectile for <style=cIsDamage>{BossConfigs.lampDamage.Value * 100}%</style> <style=cStack>(+{BossConfigs.lampDamageStack.Value * 100}% per stack)</style> <style=cIsDamage>base damage</style>.";
+                LanguageAPI.Add("SS2_ITEM_SHACKLEDLAMP_DESC", lampDesc);
             }
             if (CommonConfigs.coffeeEnable.Value)
             {
-                var m = AccessTools.Method(typeof(SS2.Items.CoffeeBag), nameof(SS2.Items.CoffeeBag.CalculateStatsCoffeeBag));
+                var coffeeStatMethod = AccessTools.Method(typeof(SS2.Items.CoffeeBag), nameof(SS2.Items.CoffeeBag.CalculateStatsCoffeeBag));
                 // None of the coffee handlers below call orig, so these three detours replace the
                 // original bodies outright; bean drops come from OnCoffeeDeath instead.
-                coffeeStatHook = new Hook(m, OnCoffeeStat);
-                var m2 = AccessTools.Method(typeof(SS2.Items.CoffeeBag), nameof(SS2.Items.CoffeeBag.OnServerDamageDealt));
-                coffeeDamageHook = new Hook(m2, OnCoffeeDamage);
-                var m3 = AccessTools.Method(typeof(SS2.Components.CoffeeBeanPickup), nameof(SS2.Components.CoffeeBeanPickup.OnTriggerStay));
-                coffeePickupHook = new Hook(m3, OnCoffeePickup);
+                coffeeStatHook = new Hook(coffeeStatMethod, OnCoffeeStat);
+                var coffeeDamageMethod = AccessTools.Method(typeof(SS2.Items.CoffeeBag), nameof(SS2.Items.CoffeeBag.OnServerDamageDealt));
+                coffeeDamageHook = new Hook(coffeeDamageMethod, OnCoffeeDamage);
+                var beanTriggerMethod = AccessTools.Method(typeof(SS2.Components.CoffeeBeanPickup), nameof(SS2.Components.CoffeeBeanPickup.OnTriggerStay));
+                coffeePickupHook = new Hook(beanTriggerMethod, OnCoffeePickup);
                 GlobalEventManager.onCharacterDeathGlobal += OnCoffeeDeath;
 
                 // The per-stack figure repeats the base value because OnCoffeeStat scales linearly
                 // by item count. The duration is the same config value used for the timed buff
                 // granted in OnCoffeePickup.
-                string s = $"Killing an enemy randomly spills <style=cIsHealing>up to 4 coffee beans</style> that increase <style=cIsDamage>attack speed</style> by <style=cIsDamage>{CommonConfigs.coffeeAttackSpeed.Value * 100}%</style> <style=cStack>(+{CommonConfigs.coffeeAttackSpeed.Value * 100}% per stack)</style> and <style=cIsUtility>movement speed</style> by <style=cIsUtility>{CommonConfigs.coffeeMoveSpeed.Value * 100}%</style> <style=cStack>(+{CommonConfigs.coffeeMoveSpeed.Value * 100}% per stack)</style> for <style=cIsUtility>{CommonConfigs.coffeeBuffDuration.Value}s</style> each.";
-                LanguageAPI.Add("SS2_ITEM_COFFEEBAG_DESC", s);
+                string coffeeDesc = $"Killing an enemy randomly spills <style=cIsHealing>up to 4 coffee beans</style> that increase <style=cIsDamage>attack speed</style> by <style=cIsDamage>{CommonConfigs.coffeeAttackSpeed.Value * 100}%</style> <style=cStack>(+{CommonConfigs.coffeeAttackSpeed.Value * 100}% per stack)</style> and <style=cIsUtility>movement speed</style> by <style=cIsUtility>{CommonConfigs.coffeeMoveSpeed.Value * 100}%</style> <style=cStack>(+{CommonConfigs.coffeeMoveSpeed.Value * 100}% per stack)</style> for <style=cIsUtility>{CommonConfigs.coffeeBuffDuration.Value}s</style> each.";
+                LanguageAPI.Add("SS2_ITEM_COFFEEBAG_DESC", coffeeDesc);
 
-                string s2 = $"Drop coffee beans on kill that boost your attack and move speed.";
-                LanguageAPI.Add("SS2_ITEM_COFFEEBAG_PICKUP", s2);
+                string coffeePickup = $"Drop coffee beans on kill that boost your attack and move speed.";
+                LanguageAPI.Add("SS2_ITEM_COFFEEBAG_PICKUP", coffeePickup);
             }
             // Needs both the config switch and Configs.HasMeltdown. The handler is registered on
             // every DotController.InflictDot call, not only on radiation from SS2.
@@ -100,11 +100,11 @@ namespace GalvoVel.Changes
 
                 // Move speed is read straight from SS2's own field, so only the damage text
                 // follows this plugin's config.
-                string desc = $"Increases <style=cIsUtility>movement speed</style> and <style=cIsUtility>jump height</style> by <style=cIsUtility>{SS2.Items.UraniumHoreshoe.movespeed * 100}%</style> <style=cStack>(+{SS2.Items.UraniumHoreshoe.movespeed * 100}% per stack)</style>. Your <color=#7fff00>irradiated</color> effects deal <style=cIsDamage>{CommonConfigs.uraniumHorseshoeDamage.Value * 100}%</style> <style=cStack>(+{CommonConfigs.uraniumHorseshoeDamage.Value * 100}% per stack)</style> more damage.";
-                LanguageAPI.Add("SS2_ITEM_URANIUMHORSESHOE_DESC", desc);
+                string horseshoeDesc = $"Increases <style=cIsUtility>movement speed</style> and <style=cIsUtility>jump height</style> by <style=cIsUtility>{SS2.Items.UraniumHoreshoe.movespeed * 100}%</style> <style=cStack>(+{SS2.Items.UraniumHoreshoe.movespeed * 100}% per stack)</style>. Your <color=#7fff00>irradiated</color> effects deal <style=cIsDamage>{CommonConfigs.uraniumHorseshoeDamage.Value * 100}%</style> <style=cStack>(+{CommonConfigs.uraniumHorseshoeDamage.Value * 100}% per stack)</style> more damage.";
+                LanguageAPI.Add("SS2_ITEM_URANIUMHORSESHOE_DESC", horseshoeDesc);
 
-                string desc2 = $"Increases move speed and jump height. Boosts radiation damage.";
-                LanguageAPI.Add("SS2_ITEM_URANIUMHORSESHOE_PICKUP", desc2);
+                string horseshoePickup = $"Increases move speed and jump height. Boosts radiation damage.";
+                LanguageAPI.Add("SS2_ITEM_URANIUMHORSESHOE_PICKUP", horseshoePickup);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
@@ -122,9 +122,8 @@ namespace GalvoVel.Changes
                 // Local 3 of DoJumpAuthority is taken as the stack count and fed to the delegate,
                 // which leaves the stacked config damage on the stack where baseDamage was.
                 c.Emit(OpCodes.Ldloc_3);
-                c.EmitDelegate<Func<int, float>>((num) => {
-                    var d = Utils.GetStackedStats(UncommonConfigs.jetBootsDamage.Value, UncommonConfigs.jetBootsDamageStack.Value, num);
-                    return d;
+                c.EmitDelegate<Func<int, float>>((stackCount) => {
+                    return Utils.GetStackedStats(UncommonConfigs.jetBootsDamage.Value, UncommonConfigs.jetBootsDamageStack.Value, stackCount);
                 });
             }
             else
@@ -145,11 +144,11 @@ namespace GalvoVel.Changes
             {
                 c.Emit(OpCodes.Ldarg_0);
                 c.EmitDelegate<Func<SS2.Items.ShackledLamp.LampBehavior, float>>((self) => {
-                    var d = Utils.GetStackedStats(BossConfigs.lampDamage.Value, BossConfigs.lampDamageStack.Value, self.stack);
+                    var fireDamage = Utils.GetStackedStats(BossConfigs.lampDamage.Value, BossConfigs.lampDamageStack.Value, self.stack);
                     // The stacked value is a coefficient, turned into flat damage by the body's
                     // current damage; for example, 2.0 times a body damage of 12 gives 24.
-                    d *= self.body.damage;
-                    return d;
+                    fireDamage *= self.body.damage;
+                    return fireDamage;
                 });
                 c.Emit(OpCodes.Stloc_0);
             }
@@ -203,17 +202,17 @@ namespace GalvoVel.Changes
             // bean's own team; every other contact is ignored.
             if (NetworkServer.active && self.initialized && self.alive && TeamComponent.GetObjectTeam(other.gameObject) == self.teamFilter.teamIndex)
             {
-                CharacterBody component = other.GetComponent<CharacterBody>();
-                if ((bool)component)
+                CharacterBody characterBody = other.GetComponent<CharacterBody>();
+                if (characterBody)
                 {
                     // Each bean adds one timed stack of the buff for the configured duration, and
                     // OnCoffeeStat reads that stack count.
-                    component.AddTimedBuff(SS2.SS2Content.Buffs.BuffCoffeeBag, CommonConfigs.coffeeBuffDuration.Value);
+                    characterBody.AddTimedBuff(SS2.SS2Content.Buffs.BuffCoffeeBag, CommonConfigs.coffeeBuffDuration.Value);
                     EffectManager.SimpleEffect(self.pickupEffect, self.transform.position, Quaternion.identity, transmit: true);
                     // Marked dead before cleanup, so any later OnTriggerStay call fails the alive
                     // check and cannot grant the buff again.
                     self.alive = false;
-                    component.OnPickup(CharacterBody.PickupClass.Buff);
+                    characterBody.OnPickup(CharacterBody.PickupClass.Buff);
                     self.pooler.Cleanup();
                 }
             }
@@ -233,13 +232,13 @@ namespace GalvoVel.Changes
             // Clamped to 1 so buff stacks still give speed to a body with no bag, such as a
             // teammate who picked up the beans.
             count = Math.Max(count, 1);
-            var bCount = sender.GetBuffCount(SS2.SS2Content.Buffs.BuffCoffeeBag);
-            if (bCount > 0)
+            var buffCount = sender.GetBuffCount(SS2.SS2Content.Buffs.BuffCoffeeBag);
+            if (buffCount > 0)
             {
                 // The bonus is per buff stack times item count: 0.1 attack speed with 3 stacks and
                 // 2 bags adds 0.6 to the multiplier.
-                args.attackSpeedMultAdd += CommonConfigs.coffeeAttackSpeed.Value * bCount * count;
-                args.moveSpeedMultAdd += CommonConfigs.coffeeMoveSpeed.Value * bCount * count;
+                args.attackSpeedMultAdd += CommonConfigs.coffeeAttackSpeed.Value * buffCount * count;
+                args.moveSpeedMultAdd += CommonConfigs.coffeeMoveSpeed.Value * buffCount * count;
             }
         }
     }

@@ -98,10 +98,10 @@ namespace GalvoVel.Changes
 
             if (Configs.HasTooManyItems) 
             {
-                ItemDef raincoat = Crucifix.itemDef;
+                ItemDef crucifixDef = Crucifix.itemDef;
                 // A Crucifix holder gets false for OnFire, so burning is not overridden for them.
                 // Every other case is decided by the original.
-                if (buffDef.Equals(RoR2Content.Buffs.OnFire) && body.inventory && body.inventory.GetItemCountEffective(raincoat) > 0) 
+                if (buffDef.Equals(RoR2Content.Buffs.OnFire) && body.inventory && body.inventory.GetItemCountEffective(crucifixDef) > 0) 
                 {
                     return false;
                 }
@@ -120,8 +120,8 @@ namespace GalvoVel.Changes
                 CharacterBody body = victim != null ? victim.GetComponent<CharacterBody>() : null;
                 if (body != null) 
                 {
-                    ItemDef raincoat = Crucifix.itemDef;
-                    if (inflictDotInfo.dotIndex.Equals(DotController.DotIndex.Burn) && body.inventory && body.inventory.GetItemCountEffective(raincoat) > 0) return false;
+                    ItemDef crucifixDef = Crucifix.itemDef;
+                    if (inflictDotInfo.dotIndex.Equals(DotController.DotIndex.Burn) && body.inventory && body.inventory.GetItemCountEffective(crucifixDef) > 0) return false;
                 }
             }
             return orig(inflictDotInfo);
@@ -163,13 +163,13 @@ namespace GalvoVel.Changes
             if (self.body.HasBuff(RoR2Content.Buffs.OnFire)) 
             {
                 if (!self.body.inventory) return orig(self, amount, procChainMask, nonRegen);
-                ItemDef raincoat = Crucifix.itemDef;
-                int num = self.body.inventory.GetItemCountEffective(raincoat);
-                if (num > 0) 
+                ItemDef crucifixDef = Crucifix.itemDef;
+                int crucifixCount = self.body.inventory.GetItemCountEffective(crucifixDef);
+                if (crucifixCount > 0) 
                 {
                     // The reduction is applied once per stack, so the cut compounds: with a
                     // reduction of 0.5 and two stacks, a heal of 100 becomes 25.
-                    for (int i = 0; i < num; i++) 
+                    for (int i = 0; i < crucifixCount; i++) 
                     {
                         amount *= 1f - LunarConfigs.crucifixHealReduction.Value;
                     }
@@ -183,11 +183,11 @@ namespace GalvoVel.Changes
         {
             // The roll can only trigger when a loaf becomes white scrap through a Default
             // transformation.
-            bool flag = oldIndex.Equals(BreadLoaf.itemDef.itemIndex);
-            if (flag) 
+            bool wasLoaf = oldIndex.Equals(BreadLoaf.itemDef.itemIndex);
+            if (wasLoaf) 
             {
-                bool flag2 = newIndex.Equals(RoR2Content.Items.ScrapWhite.itemIndex);
-                if (flag2) 
+                bool becameWhiteScrap = newIndex.Equals(RoR2Content.Items.ScrapWhite.itemIndex);
+                if (becameWhiteScrap) 
                 {
                     // CheckRoll takes the chance as a percentage, so a loafRegenChance of 20 means
                     // 20%. On success, a permanent loaf is given before the notification is
@@ -206,17 +206,17 @@ namespace GalvoVel.Changes
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
         private static void OnMilkStats(CharacterBody sender, RecalculateStatsAPI.StatHookEventArgs args)
         {
-            bool flag = sender && sender.inventory;
-            if (flag)
+            bool hasInventory = sender && sender.inventory;
+            if (hasInventory)
             {
                 int itemCountEffective = sender.inventory.GetItemCountEffective(MilkCarton.itemDef);
-                bool flag2 = itemCountEffective > 0;
-                if (flag2)
+                bool hasMilk = itemCountEffective > 0;
+                if (hasMilk)
                 {
                     // Added health is the item count times milkHealth: 3 stacks at 25 per stack
                     // add 75 base health.
-                    float num = (float)itemCountEffective * CommonConfigs.milkHealth.Value;
-                    args.baseHealthAdd += num;
+                    float addedHealth = (float)itemCountEffective * CommonConfigs.milkHealth.Value;
+                    args.baseHealthAdd += addedHealth;
                 }
             }
         }

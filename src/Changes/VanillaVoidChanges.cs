@@ -52,12 +52,12 @@ namespace GalvoVel.Changes {
                 // damage and the frost application inside that method.
                 cryoHook = new ILHook(methodInfo, IL_CryoAoe);
 
-                string radius = Modules.Utils.GetStackDesc(VoidConfigs.coolantRadiusStack.Value, "m");
-                string duration = Modules.Utils.GetStackDesc(VoidConfigs.coolantDurationStack.Value, "s");
+                string radiusStack = Modules.Utils.GetStackDesc(VoidConfigs.coolantRadiusStack.Value, "m");
+                string durationStack = Modules.Utils.GetStackDesc(VoidConfigs.coolantDurationStack.Value, "s");
                 // Fractions are scaled to percentages for display, so a coolantDamage of 1.5 is
                 // shown as 150%.
-                string sdamage = Modules.Utils.GetStackDesc(VoidConfigs.coolantDamageStack.Value * 100, "%");
-                string coolantDesc = $"Killing an enemy inflicts <style=cIsUtility>{VoidConfigs.coolantFrostCount.Value} stacks of Frost</style> on all enemies within <style=cIsUtility>{VoidConfigs.coolantRadius.Value}m{radius}</style> for <style=cIsUtility>{VoidConfigs.coolantDuration.Value}s{duration}</style>, dealing <style=cIsDamage>{VoidConfigs.coolantDamage.Value * 100}%{sdamage}</style> base damage. <style=cIsUtility>Frost</style> causes enemies to <style=cIsDamage>Freeze</style> after <style=cIsUtility>6 stacks</style>. <style=cIsVoid>Corrupts all Gasoline</style>.";
+                string damageStack = Modules.Utils.GetStackDesc(VoidConfigs.coolantDamageStack.Value * 100, "%");
+                string coolantDesc = $"Killing an enemy inflicts <style=cIsUtility>{VoidConfigs.coolantFrostCount.Value} stacks of Frost</style> on all enemies within <style=cIsUtility>{VoidConfigs.coolantRadius.Value}m{radiusStack}</style> for <style=cIsUtility>{VoidConfigs.coolantDuration.Value}s{durationStack}</style>, dealing <style=cIsDamage>{VoidConfigs.coolantDamage.Value * 100}%{damageStack}</style> base damage. <style=cIsUtility>Frost</style> causes enemies to <style=cIsDamage>Freeze</style> after <style=cIsUtility>6 stacks</style>. <style=cIsVoid>Corrupts all Gasoline</style>.";
                 // AddOverlay replaces the text shown for this language token, leaving the item's
                 // own definition as it is.
                 LanguageAPI.AddOverlay("VV_ITEM_CRYOCANISTER_ITEM_DESCRIPTION", coolantDesc);
@@ -81,8 +81,8 @@ namespace GalvoVel.Changes {
                 // ProcessHitEnemy runs on every hit, so the delegate spliced in by IL_VVProcessHit
                 // runs once per hit.
                 IL.RoR2.GlobalEventManager.ProcessHitEnemy += IL_VVProcessHit;
-                string coreDuration = Modules.Utils.GetStackDesc(VoidConfigs.coreDurationStack.Value, "s");
-                string coreCorruptDesc = $"<style=cIsUtility>{VoidConfigs.coreSlowChance.Value}%</style> chance on hit to apply <style=cIsDamage>slowing tar</style> for <style=cIsUtility>{VoidConfigs.coreDuration.Value}s</style>{coreDuration}. <style=cIsUtility>Slow</style> effects also <style=cIsDamage>drown</style> enemies, dealing <style=cIsDamage>30%</style> <style=cStack>(+20% per stack)</style> base damage per <style=cIsUtility>10% slow</style>. <style=cIsVoid>Corrupts all Ignition Tanks</style>.";
+                string durationStack = Modules.Utils.GetStackDesc(VoidConfigs.coreDurationStack.Value, "s");
+                string coreCorruptDesc = $"<style=cIsUtility>{VoidConfigs.coreSlowChance.Value}%</style> chance on hit to apply <style=cIsDamage>slowing tar</style> for <style=cIsUtility>{VoidConfigs.coreDuration.Value}s</style>{durationStack}. <style=cIsUtility>Slow</style> effects also <style=cIsDamage>drown</style> enemies, dealing <style=cIsDamage>30%</style> <style=cStack>(+20% per stack)</style> base damage per <style=cIsUtility>10% slow</style>. <style=cIsVoid>Corrupts all Ignition Tanks</style>.";
                 LanguageAPI.AddOverlay("VV_ITEM_CORE_ITEM_DESCRIPTION", coreCorruptDesc);
 
                 string coreCorruptPickup = $"Slowed enemies take damage over time. Chance to apply slowing tar on hit. <style=cIsVoid>Corrupts all Ignition Tanks</style>.";
@@ -98,10 +98,10 @@ namespace GalvoVel.Changes {
                 // the wave in that handler.
                 burdenDeathHook = new Hook(methodInfo, OnBurdenDeath);
 
-                MethodInfo methodInfo2 = AccessTools.Method(typeof(vanillaVoid.Items.SwordToken), "PrepExecutions");
+                MethodInfo prepExecutionsMethod = AccessTools.Method(typeof(vanillaVoid.Items.SwordToken), "PrepExecutions");
                 // OnBurdenPrepExecution likewise replaces PrepExecutions with the
                 // NewBurdenExecution coroutine.
-                burdenExecuteHook = new Hook(methodInfo2, OnBurdenPrepExecution);
+                burdenExecuteHook = new Hook(prepExecutionsMethod, OnBurdenPrepExecution);
 
                 // R2API calls DreadExecuteThreshold during every execute check, which lets dread
                 // lift a victim's threshold.
@@ -132,12 +132,12 @@ namespace GalvoVel.Changes {
         /// Writes the configured base and stacking values into the item's own config entries and
         /// then calls the original method, which reads them.
         /// </summary>
-        static void OnCryoAoe(Action<vanillaVoid.Items.CryoCanister, DamageReport> orig, vanillaVoid.Items.CryoCanister self, DamageReport obj) {
+        static void OnCryoAoe(Action<vanillaVoid.Items.CryoCanister, DamageReport> orig, vanillaVoid.Items.CryoCanister self, DamageReport damageReport) {
             self.baseDamageAOE.Value = VoidConfigs.coolantDamage.Value;
             self.stackingDamageAOE.Value = VoidConfigs.coolantDamageStack.Value;
             self.aoeRangeBase.Value = VoidConfigs.coolantRadius.Value;
             self.aoeRangeStacking.Value = VoidConfigs.coolantRadiusStack.Value;
-            orig(self, obj);
+            orig(self, damageReport);
         }
 
         /// <summary>
@@ -149,26 +149,25 @@ namespace GalvoVel.Changes {
             ILCursor c = new ILCursor(il);
             MoveType after = MoveType.After;
 
-            int num = -1;
+            int radiusLocal = -1;
             // Finds the read of aoeRangeStacking and then the next stloc, capturing that local's
-            // index in num, the local the method has just computed the radius into.
+            // index in radiusLocal, the local the method has just computed the radius into.
             if (c.TryGotoNext(after,
                 x => x.MatchLdfld(typeof(vanillaVoid.Items.CryoCanister), "aoeRangeStacking"))) {
                 if (c.TryGotoNext(after,
-                    x => x.MatchStloc(out num))) {
+                    x => x.MatchStloc(out radiusLocal))) {
                     // Arguments 0 and 1 are the CryoCanister instance and the DamageReport, so the
                     // delegate can read the attacker's inventory.
                     c.Emit(OpCodes.Ldarg_0);
                     c.Emit(OpCodes.Ldarg_1);
-                    c.EmitDelegate<Func<vanillaVoid.Items.CryoCanister, DamageReport, float>>((self, obj) => {
+                    c.EmitDelegate<Func<vanillaVoid.Items.CryoCanister, DamageReport, float>>((self, damageReport) => {
                         // The radius is rebuilt from coolantRadius, coolantRadiusStack and the
                         // attacker's effective item count.
-                        float num = Modules.Utils.GetStackedStats(VoidConfigs.coolantRadius.Value, VoidConfigs.coolantRadiusStack.Value, obj.attackerBody.inventory.GetItemCountEffective(self.ItemDef));
-                        return num;
+                        return Modules.Utils.GetStackedStats(VoidConfigs.coolantRadius.Value, VoidConfigs.coolantRadiusStack.Value, damageReport.attackerBody.inventory.GetItemCountEffective(self.ItemDef));
                     });
                     // Storing into the same local right after the original store means all later
                     // code uses the configured radius.
-                    c.Emit(OpCodes.Stloc, num);
+                    c.Emit(OpCodes.Stloc, radiusLocal);
                 }
                 else {
                     // A failed TryGotoNext leaves the cursor where it was, so the later patches
@@ -180,22 +179,21 @@ namespace GalvoVel.Changes {
                 Log.Error(il.Method.Name + " Hook 1 failed!");
             }
 
-            int num2 = -1;
+            int damageLocal = -1;
             // The same pattern as the radius patch, applied to the local computed from
             // stackingDamageAOE.
             if (c.TryGotoNext(after,
                 x => x.MatchLdfld(typeof(vanillaVoid.Items.CryoCanister), "stackingDamageAOE"))) {
                 if (c.TryGotoNext(after,
-                    x => x.MatchStloc(out num2))) {
+                    x => x.MatchStloc(out damageLocal))) {
                     c.Emit(OpCodes.Ldarg_0);
                     c.Emit(OpCodes.Ldarg_1);
-                    c.EmitDelegate<Func<vanillaVoid.Items.CryoCanister, DamageReport, float>>((self, obj) => {
+                    c.EmitDelegate<Func<vanillaVoid.Items.CryoCanister, DamageReport, float>>((self, damageReport) => {
                         // The damage multiplier is rebuilt from coolantDamage and
                         // coolantDamageStack in the same way.
-                        float num2 = Modules.Utils.GetStackedStats(VoidConfigs.coolantDamage.Value, VoidConfigs.coolantDamageStack.Value, obj.attackerBody.inventory.GetItemCountEffective(self.ItemDef));
-                        return num2;
+                        return Modules.Utils.GetStackedStats(VoidConfigs.coolantDamage.Value, VoidConfigs.coolantDamageStack.Value, damageReport.attackerBody.inventory.GetItemCountEffective(self.ItemDef));
                     });
-                    c.Emit(OpCodes.Stloc, num2);
+                    c.Emit(OpCodes.Stloc, damageLocal);
                 }
                 else {
                     Log.Error(il.Method.Name + " Hook 4 failed!");
@@ -205,9 +203,9 @@ namespace GalvoVel.Changes {
                 Log.Error(il.Method.Name + " Hook 3 failed!");
             }
 
-            int num3 = -1;
-            // Matches a loop header that fetches an element and stores it, capturing in num3 the
-            // local that holds the current hurt box inside the loop.
+            int hurtBoxLocal = -1;
+            // Matches a loop header that fetches an element and stores it, capturing in hurtBoxLocal
+            // the local that holds the current hurt box inside the loop.
             if (c.TryGotoNext(after,
                 x => x.MatchLdcI4(0),
                 x => x.MatchStloc(out _),
@@ -216,13 +214,13 @@ namespace GalvoVel.Changes {
                 x => x.MatchLdloc(out _),
                 x => x.MatchLdloc(out _),
                 x => x.MatchCallvirt(out _),
-                x => x.MatchStloc(out num3)
+                x => x.MatchStloc(out hurtBoxLocal)
                 )) {
                 // Finds the ten-instruction sequence inside the loop that ends in
                 // AddTimedBuffAuthority, and leaves the cursor just after it.
                 if (c.TryGotoNext(after,
                     x => x.MatchNop(),
-                    x => x.MatchLdloc(num3),
+                    x => x.MatchLdloc(hurtBoxLocal),
                     x => x.MatchLdfld(out _),
                     x => x.MatchLdfld(out _),
                     x => x.MatchLdarg(0),
@@ -239,13 +237,13 @@ namespace GalvoVel.Changes {
                     c.Index -= 10;
                     c.Emit(OpCodes.Ldarg_0);
                     c.Emit(OpCodes.Ldarg_1);
-                    c.Emit(OpCodes.Ldloc, num3);
-                    c.EmitDelegate<Action<vanillaVoid.Items.CryoCanister, DamageReport, HurtBox>>((self, obj, hurtBox) => {
+                    c.Emit(OpCodes.Ldloc, hurtBoxLocal);
+                    c.EmitDelegate<Action<vanillaVoid.Items.CryoCanister, DamageReport, HurtBox>>((self, damageReport, hurtBox) => {
                         // With coolantFrostCount at 3 the loop calls AddTimedBuffAuthority three
                         // times, giving three Frost stacks that each last this stacked duration.
-                        float num3 = Modules.Utils.GetStackedStats(VoidConfigs.coolantDuration.Value, VoidConfigs.coolantDurationStack.Value, obj.attackerBody.inventory.GetItemCountEffective(self.ItemDef));
+                        float frostDuration = Modules.Utils.GetStackedStats(VoidConfigs.coolantDuration.Value, VoidConfigs.coolantDurationStack.Value, damageReport.attackerBody.inventory.GetItemCountEffective(self.ItemDef));
                         for(int i = 0; i < VoidConfigs.coolantFrostCount.Value; i++) {
-                            hurtBox.healthComponent.body.AddTimedBuffAuthority(DLC2Content.Buffs.Frost.buffIndex, num3);
+                            hurtBox.healthComponent.body.AddTimedBuffAuthority(DLC2Content.Buffs.Frost.buffIndex, frostDuration);
                         }
                     });
                     c.Emit(OpCodes.Br, label);
@@ -278,48 +276,47 @@ namespace GalvoVel.Changes {
             c.EmitDelegate<Action<vanillaVoid.Items.CrystalLotus, On.RoR2.HoldoutZoneController.orig_UpdateHealingNovas, HoldoutZoneController, bool>>((lotus, orig, self, isCharging) => {
                 // Sums the effective lotus count across all player masters. teamIndex ends as the
                 // last player's team, or Neutral when there are no players.
-                int num = 0;
+                int lotusCount = 0;
                 TeamIndex teamIndex = TeamIndex.Neutral;
                 foreach (PlayerCharacterMasterController instance in PlayerCharacterMasterController.instances) {
-                    num += instance.master.inventory.GetItemCountEffective(vanillaVoid.Items.ItemBase<vanillaVoid.Items.CrystalLotus>.instance.ItemDef);
+                    lotusCount += instance.master.inventory.GetItemCountEffective(vanillaVoid.Items.ItemBase<vanillaVoid.Items.CrystalLotus>.instance.ItemDef);
                     teamIndex = instance.master.teamIndex;
                 }
                 // The handler lives on the zone's GameObject, so each holdout zone keeps its own
                 // timer, charge and collider.
                 LotusHandler lotusHandler = self.gameObject.GetComponent<LotusHandler>();
-                float num2 = Modules.Utils.GetStackedStats(VoidConfigs.lotusDuration.Value, VoidConfigs.lotusDurationStack.Value, num);
-                // num3 is the projectile slow coefficient; it stays 1 when there is no handler or
-                // the slow has already decayed.
-                float num3 = 1f;
-                if ((bool)lotusHandler) {
+                float slowDuration = Modules.Utils.GetStackedStats(VoidConfigs.lotusDuration.Value, VoidConfigs.lotusDurationStack.Value, lotusCount);
+                // projectileSlowCoefficient stays 1 when there is no handler or the slow has already
+                // decayed.
+                float projectileSlowCoefficient = 1f;
+                if (lotusHandler) {
                     // The timer advances by one fixed time step on each call and is reset to zero
                     // when a pulse fires.
                     lotusHandler.lotusTimer += Time.fixedDeltaTime;
                     if (lotusHandler.slowCoeffValue < 1f) {
-                        bool rise = lotusHandler.rise;
-                        if (rise) {
+                        if (lotusHandler.rise) {
                             // The curve input is the timer divided by the stacked duration: with a
                             // 10 s duration and 5 s elapsed the curve is sampled at 0.5.
-                            num3 = lotus.speedCurve.Evaluate(lotusHandler.lotusTimer / num2);
-                            lotusHandler.slowCoeffValue = num3;
+                            projectileSlowCoefficient = lotus.speedCurve.Evaluate(lotusHandler.lotusTimer / slowDuration);
+                            lotusHandler.slowCoeffValue = projectileSlowCoefficient;
                             lotusHandler.risingCoeffValue = speedCurveRise.Evaluate(lotusHandler.lotusTimer / 1.15f);
                         }
                         else {
-                            num3 = lotus.speedCurve.Evaluate(lotusHandler.lotusTimer / num2);
-                            lotusHandler.slowCoeffValue = num3;
+                            projectileSlowCoefficient = lotus.speedCurve.Evaluate(lotusHandler.lotusTimer / slowDuration);
+                            lotusHandler.slowCoeffValue = projectileSlowCoefficient;
                         }
                         // Once the curve reaches 1 the value is clamped and both the projectile
                         // slow and the buff ward are disabled until the next pulse re-enables
                         // them.
-                        if (num3 >= 1f) {
-                            num3 = 1f;
+                        if (projectileSlowCoefficient >= 1f) {
+                            projectileSlowCoefficient = 1f;
                             lotusHandler.slowCoeffValue = 1f;
                             lotusHandler.slowComp.enabled = false;
                             lotusHandler.buffComp.enabled = false;
                         }
                     }
                 }
-                if (num > 0) {
+                if (lotusCount > 0) {
                     // Creating the field and firing pulses happen only on the server and only
                     // while the fixed time step is positive.
                     if (NetworkServer.active && Time.fixedDeltaTime > 0f) {
@@ -327,21 +324,19 @@ namespace GalvoVel.Changes {
                             // The first call builds the handler, its own copy of the lotus
                             // material, and a networked collider object at the zone's position.
                             lotusHandler = self.gameObject.AddComponent<LotusHandler>();
-                            Material material = UnityEngine.Object.Instantiate(lotus.lotusMaterial);
-                            lotusHandler.matInstance = material;
+                            lotusHandler.matInstance = UnityEngine.Object.Instantiate(lotus.lotusMaterial);
                             lotusHandler.slowCoeffValue = 1f;
                             Vector3 position = self.gameObject.transform.position;
-                            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(vanillaVoid.vanillaVoidPlugin.lotusCollider, position, new Quaternion(0f, 0f, 0f, 0f));
-                            NetworkServer.Spawn(gameObject);
-                            TeamFilter component = gameObject.GetComponent<TeamFilter>();
-                            component.teamIndex = teamIndex;
-                            gameObject.layer = 12;
-                            TeamFilter teamFilter = gameObject.GetComponent<TeamFilter>();
-                            RoR2.Projectile.SlowDownProjectiles slowDownProjectiles2 = gameObject.GetComponent<RoR2.Projectile.SlowDownProjectiles>();
+                            GameObject colliderObject = UnityEngine.Object.Instantiate<GameObject>(vanillaVoid.vanillaVoidPlugin.lotusCollider, position, new Quaternion(0f, 0f, 0f, 0f));
+                            NetworkServer.Spawn(colliderObject);
+                            colliderObject.GetComponent<TeamFilter>().teamIndex = teamIndex;
+                            colliderObject.layer = 12;
+                            TeamFilter teamFilter = colliderObject.GetComponent<TeamFilter>();
+                            RoR2.Projectile.SlowDownProjectiles slowDownProjectiles = colliderObject.GetComponent<RoR2.Projectile.SlowDownProjectiles>();
                             // The projectile slow uses the object's team filter, which was set to
                             // the players' team just above.
-                            slowDownProjectiles2.teamFilter = teamFilter;
-                            BuffWard buffWard = gameObject.GetComponent<BuffWard>();
+                            slowDownProjectiles.teamFilter = teamFilter;
+                            BuffWard buffWard = colliderObject.GetComponent<BuffWard>();
                             // The ward starts disabled and is switched on by the pulse;
                             // invertTeamFilter makes it target teams other than the filter's team.
                             buffWard.radius = self.currentRadius;
@@ -350,13 +345,13 @@ namespace GalvoVel.Changes {
                             buffWard.enabled = false;
                             buffWard.buffDuration = 2f;
                             buffWard.buffTimer = 1f;
-                            lotusHandler.slowComp = slowDownProjectiles2;
+                            lotusHandler.slowComp = slowDownProjectiles;
                             lotusHandler.buffComp = buffWard;
-                            lotusHandler.lotusColliderInstance = gameObject;
+                            lotusHandler.lotusColliderInstance = colliderObject;
                             lotusHandler.previousPulseFraction = 0f;
                             // LotusToken gives the collider object a reference back to its
                             // handler.
-                            LotusToken lotusToken = gameObject.AddComponent<LotusToken>();
+                            LotusToken lotusToken = colliderObject.AddComponent<LotusToken>();
                             lotusToken.handler = lotusHandler;
                         }
                         else {
@@ -364,16 +359,16 @@ namespace GalvoVel.Changes {
                             lotusHandler.lotusColliderInstance.transform.position = self.gameObject.transform.position;
                         }
                         GameObject lotusColliderInstance = lotusHandler.lotusColliderInstance;
-                        SphereCollider component3 = lotusColliderInstance.GetComponent<SphereCollider>();
+                        SphereCollider colliderSphere = lotusColliderInstance.GetComponent<SphereCollider>();
                         // Both radii track the zone's current radius on every call, so the field
                         // resizes with the zone.
-                        component3.radius = self.currentRadius;
-                        BuffWard component5 = lotusColliderInstance.GetComponent<BuffWard>();
-                        component5.radius = self.currentRadius;
-                        RoR2.Projectile.SlowDownProjectiles component6 = lotusColliderInstance.GetComponent<RoR2.Projectile.SlowDownProjectiles>();
+                        colliderSphere.radius = self.currentRadius;
+                        BuffWard colliderBuffWard = lotusColliderInstance.GetComponent<BuffWard>();
+                        colliderBuffWard.radius = self.currentRadius;
+                        RoR2.Projectile.SlowDownProjectiles colliderSlowDown = lotusColliderInstance.GetComponent<RoR2.Projectile.SlowDownProjectiles>();
                         // A coefficient of 1 leaves projectiles at full speed, so the slow decays
                         // along with the curve.
-                        component6.slowDownCoefficient = num3;
+                        colliderSlowDown.slowDownCoefficient = projectileSlowCoefficient;
                         // Each pulse sets this countdown to 1, so the charge checks below wait a
                         // second after a pulse.
                         if (lotusHandler.secondsUntilAttempt > 0f) {
@@ -389,7 +384,7 @@ namespace GalvoVel.Changes {
                             if (self.charge >= 1f) {
                                 // At full charge the slow is ended once; isEnding keeps
                                 // EndSlowIntermediate from being called again.
-                                if ((bool)lotusColliderInstance && !lotusHandler.isEnding) {
+                                if (lotusColliderInstance && !lotusHandler.isEnding) {
                                     lotusHandler.EndSlowIntermediate();
                                 }
                             }
@@ -399,16 +394,16 @@ namespace GalvoVel.Changes {
                             if (lotusHandler.previousPulseFraction != 1f) {
                                 lotusHandler.previousPulseFraction = 1f;
                                 lotusHandler.lotusTimer = 0f;
-                                lotusHandler.slowCoeffValue = lotus.speedCurve.Evaluate(lotusHandler.lotusTimer / num2);
+                                lotusHandler.slowCoeffValue = lotus.speedCurve.Evaluate(lotusHandler.lotusTimer / slowDuration);
                                 lotusHandler.risingCoeffValue = speedCurveRise.Evaluate(lotusHandler.lotusTimer / 1.15f);
                                 lotusHandler.slowComp.enabled = true;
                                 lotusHandler.buffComp.enabled = true;
                                 // Buffs every team except the ward's own right away instead of
                                 // waiting for the ward's timer, passing the squared radius as
                                 // BuffTeam expects.
-                                for (TeamIndex teamIndex2 = TeamIndex.Neutral; (int)teamIndex2 < 6; teamIndex2 += 1) {
-                                    if (teamIndex2 != lotusHandler.buffComp.teamFilter.teamIndex) {
-                                        lotusHandler.buffComp.BuffTeam(TeamComponent.GetTeamMembers(teamIndex2), lotusHandler.buffComp.calculatedRadius * lotusHandler.buffComp.calculatedRadius, lotusHandler.buffComp.transform.position);
+                                for (TeamIndex team = TeamIndex.Neutral; (int)team < 6; team += 1) {
+                                    if (team != lotusHandler.buffComp.teamFilter.teamIndex) {
+                                        lotusHandler.buffComp.BuffTeam(TeamComponent.GetTeamMembers(team), lotusHandler.buffComp.calculatedRadius * lotusHandler.buffComp.calculatedRadius, lotusHandler.buffComp.transform.position);
                                     }
                                 }
                                 lotusHandler.PlayEffect(self.gameObject);
@@ -422,9 +417,9 @@ namespace GalvoVel.Changes {
                                 if (!effect) {
                                     effect = Addressables.LoadAssetAsync<GameObject>(effectPrefab).WaitForCompletion();
                                     lotusClapEffect = effect;
-                                    EffectComponent effEffect = effect.GetComponent<EffectComponent>();
-                                    effEffect.applyScale = true;
-                                    effEffect.referencedObject = effect;
+                                    EffectComponent effectComponent = effect.GetComponent<EffectComponent>();
+                                    effectComponent.applyScale = true;
+                                    effectComponent.referencedObject = effect;
                                     effect.transform.localScale *= 4f;
                                 }
                                 EffectManager.SimpleImpactEffect(effect, vanillaVoid.Items.CrystalLotus.teleporterPos, new Vector3(0, 0, 0), true);
@@ -448,11 +443,11 @@ namespace GalvoVel.Changes {
             // Every reference used below must be present and the victim must be elite, otherwise
             // nothing happens.
             if (dmgReport.attacker && dmgReport.attackerBody && dmgReport.victim && dmgReport.victimBody && dmgReport.victimIsElite) {
-                vanillaVoid.Items.ExeToken component = dmgReport.victimBody.GetComponent<vanillaVoid.Items.ExeToken>();
+                vanillaVoid.Items.ExeToken existingToken = dmgReport.victimBody.GetComponent<vanillaVoid.Items.ExeToken>();
                 // The ExeToken marks a victim that has already produced a wave, so another call
                 // for the same body does nothing. The token is added before the item count is
                 // checked.
-                if (!component) {
+                if (!existingToken) {
                     if (NetworkServer.active) {
                         CharacterBody victimBody = dmgReport.victimBody;
                         dmgReport.victimBody.gameObject.AddComponent<vanillaVoid.Items.ExeToken>();
@@ -460,10 +455,10 @@ namespace GalvoVel.Changes {
                         if (attackerBody.inventory) {
                             int itemCountEffective = attackerBody.inventory.GetItemCountEffective(vanillaVoid.Items.ItemBase<vanillaVoid.Items.ExeBlade>.instance.ItemDef);
                             if (itemCountEffective > 0) {
-                                // num is the wave radius and num2 the damage multiplier, both
-                                // stacked by the attacker's effective blade count.
-                                float num = Modules.Utils.GetStackedStats(VoidConfigs.burdenRadius.Value, VoidConfigs.burdenRadiusStack.Value, itemCountEffective);
-                                float num2 = Modules.Utils.GetStackedStats(VoidConfigs.burdenDamage.Value, VoidConfigs.burdenDamageStack.Value, itemCountEffective);
+                                // waveRadius and damageMultiplier are both stacked by the
+                                // attacker's effective blade count.
+                                float waveRadius = Modules.Utils.GetStackedStats(VoidConfigs.burdenRadius.Value, VoidConfigs.burdenRadiusStack.Value, itemCountEffective);
+                                float damageMultiplier = Modules.Utils.GetStackedStats(VoidConfigs.burdenDamage.Value, VoidConfigs.burdenDamageStack.Value, itemCountEffective);
                                 SphereSearch exeBladeSphereSearch = vanillaVoid.Items.ExeBlade.exeBladeSphereSearch;
                                 List<HurtBox> exeBladeHurtBoxBuffer = vanillaVoid.Items.ExeBlade.exeBladeHurtBoxBuffer;
                                 EffectData effectData = new EffectData {
@@ -471,16 +466,16 @@ namespace GalvoVel.Changes {
                                 };
                                 effectData.SetNetworkedObjectReference(dmgReport.attacker);
                                 EffectManager.SpawnEffect(global::RoR2.HealthComponent.AssetReferences.executeEffectPrefab, effectData, true);
-                                EffectData effectData2 = new EffectData {
+                                EffectData waveEffectData = new EffectData {
                                     origin = dmgReport.attacker.transform.position,
-                                    scale = num / 10f
+                                    scale = waveRadius / 10f
                                 };
-                                effectData2.SetNetworkedObjectReference(dmgReport.attacker);
-                                EffectManager.SpawnEffect(burdenWavePrefab, effectData2, true);
+                                waveEffectData.SetNetworkedObjectReference(dmgReport.attacker);
+                                EffectManager.SpawnEffect(burdenWavePrefab, waveEffectData, true);
                                 Vector3 origin = dmgReport.attacker.transform.position;
                                 exeBladeSphereSearch.origin = origin;
                                 exeBladeSphereSearch.mask = LayerIndex.entityPrecise.mask;
-                                exeBladeSphereSearch.radius = num;
+                                exeBladeSphereSearch.radius = waveRadius;
                                 // The search order matters: refresh candidates, keep teams the
                                 // attacker can hurt, keep one hurt box per entity, sort by
                                 // distance, copy into the buffer, then clear the candidates for
@@ -493,7 +488,7 @@ namespace GalvoVel.Changes {
                                 exeBladeSphereSearch.ClearCandidates();
                                 // Damage is the attacker's base damage times the multiplier, for
                                 // example 12 × 1.5 = 18.
-                                float num3 = dmgReport.attackerBody.damage * num2;
+                                float waveDamage = dmgReport.attackerBody.damage * damageMultiplier;
                                 for (int i = 0; i < exeBladeHurtBoxBuffer.Count; i++) {
                                     HurtBox hurtBox = exeBladeHurtBoxBuffer[i];
                                     // Skips hurt boxes without a body and the attacker's own
@@ -502,7 +497,7 @@ namespace GalvoVel.Changes {
                                         DamageInfo damageInfo = new DamageInfo {
                                             attacker = attackerBody.gameObject,
                                             crit = attackerBody.RollCrit(),
-                                            damage = num3,
+                                            damage = waveDamage,
                                             position = origin,
                                             procCoefficient = self.bladeCoefficient.Value,
                                             damageType = DamageType.AOE,
@@ -621,9 +616,9 @@ namespace GalvoVel.Changes {
                 x => x.MatchCallvirt<CharacterBody>("get_aimOrigin"),
                 x => x.MatchStloc(out _)
                 )) {
-                // insta2 records the instruction that followed the match, which the emitted branch
-                // targets.
-                Instruction insta2 = c.Next;
+                // nextInstruction records the instruction that followed the match, which the emitted
+                // branch targets.
+                Instruction nextInstruction = c.Next;
                 // Arguments 1 and 2 are the DamageInfo and the victim GameObject, since argument 0
                 // is the GlobalEventManager instance.
                 c.Emit(OpCodes.Ldarg_1);
@@ -642,10 +637,10 @@ namespace GalvoVel.Changes {
                                 // setting on a 0.5 coefficient hit rolls at 5%, and passing the
                                 // master lets its luck apply.
                                 if (attackerBody.master && Util.CheckRoll(Configs.VoidConfigs.coreSlowChance.Value * damageInfo.procCoefficient, attackerBody.master)) {
-                                    float stackedStats = Modules.Utils.GetStackedStats(VoidConfigs.coreDuration.Value, VoidConfigs.coreDurationStack.Value, attackerBody.inventory.GetItemCountEffective(coreItemdef));
+                                    float tarDuration = Modules.Utils.GetStackedStats(VoidConfigs.coreDuration.Value, VoidConfigs.coreDurationStack.Value, attackerBody.inventory.GetItemCountEffective(coreItemdef));
                                     // ClayGoo is applied as the tar slow, lasting the duration
                                     // stacked by the attacker's effective item count.
-                                    victimBody.AddTimedBuff(RoR2Content.Buffs.ClayGoo, stackedStats);
+                                    victimBody.AddTimedBuff(RoR2Content.Buffs.ClayGoo, tarDuration);
                                 }
                             }
                         }
@@ -653,7 +648,7 @@ namespace GalvoVel.Changes {
 
                 });
 
-                c.Emit(OpCodes.Br, insta2);
+                c.Emit(OpCodes.Br, nextInstruction);
             } else {
                 Log.Error(il.Method.Name + " Hook 1 failed!");
             }
