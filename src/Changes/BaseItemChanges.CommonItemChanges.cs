@@ -54,7 +54,7 @@ namespace GalvoVel.Changes
                 MoveType after = MoveType.After;
                 MoveType before = MoveType.Before;
 
-                int num2 = -1;
+                int echoCountLoc = -1;
                 // With MoveType.After the cursor lands just past the store of the summed count, so
                 // the two emitted instructions overwrite that local with 2 whatever the sum was,
                 // for example 2 even when the item count is 5.
@@ -62,12 +62,12 @@ namespace GalvoVel.Changes
                     x => x.MatchLdsfld(typeof(DLC2Content.Items), "DelayedDamage"),
                     x => x.MatchCallvirt(out Mono.Cecil.MethodReference _),
                     x => x.MatchAdd(),
-                    x => x.MatchStloc(out num2)
+                    x => x.MatchStloc(out echoCountLoc)
                     ))
 
                 {
                     c.Emit(OpCodes.Ldc_I4_2);
-                    c.Emit(OpCodes.Stloc, num2);
+                    c.Emit(OpCodes.Stloc, echoCountLoc);
                 }
                 else
                 {
@@ -121,12 +121,12 @@ namespace GalvoVel.Changes
                     {
                         // The stack count is lowered by exactly one through SetBuffCount; at zero
                         // stacks nothing changes.
-                        var decBy = self.body.GetBuffCount(DLC2Content.Buffs.DelayedDamageBuff);
+                        var echoBuffCount = self.body.GetBuffCount(DLC2Content.Buffs.DelayedDamageBuff);
 
-                        if (decBy > 0)
+                        if (echoBuffCount > 0)
                         {
-                            decBy--;
-                            self.body.SetBuffCount(DLC2Content.Buffs.DelayedDamageBuff.buffIndex, decBy);
+                            echoBuffCount--;
+                            self.body.SetBuffCount(DLC2Content.Buffs.DelayedDamageBuff.buffIndex, echoBuffCount);
                         }
                     });
 
@@ -167,26 +167,26 @@ namespace GalvoVel.Changes
 
                 // A body without an inventory counts as holding zero items and takes the removal
                 // branch.
-                int num1 = self.inventory ? self.inventory.GetItemCountEffective(DLC2Content.Items.DelayedDamage) : 0;
+                int targetBuffCount = self.inventory ? self.inventory.GetItemCountEffective(DLC2Content.Items.DelayedDamage) : 0;
 
                 // multiply buff by multiplier
-                num1 *= Configs.CommonConfigs.warpedEchoCap.Value;
+                targetBuffCount *= Configs.CommonConfigs.warpedEchoCap.Value;
 
                 var buff = DLC2Content.Buffs.DelayedDamageBuff;
 
                 // ugly way to enable stacking i don't know if this has any side effects
                 buff.canStack = true;
-                if (num1 > 0)
+                if (targetBuffCount > 0)
                 {
                     int buffCount = self.GetBuffCount(buff);
 
                     // allow stupid mode
-                    if (buffCount != num1 && !self.HasBuff(DLC2Content.Buffs.DelayedDamageDebuff))
+                    if (buffCount != targetBuffCount && !self.HasBuff(DLC2Content.Buffs.DelayedDamageDebuff))
                     {
                         // The count is reset to the target only while the debuff is absent, so
                         // stacks spent during the debuff stay spent until it ends. Example: 2
                         // items with a cap of 3 gives a target of 6 stacks.
-                        self.SetBuffCount(buff.buffIndex, num1);
+                        self.SetBuffCount(buff.buffIndex, targetBuffCount);
                     }
                 }
                 else
@@ -388,7 +388,7 @@ namespace GalvoVel.Changes
                             // multiplier, and crit is copied from the triggering hit. A proc
                             // coefficient of zero keeps this hit from triggering procs through its
                             // coefficient.
-                            DamageInfo damageInfo2 = new DamageInfo
+                            DamageInfo stunDamageInfo = new DamageInfo
                             {
                                 attacker = damageReport.attacker,
                                 crit = damageReport.damageInfo.crit,
@@ -398,11 +398,11 @@ namespace GalvoVel.Changes
                                 position = damageReport.damageInfo.position,
                                 procCoefficient = 0f
                             };
-                            damageReport.victim.TakeDamage(damageInfo2);
+                            damageReport.victim.TakeDamage(stunDamageInfo);
                             // The on-hit handlers are called directly because TakeDamage is
                             // invoked here rather than through the usual hit path.
-                            GlobalEventManager.instance.OnHitEnemy(damageInfo2, damageReport.victim.gameObject);
-                            GlobalEventManager.instance.OnHitAll(damageInfo2, damageReport.victim.gameObject);
+                            GlobalEventManager.instance.OnHitEnemy(stunDamageInfo, damageReport.victim.gameObject);
+                            GlobalEventManager.instance.OnHitAll(stunDamageInfo, damageReport.victim.gameObject);
                         }
                     });
                 }
@@ -450,11 +450,11 @@ namespace GalvoVel.Changes
                 int itemCount = inventory.GetItemCountEffective(RoR2Content.Items.FlatHealth);
                 if (itemCount > 0)
                 {
-                    float number = Modules.Utils.GetStackedStats(Configs.CommonConfigs.meatDuration.Value, Configs.CommonConfigs.meatDurationStack.Value, itemCount);
-                    int number2 = Modules.Utils.GetStackedStatsInt(Configs.CommonConfigs.meatMax.Value, Configs.CommonConfigs.meatMaxStack.Value, itemCount);
+                    float buffDuration = Modules.Utils.GetStackedStats(Configs.CommonConfigs.meatDuration.Value, Configs.CommonConfigs.meatDurationStack.Value, itemCount);
+                    int maxStacks = Modules.Utils.GetStackedStatsInt(Configs.CommonConfigs.meatMax.Value, Configs.CommonConfigs.meatMaxStack.Value, itemCount);
                     // Adds one timed MeatBuff stack with a duration and a stack limit, both scaled
                     // by the FlatHealth item count.
-                    attackerBody.AddTimedBuff(MeatBuff, number, number2);
+                    attackerBody.AddTimedBuff(MeatBuff, buffDuration, maxStacks);
                 }
 
             }

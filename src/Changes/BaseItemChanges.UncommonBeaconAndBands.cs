@@ -99,17 +99,17 @@ namespace GalvoVel.Changes
                 // from a real captain supply drop.
                 beaconPrefab.AddComponent<DroneBeaconController>();
 
-                RoR2.PurchaseInteraction pi = beaconPrefab.GetComponent<RoR2.PurchaseInteraction>();
-                if (pi)
+                RoR2.PurchaseInteraction purchaseInteraction = beaconPrefab.GetComponent<RoR2.PurchaseInteraction>();
+                if (purchaseInteraction)
                 {
-                    pi.contextToken = "BRALERIA_DRONEBEACON_CONTEXT";
+                    purchaseInteraction.contextToken = "BRALERIA_DRONEBEACON_CONTEXT";
                     // CostTypeIndex.None with a cost of 0 and no difficulty scaling makes
                     // activation free at every difficulty.
-                    pi.costType = RoR2.CostTypeIndex.None;
-                    pi.cost = 0;
-                    pi.automaticallyScaleCostWithDifficulty = false;
-                    pi.isShrine = false;
-                    pi.displayNameToken = "BRALERIA_DRONEBEACON_NAME";
+                    purchaseInteraction.costType = RoR2.CostTypeIndex.None;
+                    purchaseInteraction.cost = 0;
+                    purchaseInteraction.automaticallyScaleCostWithDifficulty = false;
+                    purchaseInteraction.isShrine = false;
+                    purchaseInteraction.displayNameToken = "BRALERIA_DRONEBEACON_NAME";
                 }
 
                 var inspectDef = ScriptableObject.CreateInstance<InspectDef>();
@@ -121,29 +121,29 @@ namespace GalvoVel.Changes
                 inspectDefInfo.Visual = Addressables.LoadAssetAsync<Sprite>(RoR2BepInExPack.GameAssetPathsBetter.RoR2_Base_Common_MiscIcons.texShrineIconOutlined_png).WaitForCompletion();
                 inspectDef.Info = inspectDefInfo;
 
-                GenericInspectInfoProvider giip = beaconPrefab.AddComponent<GenericInspectInfoProvider>();
-                giip.InspectInfo = inspectDef;
-                giip.canBeInspected = true;
+                GenericInspectInfoProvider inspectInfoProvider = beaconPrefab.AddComponent<GenericInspectInfoProvider>();
+                inspectInfoProvider.InspectInfo = inspectDef;
+                inspectInfoProvider.canBeInspected = true;
 
-                PingInfoProvider pip = beaconPrefab.AddComponent<PingInfoProvider>();
-                pip.pingIconOverride = Addressables.LoadAssetAsync<Sprite>(RoR2BepInExPack.GameAssetPathsBetter.RoR2_Base_Common_MiscIcons.texShrineIconOutlined_png).WaitForCompletion();
+                PingInfoProvider pingInfoProvider = beaconPrefab.AddComponent<PingInfoProvider>();
+                pingInfoProvider.pingIconOverride = Addressables.LoadAssetAsync<Sprite>(RoR2BepInExPack.GameAssetPathsBetter.RoR2_Base_Common_MiscIcons.texShrineIconOutlined_png).WaitForCompletion();
 
-                var gdnp = beaconPrefab.GetComponent<GenericDisplayNameProvider>();
-                gdnp.displayToken = "BRALERIA_DRONEBEACON_NAME";
+                var displayNameProvider = beaconPrefab.GetComponent<GenericDisplayNameProvider>();
+                displayNameProvider.displayToken = "BRALERIA_DRONEBEACON_NAME";
 
                 // Every SpecialObjectAttributes in the hierarchy, including the root, has its
                 // disable, detach and breakout settings cleared, so nothing from the original
                 // prefab is hidden or detached through these fields.
-                foreach (var childSOA in beaconPrefab.GetComponentsInChildren(typeof(RoR2.SpecialObjectAttributes)))
+                foreach (var childComponent in beaconPrefab.GetComponentsInChildren(typeof(RoR2.SpecialObjectAttributes)))
                 {
-                    RoR2.SpecialObjectAttributes soa = (RoR2.SpecialObjectAttributes)childSOA;
-                    soa.behavioursToDisable = null;
-                    soa.breakoutStateMachineName = "";
-                    soa.childObjectsToDisable = null;
-                    soa.objectsToDetach = null;
-                    soa.renderersToDisable = null;
-                    soa.bestName = "BRALERIA_DRONEBEACON_NAME";
-                    soa.portraitIcon = inspectDefInfo.Visual.texture;
+                    RoR2.SpecialObjectAttributes specialObjectAttributes = (RoR2.SpecialObjectAttributes)childComponent;
+                    specialObjectAttributes.behavioursToDisable = null;
+                    specialObjectAttributes.breakoutStateMachineName = "";
+                    specialObjectAttributes.childObjectsToDisable = null;
+                    specialObjectAttributes.objectsToDetach = null;
+                    specialObjectAttributes.renderersToDisable = null;
+                    specialObjectAttributes.bestName = "BRALERIA_DRONEBEACON_NAME";
+                    specialObjectAttributes.portraitIcon = inspectDefInfo.Visual.texture;
                 }
             }
             /// <summary>
@@ -195,14 +195,14 @@ namespace GalvoVel.Changes
                     }
                     if (hasItem)
                     {
-                        DirectorPlacementRule drone = new DirectorPlacementRule
+                        DirectorPlacementRule placementRule = new DirectorPlacementRule
                         {
                             placementMode = DirectorPlacementRule.PlacementMode.Random
                         };
                         // TrySpawnObject may fail to find a spot; the result is not checked, so on
                         // failure the stage simply has no beacon.
                         DirectorCore.instance.TrySpawnObject(new RoR2.DirectorSpawnRequest(beaconSpawnCard, 
-                            drone, 
+                            placementRule, 
                             rng));
                     }
                 }
@@ -312,15 +312,15 @@ namespace GalvoVel.Changes
             public void IL_CompulsionStats(MonoMod.Cil.ILContext il)
             {
                 ILCursor c = new ILCursor(il);
-                int loc1 = -1;
+                int buffCountLoc = -1;
                 if (c.TryGotoNext(MoveType.After,
                     x => x.MatchLdsfld(typeof(DLC3Content.Buffs), "SpeedOnPickup"),
                     x => x.MatchCall(typeof(CharacterBody), "GetBuffCount"),
-                    x => x.MatchStloc(out loc1)))
+                    x => x.MatchStloc(out buffCountLoc)))
                 {
                     if (c.TryGotoNext(
                         x => x.MatchLdcR4(0.03f),
-                        x => x.MatchLdloc(loc1)))
+                        x => x.MatchLdloc(buffCountLoc)))
                     {
                         // The two-predicate match without MoveType.After leaves the cursor before
                         // the ldc.r4, so c.Next is the literal and not the ldloc.
@@ -345,30 +345,30 @@ namespace GalvoVel.Changes
             public void IL_ProcessAtG(MonoMod.Cil.ILContext il)
             {
                 ILCursor c = new ILCursor(il);
-                int loc1 = -1;
-                int loc2 = -1;
+                int itemCountLoc = -1;
+                int damageLoc = -1;
                 if (c.TryGotoNext(MoveType.After,
                     x => x.MatchLdloc(out _),
                     x => x.MatchLdsfld(typeof(RoR2Content.Items), "Missile"),
                     x => x.MatchCallvirt(typeof(Inventory), "GetItemCountEffective"),
-                    x => x.MatchStloc(out loc1)))
+                    x => x.MatchStloc(out itemCountLoc)))
                 {
                     if (c.TryGotoNext(MoveType.After,
                         x => x.MatchLdcR4(3),
-                        x => x.MatchLdloc(loc1),
+                        x => x.MatchLdloc(itemCountLoc),
                         x => x.MatchConvR4(),
                         x => x.MatchMul(),
-                        x => x.MatchStloc(out loc2)))
+                        x => x.MatchStloc(out damageLoc)))
                     {
                         // The emitted sequence loads the count, calls the delegate and stores the
                         // float. With count 2, the game's 3 × 2 = 6 is replaced by
                         // GetStackedStats(atgDamage, atgDamageStack, 2).
-                        c.Emit(OpCodes.Ldloc, loc1);
+                        c.Emit(OpCodes.Ldloc, itemCountLoc);
                         c.EmitDelegate<Func<int, float>>((itemCount) =>
                         {
                             return Modules.Utils.GetStackedStats(Configs.UncommonConfigs.atgDamage.Value, Configs.UncommonConfigs.atgDamageStack.Value, itemCount);
                         });
-                        c.Emit(OpCodes.Stloc, loc2);
+                        c.Emit(OpCodes.Stloc, damageLoc);
                     }
                     else
                     {
@@ -387,27 +387,27 @@ namespace GalvoVel.Changes
             public void IL_ProcessKjaros(MonoMod.Cil.ILContext il)
             {
                 ILCursor c = new ILCursor(il);
-                int loc1 = -1;
-                int loc2 = -1;
+                int itemCountLoc = -1;
+                int damageLoc = -1;
                 if (c.TryGotoNext(MoveType.After,
                     x => x.MatchLdloc(out _),
                     x => x.MatchLdsfld(typeof(RoR2Content.Items), "FireRing"),
                     x => x.MatchCallvirt(typeof(Inventory), "GetItemCountEffective"),
-                    x => x.MatchStloc(out loc1)))
+                    x => x.MatchStloc(out itemCountLoc)))
                 {
                     if (c.TryGotoNext(MoveType.After,
                         x => x.MatchLdcR4(3),
-                        x => x.MatchLdloc(loc1),
+                        x => x.MatchLdloc(itemCountLoc),
                         x => x.MatchConvR4(),
                         x => x.MatchMul(),
-                        x => x.MatchStloc(out loc2)))
+                        x => x.MatchStloc(out damageLoc)))
                     {
-                        c.Emit(OpCodes.Ldloc, loc1);
+                        c.Emit(OpCodes.Ldloc, itemCountLoc);
                         c.EmitDelegate<Func<int, float>>((itemCount) =>
                         {
                             return Modules.Utils.GetStackedStats(Configs.UncommonConfigs.kjaroDamage.Value, Configs.UncommonConfigs.kjaroDamageStack.Value, itemCount);
                         });
-                        c.Emit(OpCodes.Stloc, loc2);
+                        c.Emit(OpCodes.Stloc, damageLoc);
                     }
                     else
                     {
@@ -427,27 +427,27 @@ namespace GalvoVel.Changes
             public void IL_ProcessRunalds(MonoMod.Cil.ILContext il)
             {
                 ILCursor c = new ILCursor(il);
-                int loc1 = -1;
-                int loc2 = -1;
+                int itemCountLoc = -1;
+                int damageLoc = -1;
                 if (c.TryGotoNext(MoveType.After,
                     x => x.MatchLdloc(out _),
                     x => x.MatchLdsfld(typeof(RoR2Content.Items), "IceRing"),
                     x => x.MatchCallvirt(typeof(Inventory), "GetItemCountEffective"),
-                    x => x.MatchStloc(out loc1)))
+                    x => x.MatchStloc(out itemCountLoc)))
                 {
                     if (c.TryGotoNext(MoveType.After,
                         x => x.MatchLdcR4(2.5f),
-                        x => x.MatchLdloc(loc1),
+                        x => x.MatchLdloc(itemCountLoc),
                         x => x.MatchConvR4(),
                         x => x.MatchMul(),
-                        x => x.MatchStloc(out loc2)))
+                        x => x.MatchStloc(out damageLoc)))
                     {
-                        c.Emit(OpCodes.Ldloc, loc1);
+                        c.Emit(OpCodes.Ldloc, itemCountLoc);
                         c.EmitDelegate<Func<int, float>>((itemCount) =>
                         {
                             return Modules.Utils.GetStackedStats(Configs.UncommonConfigs.runaldDamage.Value, Configs.UncommonConfigs.runaldDamageStack.Value, itemCount);
                         });
-                        c.Emit(OpCodes.Stloc, loc2);
+                        c.Emit(OpCodes.Stloc, damageLoc);
                     }
                     else
                     {
@@ -467,16 +467,16 @@ namespace GalvoVel.Changes
             public void IL_EquipmentScale(MonoMod.Cil.ILContext il)
             {
                 ILCursor c = new ILCursor(il);
-                int loc1 = -1;
-                int loc2 = -1;
+                int itemCountLoc = -1;
+                int cooldownScaleLoc = -1;
                 if (c.TryGotoNext(MoveType.After,
                     x => x.MatchLdcR4(0.85f),
-                    x => x.MatchLdloc(out loc1),
+                    x => x.MatchLdloc(out itemCountLoc),
                     x => x.MatchConvR4(),
                     x => x.MatchCall(typeof(Mathf), "Pow"),
-                    x => x.MatchStloc(out loc2)))
+                    x => x.MatchStloc(out cooldownScaleLoc)))
                 {
-                    c.Emit(OpCodes.Ldloc, loc1);
+                    c.Emit(OpCodes.Ldloc, itemCountLoc);
                     c.EmitDelegate<Func<int, float>>((itemCount) =>
                     {
                         // Each stack adds 0.15 to a budget that is used in 0.3 chunks, and each
@@ -498,7 +498,7 @@ namespace GalvoVel.Changes
                         }
                         return multiplier;
                     });
-                    c.Emit(OpCodes.Stloc, loc2);
+                    c.Emit(OpCodes.Stloc, cooldownScaleLoc);
                 }
                 else
                 {
@@ -542,15 +542,15 @@ namespace GalvoVel.Changes
             public void IL_HarpoonDeath(MonoMod.Cil.ILContext il)
             {
                 ILCursor c = new ILCursor(il);
-                int loc1 = -1;
+                int itemCountLoc = -1;
                 if (c.TryGotoNext(MoveType.After,
                     x => x.MatchLdsfld(typeof(DLC1Content.Items), "MoveSpeedOnKill")))
                 {
                     if (c.TryGotoNext(MoveType.After,
-                        x => x.MatchStloc(out loc1)))
+                        x => x.MatchStloc(out itemCountLoc)))
                     {
                         c.Emit(OpCodes.Ldc_I4_0);
-                        c.Emit(OpCodes.Stloc, loc1);
+                        c.Emit(OpCodes.Stloc, itemCountLoc);
                     }
                     else
                     {

@@ -69,13 +69,13 @@ namespace GalvoVel.Changes
             /// </summary>
             private void OnDaisyWardUpdate(On.RoR2.HealingWard.orig_Update orig, RoR2.HealingWard self)
             {
-                var charmToken = self.GetComponentInChildren<DaisyFieldToken>();
+                var daisyToken = self.GetComponentInChildren<DaisyFieldToken>();
 
-                if (charmToken != null)
+                if (daisyToken != null)
                 {
-                    if (charmToken.zoneController != null)
+                    if (daisyToken.zoneController != null)
                     {
-                        self.Networkradius = charmToken.zoneController.currentRadius;
+                        self.Networkradius = daisyToken.zoneController.currentRadius;
                     }
                     else
                     {
@@ -91,9 +91,9 @@ namespace GalvoVel.Changes
             /// </summary>
             private void OnDaisyWardHeal(On.RoR2.HealingWard.orig_HealOccupants orig, RoR2.HealingWard self)
             {
-                var charmToken = self.GetComponentInChildren<DaisyFieldToken>();
+                var daisyToken = self.GetComponentInChildren<DaisyFieldToken>();
 
-                if (charmToken != null)
+                if (daisyToken != null)
                 {
                      
                 }
@@ -145,22 +145,22 @@ namespace GalvoVel.Changes
             /// </summary>
             private void OnTomeInteraction(RoR2.Interactor interactor, RoR2.IInteractable interactable, GameObject interactableObject)
             {
-                CharacterBody newCharacterBody = interactor.gameObject.GetComponent<CharacterBody>();
-                if (newCharacterBody != null && newCharacterBody.inventory != null && interactableObject.transform != null)
+                CharacterBody interactorBody = interactor.gameObject.GetComponent<CharacterBody>();
+                if (interactorBody != null && interactorBody.inventory != null && interactableObject.transform != null)
                 {
-                    UnityEngine.Vector3 vector = interactableObject.transform.position;
+                    UnityEngine.Vector3 spawnPosition = interactableObject.transform.position;
                     // Raises the spawn point 1.5 units above the object's pivot.
-                    vector.y += 1.5f;
-                    int itemCount = newCharacterBody.inventory.GetItemCountEffective(RoR2.RoR2Content.Items.BonusGoldPackOnKill);
-                    if (itemCount > 0 && Util.CheckRoll(UncommonConfigs.tomeChance.Value * itemCount, newCharacterBody.master))
+                    spawnPosition.y += 1.5f;
+                    int itemCount = interactorBody.inventory.GetItemCountEffective(RoR2.RoR2Content.Items.BonusGoldPackOnKill);
+                    if (itemCount > 0 && Util.CheckRoll(UncommonConfigs.tomeChance.Value * itemCount, interactorBody.master))
                     {
-                        GameObject moneyPack = UnityEngine.Object.Instantiate<GameObject>(LegacyResourcesAPI.Load<GameObject>("Prefabs/NetworkedObjects/BonusMoneyPack"), vector, UnityEngine.Random.rotation);
+                        GameObject moneyPack = UnityEngine.Object.Instantiate<GameObject>(LegacyResourcesAPI.Load<GameObject>("Prefabs/NetworkedObjects/BonusMoneyPack"), spawnPosition, UnityEngine.Random.rotation);
                         // Sets the pack's TeamFilter to the interactor's team. Prefabs without a
                         // TeamFilter keep their default.
-                        TeamFilter component = moneyPack.GetComponent<TeamFilter>();
-                        if (component)
+                        TeamFilter teamFilter = moneyPack.GetComponent<TeamFilter>();
+                        if (teamFilter)
                         {
-                            component.teamIndex = newCharacterBody.teamComponent.teamIndex;
+                            teamFilter.teamIndex = interactorBody.teamComponent.teamIndex;
                         }
                         // The pack is replicated to clients only through NetworkServer.Spawn,
                         // which needs an active server.
@@ -302,29 +302,29 @@ namespace GalvoVel.Changes
                 // Stage two: after the damageType test against 64, the next stored local is
                 // captured and ORed with the fin tag. A tagged hit always leaves it true, while
                 // untagged hits keep the original value.
-                var damageInfo2Loc = 0;
+                var damageTypeFlagLoc = 0;
                 if (c.TryGotoNext(MoveType.After,
                     x => x.MatchLdfld<DamageInfo>(nameof(DamageInfo.damageType)),
                     x => x.MatchLdcI4(64)
                     ))
                 {
                     if (c.TryGotoNext(MoveType.After,
-                    x => x.MatchStloc(out damageInfo2Loc)
+                    x => x.MatchStloc(out damageTypeFlagLoc)
                     ))
                     {
                         c.Emit(OpCodes.Ldarg, 1);
-                        c.Emit(OpCodes.Ldloc, damageInfo2Loc);
+                        c.Emit(OpCodes.Ldloc, damageTypeFlagLoc);
                         // Takes the DamageInfo and the just-stored bool, and writes the result
                         // back into the same local.
-                        c.EmitDelegate<Func<DamageInfo, bool, bool>>((damageInfo, flag) =>
+                        c.EmitDelegate<Func<DamageInfo, bool, bool>>((damageInfo, hasDamageTypeFlag) =>
                         {
-                            if (DamageAPI.HasModdedDamageType(damageInfo, DamageTypes.breachingFinProc) || flag)
+                            if (DamageAPI.HasModdedDamageType(damageInfo, DamageTypes.breachingFinProc) || hasDamageTypeFlag)
                             {
                                 return true;
                             }
                             return false;
                         });
-                        c.Emit(OpCodes.Stloc, damageInfo2Loc);
+                        c.Emit(OpCodes.Stloc, damageTypeFlagLoc);
                     }
                     else
                     {
@@ -609,14 +609,14 @@ namespace GalvoVel.Changes
                             c.EmitDelegate<Func<HealthComponent, float>>((self) =>
                             {
                                 CharacterBody body = self.body;
-                                int auraCount = 0;
+                                int debuffCount = 0;
                                 // Each debuff counts once however many stacks it has, since only
                                 // HasBuff is checked.
                                 foreach (BuffIndex buffIndex in BuffCatalog.debuffBuffIndices)
                                 {
                                     if (body.HasBuff(buffIndex))
                                     {
-                                        auraCount++;
+                                        debuffCount++;
                                     }
                                     
                                 }
@@ -628,15 +628,14 @@ namespace GalvoVel.Changes
                                     {
                                         if (dotController.HasDotActive(dotIndex))
                                         {
-                                            auraCount++;
+                                            debuffCount++;
                                         }
                                     }
                                 }
                                 // Capped at 10. With markDamage 0.1, 3 debuffs plus 2 DoTs give
                                 // 1.5, and a count of 12 gives 2.0.
-                                auraCount = Math.Min(auraCount, 10);
-                                var newDamageMult = 1f + auraCount * UncommonConfigs.markDamage.Value;
-                                return newDamageMult;
+                                debuffCount = Math.Min(debuffCount, 10);
+                                return 1f + debuffCount * UncommonConfigs.markDamage.Value;
                             });
                             c.Emit(OpCodes.Ldloc, damageMultLoc);
                             c.Emit(OpCodes.Mul);

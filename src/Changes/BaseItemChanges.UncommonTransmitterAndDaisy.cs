@@ -114,14 +114,14 @@ namespace GalvoVel.Changes
                             // IsHealthBelowThreshold, and no barrier left.
                             if (self.itemCounts.unstableTransmitter > 0 && self.IsHealthBelowThreshold(self.health - damage, 0.25f) && self.barrier <= 0)
                             {
-                                Main.NewTransmitterBehaviour component;
-                                if (self.gameObject != null && self.TryGetComponent(out component))
+                                Main.NewTransmitterBehaviour transmitterBehaviour;
+                                if (self.gameObject != null && self.TryGetComponent(out transmitterBehaviour))
                                 {
                                     // TryProc is evaluated before the lethality test, so it is
                                     // called for any qualifying hit below the threshold, even one
                                     // that would not kill; the damage is cancelled only when
                                     // health is at or below the damage.
-                                    if (component.TryProc() && self.health <= damage)
+                                    if (transmitterBehaviour.TryProc() && self.health <= damage)
                                     {
                                         self.Networkhealth = 1f;
                                         return 0f;
@@ -191,9 +191,9 @@ namespace GalvoVel.Changes
                                 // and the heal are applied only when NetworkServer.active.
                                 Util.PlaySound("Play_item_proc_crit_heal", body.gameObject);
 
-                                // healMult is passed straight to Heal as an amount, built from the
+                                // healAmount is passed straight to Heal as an amount, built from the
                                 // base and per-stack settings for itemCount stacks.
-                                var healMult = Utils.GetStackedStats(Configs.UncommonConfigs.scytheHeal.Value, Configs.UncommonConfigs.scytheHealStack.Value, itemCount);
+                                var healAmount = Utils.GetStackedStats(Configs.UncommonConfigs.scytheHeal.Value, Configs.UncommonConfigs.scytheHealStack.Value, itemCount);
 
                                 if (NetworkServer.active)
                                 {
@@ -201,7 +201,7 @@ namespace GalvoVel.Changes
                                     // this body cannot heal until the buff expires after
                                     // scytheCooldownTime.
                                     body.AddTimedBuff(Buffs.ScytheCooldown, Configs.UncommonConfigs.scytheCooldownTime.Value);
-                                    body.healthComponent.Heal(healMult, procChainMask, true);
+                                    body.healthComponent.Heal(healAmount, procChainMask, true);
                                 }
                             }
                         }
@@ -289,12 +289,12 @@ namespace GalvoVel.Changes
                 // Eases the charge fraction with 1 − (1 − f)², so the distance per charge rises
                 // fast at first and flattens near full charge. Example: 50 buffs give f = 0.5,
                 // eased to 0.75.
-                float num = (float)buffCount / 100f;
-                num = 1f - (1f - num) * (1f - num);
+                float chargeFraction = (float)buffCount / 100f;
+                chargeFraction = 1f - (1f - chargeFraction) * (1f - chargeFraction);
                 // The upper bound shrinks as faradaySpeedJumpCap grows: a cap of 2 gives 12, a cap
                 // of 4 gives 6.
-                float num2 = Mathf.Lerp(JumpDamageStrikeBodyBehavior.minDistancePerCharge, 12f * (2f / Configs.UncommonConfigs.faradaySpeedJumpCap.Value), num);
-                if (self.distanceTraveled >= num2)
+                float distancePerCharge = Mathf.Lerp(JumpDamageStrikeBodyBehavior.minDistancePerCharge, 12f * (2f / Configs.UncommonConfigs.faradaySpeedJumpCap.Value), chargeFraction);
+                if (self.distanceTraveled >= distancePerCharge)
                 {
                     // At 100 buffs nothing more is added, but the distance is still spent below,
                     // so it cannot pile up.
@@ -306,7 +306,7 @@ namespace GalvoVel.Changes
                         // buff is added, matching the 25-charge floor in OnFaradayGetRadius.
                         self.auraDirty = buffCount >= 25;
                     }
-                    self.distanceTraveled -= num2;
+                    self.distanceTraveled -= distancePerCharge;
                 }
             }
 
@@ -325,9 +325,7 @@ namespace GalvoVel.Changes
                 var defaultStackedStat = (Utils.GetStackedStats(Configs.UncommonConfigs.faradayRadius.Value,
                     Configs.UncommonConfigs.faradayRadiusStack.Value, stacks) * 0.01f);
 
-                var newFaradayRadius = defaultStackedStat * charge;
-
-                return newFaradayRadius;
+                return defaultStackedStat * charge;
             }
 
             //Basically just updates that stupid skill icon to display correctly
@@ -522,9 +520,8 @@ namespace GalvoVel.Changes
                     x => x.MatchLdcI4(3)
                 ))
                 {
-                    // The first int 3 in the method becomes ignitionBurnBonus; if the setting
-                    // holds a fraction, the cast drops it.
-                    c.Next.Operand = (int)Configs.UncommonConfigs.ignitionBurnBonus.Value;
+                    // The first int 3 in the method becomes ignitionBurnBonus.
+                    c.Next.Operand = Configs.UncommonConfigs.ignitionBurnBonus.Value;
                 }
                 else
                 {
@@ -592,14 +589,14 @@ namespace GalvoVel.Changes
                     c.Emit(OpCodes.Ldloc_1);
                     c.Emit(OpCodes.Ldloc_2);
                     // Locals 1 and 2 are passed as the interacting body and its inventory.
-                    c.EmitDelegate<Action<ShrineChanceBehavior, CharacterBody, Inventory>>((self, component, inventory) =>
+                    c.EmitDelegate<Action<ShrineChanceBehavior, CharacterBody, Inventory>>((self, interactorBody, inventory) =>
                     {
                         if (inventory.GetItemCountEffective(DLC2Content.Items.ExtraShrineItem) > 0)
                         {
                             // The roll chance is the doll count times chanceDollScrap as a
                             // percent, adjusted through the body's master. Example: 2 dolls with a
                             // setting of 10 give a 20 percent chance.
-                            if (Util.CheckRoll(inventory.GetItemCountEffective(DLC2Content.Items.ExtraShrineItem) * Configs.UncommonConfigs.chanceDollScrap.Value, component.master))
+                            if (Util.CheckRoll(inventory.GetItemCountEffective(DLC2Content.Items.ExtraShrineItem) * Configs.UncommonConfigs.chanceDollScrap.Value, interactorBody.master))
                             {
                                 // Drops one white scrap from dropletOrigin, thrown forward at
                                 // speed 20, on top of the shrine's own reward.
@@ -607,7 +604,7 @@ namespace GalvoVel.Changes
                                 {
                                     pickupIndex = PickupCatalog.FindPickupIndex(RoR2Content.Items.ScrapWhite.itemIndex)
                                 }, self.dropletOrigin.position, self.dropletOrigin.forward * 20f);
-                                Util.PlaySound("Play_ui_artifact_delusion_success", component.gameObject);
+                                Util.PlaySound("Play_ui_artifact_delusion_success", interactorBody.gameObject);
                                 // The final true asks EffectManager to transmit the effect to
                                 // clients.
                                 EffectManager.SpawnEffect(self.effectPrefabShrineRewardJackpotVFX, new EffectData
@@ -636,15 +633,15 @@ namespace GalvoVel.Changes
                 // side effect for bodies inside the radius.
                 bool orig_result = orig(holdoutZoneController, origin, chargingRadiusSqr, characterBody);
 
-                DaisyFieldToken component = holdoutZoneController.gameObject.GetComponent<DaisyFieldToken>();
+                DaisyFieldToken daisyToken = holdoutZoneController.gameObject.GetComponent<DaisyFieldToken>();
                 // Only a zone carrying a DaisyFieldToken with healReady set heals; GetComponent
                 // returns a single token even when several are attached.
-                if (orig_result && component != null && component.healReady)
+                if (orig_result && daisyToken != null && daisyToken.healReady)
                 {
                     if (characterBody.teamComponent)
                     {
                         // Each in-radius body with a team is healed at most once per tick.
-                        if (!component.healedBodies.Add(characterBody))
+                        if (!daisyToken.healedBodies.Add(characterBody))
                             return orig_result;
 
                         //find out how many items we have total
@@ -740,7 +737,7 @@ namespace GalvoVel.Changes
             {
                 orig(self);
 
-                DaisyFieldToken item = self.holdoutZone.gameObject.AddComponent<DaisyFieldToken>();
+                DaisyFieldToken daisyToken = self.holdoutZone.gameObject.AddComponent<DaisyFieldToken>();
             }
 
             //This is specifically for when there is no healing required.

@@ -90,15 +90,15 @@ namespace GalvoVel.Changes {
                     if (CommonConfigs.lanternRegen.Value > 0) {
                         // WaitForCompletion blocks until the asset has loaded, so the tag list can
                         // be edited before any further setup.
-                        var healthRegenObj = Addressables.LoadAssetAsync<ItemDef>(GameAssetPathsBetter.RoR2_DLC2_Items_AttackSpeedPerNearbyAllyOrEnemy.AttackSpeedPerNearbyAllyOrEnemy_asset).WaitForCompletion();
+                        var lanternDef = Addressables.LoadAssetAsync<ItemDef>(GameAssetPathsBetter.RoR2_DLC2_Items_AttackSpeedPerNearbyAllyOrEnemy.AttackSpeedPerNearbyAllyOrEnemy_asset).WaitForCompletion();
                         // Unity's object check skips the tag change when the load gave no asset.
-                        if (healthRegenObj) {
+                        if (lanternDef) {
                             // Tags are copied to a list and written back as a new array, because
                             // an array cannot grow in place. Adding the Healing tag lets the item
                             // count as a healing item wherever the game filters by tag.
-                            var tags = healthRegenObj.tags.ToList();
+                            var tags = lanternDef.tags.ToList();
                             tags.Add(ItemTag.Healing);
-                            healthRegenObj.tags = tags.ToArray();
+                            lanternDef.tags = tags.ToArray();
                         }
                         
                         string desc = $"Increases <style=cIsDamage>attack speed</style> by <style=cIsDamage>{CommonConfigs.lanternSpeed.Value * 100}%</style>{attackSpeedText} and <style=cIsHealing>health regeneration</style> by <style=cIsHealing>{CommonConfigs.lanternRegen.Value} hp/s</style>{hpRegenText} for each enemy and ally within <style=cIsUtility>{CommonConfigs.lanternRadius.Value / 2}m</style>{radiusText}, up to <style=cIsUtility>{CommonConfigs.lanternAlly.Value}</style>{maxText} times.";
@@ -223,13 +223,13 @@ namespace GalvoVel.Changes {
                     // duration and damage, so they are enabled together.
                     IL.RoR2.CharacterBody.AddIncreasedDamageMultiKillTime += IL_MultikillTimer;
                     
-                    var statsObj = AccessTools.Method(typeof(CharacterBody), "GetIncreasedDamageFromMultiKillBuffsForCharacter");
+                    var multikillStatsMethod = AccessTools.Method(typeof(CharacterBody), "GetIncreasedDamageFromMultiKillBuffsForCharacter");
                     // The Func signature has to match the target's parameters in order: the body,
                     // two ints and a float result. Otherwise the Hook constructor fails.
-                    Main.hooks.Add(new Hook(statsObj, new Func<Func<CharacterBody, int, int, float>, CharacterBody, int, int, float>(OnMultikillStats)));
+                    Main.hooks.Add(new Hook(multikillStatsMethod, new Func<Func<CharacterBody, int, int, float>, CharacterBody, int, int, float>(OnMultikillStats)));
                     
-                    var updateObj = AccessTools.Method(typeof(IncreaseDamageOnMultiKillItemDisplayUpdater), "Update");
-                    Main.hooks.Add(new Hook(updateObj, new Action<Action<IncreaseDamageOnMultiKillItemDisplayUpdater>, IncreaseDamageOnMultiKillItemDisplayUpdater>(OnMultikillUpdate)));
+                    var multikillUpdateMethod = AccessTools.Method(typeof(IncreaseDamageOnMultiKillItemDisplayUpdater), "Update");
+                    Main.hooks.Add(new Hook(multikillUpdateMethod, new Action<Action<IncreaseDamageOnMultiKillItemDisplayUpdater>, IncreaseDamageOnMultiKillItemDisplayUpdater>(OnMultikillUpdate)));
                     
                     var stackText = Utils.GetStackDesc(CommonConfigs.multikillDamageStack.Value * 100, "%");
                     // The cap of 10 plus 5 per stack is fixed text. Duration and damage per kill
@@ -257,11 +257,11 @@ namespace GalvoVel.Changes {
                     // The shown cap is regeneration per kill times the maximum count. A regen of
                     // 0.5 and a max of 10 reads as 5 hp/s, and the per-stack value is worked out
                     // the same way from meatMaxStack.
-                    var maxStack = CommonConfigs.meatRegen.Value * CommonConfigs.meatMax.Value;
-                    var stackText = CommonConfigs.meatRegen.Value * CommonConfigs.meatMaxStack.Value;
-                    var regenText = Utils.GetStackDesc(stackText, " hp/s");
+                    var maxRegen = CommonConfigs.meatRegen.Value * CommonConfigs.meatMax.Value;
+                    var maxRegenStack = CommonConfigs.meatRegen.Value * CommonConfigs.meatMaxStack.Value;
+                    var regenText = Utils.GetStackDesc(maxRegenStack, " hp/s");
                     
-                    var desc = $"Increases <style=cIsHealing>max health</style> by <style=cIsHealing>{CommonConfigs.meatHealth.Value}</style> <style=cStack>(+{CommonConfigs.meatHealth.Value} per stack)</style>. Increases <style=cIsHealing>health regeneration</style> by <style=cIsHealing>{CommonConfigs.meatRegen.Value} hp/s</style> for <style=cIsUtility>{CommonConfigs.meatDuration.Value}s</style>{durationText} after killing an enemy, up to a maximum of <style=cIsHealing>{maxStack} hp/s</style>{regenText}.";
+                    var desc = $"Increases <style=cIsHealing>max health</style> by <style=cIsHealing>{CommonConfigs.meatHealth.Value}</style> <style=cStack>(+{CommonConfigs.meatHealth.Value} per stack)</style>. Increases <style=cIsHealing>health regeneration</style> by <style=cIsHealing>{CommonConfigs.meatRegen.Value} hp/s</style> for <style=cIsUtility>{CommonConfigs.meatDuration.Value}s</style>{durationText} after killing an enemy, up to a maximum of <style=cIsHealing>{maxRegen} hp/s</style>{regenText}.";
                     LanguageAPI.Add("ITEM_FLATHEALTH_DESC", desc);
 
                     var pickup = $"Gain {CommonConfigs.meatHealth.Value} max health. Gain health regeneration on kill.";
@@ -393,18 +393,18 @@ namespace GalvoVel.Changes {
                     // for the pennies.
                     IL.RoR2.HealthComponent.TakeDamageProcess += IL_CrowbarDamage;
 
-                    var maxText = Utils.GetStackDesc(CommonConfigs.crowbarDamageStack.Value * 100, "%");
+                    var damageText = Utils.GetStackDesc(CommonConfigs.crowbarDamageStack.Value * 100, "%");
                     var cdText = Utils.GetStackDesc(CommonConfigs.crowbarCooldownStack.Value * -100, "%");
                     
-                    string desc = $"Your <style=cIsDamage>first strike</style> on an enemy deals an additional <style=cIsDamage>{CommonConfigs.crowbarDamage.Value * 100}%</style>{maxText} TOTAL damage. Can be repeated again on the same enemy after <style=cIsUtility>{CommonConfigs.crowbarCooldown.Value}s</style>{cdText}.";
+                    string desc = $"Your <style=cIsDamage>first strike</style> on an enemy deals an additional <style=cIsDamage>{CommonConfigs.crowbarDamage.Value * 100}%</style>{damageText} TOTAL damage. Can be repeated again on the same enemy after <style=cIsUtility>{CommonConfigs.crowbarCooldown.Value}s</style>{cdText}.";
                     LanguageAPI.Add("ITEM_CROWBAR_DESC", desc);
                 }
 
                 if (CommonConfigs.fireworkEnable.Value) {
-                    var fireworkObj = AccessTools.Method(typeof(FireworkLauncher), "FireMissile");
+                    var fireMissileMethod = AccessTools.Method(typeof(FireworkLauncher), "FireMissile");
                     // FireMissile is detoured so the settings are written onto the launcher before
                     // each missile fires.
-                    Main.hooks.Add(new Hook(fireworkObj, new Action<Action<FireworkLauncher>, FireworkLauncher>(OnFireworkLauncherFire)));
+                    Main.hooks.Add(new Hook(fireMissileMethod, new Action<Action<FireworkLauncher>, FireworkLauncher>(OnFireworkLauncherFire)));
 
                     // The firework count and ignite figures are fixed text, and only the base
                     // damage comes from settings.
@@ -439,8 +439,8 @@ namespace GalvoVel.Changes {
                     
                     // The total heal is the instant heal plus regeneration over the duration. A
                     // heal of 0.25, a regen of 0.05 and a duration of 10 give 75%.
-                    var healText = (CommonConfigs.elixirHeal.Value + CommonConfigs.elixirRegen.Value * CommonConfigs.elixirDuration.Value) * 100;
-                    var desc = $"{topText}While below <style=cIsHealth>25% health</style>{inCombatText}, this item is consumed to <style=cIsHealing>heal {healText}% of your health</style> over the course of <style=cIsHealing>{CommonConfigs.elixirDuration.Value}s</style>.";
+                    var totalHealPercent = (CommonConfigs.elixirHeal.Value + CommonConfigs.elixirRegen.Value * CommonConfigs.elixirDuration.Value) * 100;
+                    var desc = $"{topText}While below <style=cIsHealth>25% health</style>{inCombatText}, this item is consumed to <style=cIsHealing>heal {totalHealPercent}% of your health</style> over the course of <style=cIsHealing>{CommonConfigs.elixirDuration.Value}s</style>.";
                     LanguageAPI.Add("ITEM_HEALINGPOTION_DESC", desc);
                     
                     // When the pickup setting is off, the game's own pickup line is kept.

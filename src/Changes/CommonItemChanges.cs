@@ -60,21 +60,21 @@ namespace GalvoVel.Changes
                 #region Remove effect
                 #region Hook 1.1
                 // Patches the crowbar damage to remove the innate effect while still letting vanilla handle the stack count
-                int num = -1;
+                int crowbarCountLoc = -1;
                 // The first stloc after the item field load is treated as the store of the item
-                // count, and its local index is captured into num for the overwrite.
+                // count, and its local index is captured into crowbarCountLoc for the overwrite.
                 if (c.TryGotoNext(moveType,
                     x => x.MatchLdsfld(typeof(RoR2Content.Items), "Crowbar")))
                 {
                     #region Hook 1.2
                     // Patches the crowbar damage to remove the innate effect
                     if (c.TryGotoNext(moveType,
-                        x => x.MatchStloc(out num)))
+                        x => x.MatchStloc(out crowbarCountLoc)))
                     {
                         // Pushing zero and storing it into the same local replaces the count
                         // before any later instruction can read it.
                         c.Emit(OpCodes.Ldc_I4_0);
-                        c.Emit(OpCodes.Stloc, num);
+                        c.Emit(OpCodes.Stloc, crowbarCountLoc);
                     }
                     else
                     {
@@ -107,19 +107,19 @@ namespace GalvoVel.Changes
                 #region Disable slug health bonus
                 #region Hook 1.1
                 // Patches the slug health bonus count such that its effect is never applied
-                int num = -1;
+                int slugCountLoc = -1;
                 if (c.TryGotoNext(moveType,
                     x => x.MatchLdsfld(typeof(RoR2Content.Items), "HealWhileSafe")))
                 {
                     #region Hook 1.2
                     // Patches the slug health bonus count
                     if (c.TryGotoNext(moveType,
-                        x => x.MatchStloc(out num)))
+                        x => x.MatchStloc(out slugCountLoc)))
                     {
                         // Storing zero here means the health bonus branch sees zero stacks no
                         // matter how many slugs are held.
                         c.Emit(OpCodes.Ldc_I4_0);
-                        c.Emit(OpCodes.Stloc, num);
+                        c.Emit(OpCodes.Stloc, slugCountLoc);
                     }
                     else
                     {
@@ -151,18 +151,18 @@ namespace GalvoVel.Changes
                 #region Guard sticky bomb from indirect explosions
                 #region Hook 1.1
                 // Patches the sticky bomb damage event to limit it to direct damage
-                int num = -1;
+                int stickyCountLoc = -1;
                 if (c.TryGotoNext(moveType,
                     x => x.MatchLdsfld(typeof(RoR2Content.Items), "StickyBomb")))
                 {
                     #region Hook 1.2
                     // Patches the sticky bomb damage event to limit it to direct damage
                     if (c.TryGotoNext(moveType,
-                        x => x.MatchStloc(out num)))
+                        x => x.MatchStloc(out stickyCountLoc)))
                     {
                         // count = 0 if damage was caused by sticky bomb
                         c.Emit(OpCodes.Ldarg_1); // DamageInfo
-                        c.Emit(OpCodes.Ldloc, num); // count
+                        c.Emit(OpCodes.Ldloc, stickyCountLoc); // count
                         c.EmitDelegate<Func<DamageInfo, int, int>>((damageInfo, count) =>
                         {
                             // For example, a hit carrying stickyBombProc with a count of 3 yields
@@ -173,7 +173,7 @@ namespace GalvoVel.Changes
                         });
                         // Writes the filtered count back into the same local, so the vanilla
                         // chance and damage code read it instead of the raw count.
-                        c.Emit(OpCodes.Stloc, num);
+                        c.Emit(OpCodes.Stloc, stickyCountLoc);
 
                         #region Remove extra damage stat
                         #region Hook 1.3
@@ -276,17 +276,17 @@ namespace GalvoVel.Changes
                 #region Disable shield bonus
                 #region Hook 1.1
                 // Patches the shield bonus count such that its effect is never applied
-                int num = -1;
+                int shieldCountLoc = -1;
                 if (c.TryGotoNext(moveType,
                     x => x.MatchLdsfld(typeof(RoR2Content.Items), "PersonalShield")))
                 {
                     #region Hook 1.2
                     // Patches the shield bonus count
                     if (c.TryGotoNext(moveType,
-                        x => x.MatchStloc(out num)))
+                        x => x.MatchStloc(out shieldCountLoc)))
                     {
                         c.Emit(OpCodes.Ldc_I4_0);
-                        c.Emit(OpCodes.Stloc, num);
+                        c.Emit(OpCodes.Stloc, shieldCountLoc);
                     }
                     else
                     {
@@ -374,12 +374,12 @@ namespace GalvoVel.Changes
                                 // Builds a single-step transformation from the consumed elixir
                                 // back to a usable one. maxToTransform of 1 restores at most one
                                 // consumed elixir per pickup, and the result is not inspected.
-                                Inventory.ItemTransformation item = default;
-                                item.originalItemIndex = DLC1Content.Items.HealingPotionConsumed.itemIndex;
-                                item.newItemIndex = DLC1Content.Items.HealingPotion.itemIndex;
-                                item.maxToTransform = 1;
-                                item.transformationType = default;
-                                item.TryTransform(context.body.inventory, out tryTransformResult);
+                                Inventory.ItemTransformation transformation = default;
+                                transformation.originalItemIndex = DLC1Content.Items.HealingPotionConsumed.itemIndex;
+                                transformation.newItemIndex = DLC1Content.Items.HealingPotion.itemIndex;
+                                transformation.maxToTransform = 1;
+                                transformation.transformationType = default;
+                                transformation.TryTransform(context.body.inventory, out tryTransformResult);
                             }
                         }
                     }
@@ -400,12 +400,12 @@ namespace GalvoVel.Changes
                 // for a collider on the pickup's team; every other case goes straight to orig.
                 if (NetworkServer.active && self.alive && TeamComponent.GetObjectTeam(other.gameObject) == self.teamFilter.teamIndex)
                 {
-                    CharacterBody x = other.GetComponent<CharacterBody>();
-                    if ((bool)x && (bool)x.master)
+                    CharacterBody body = other.GetComponent<CharacterBody>();
+                    if ((bool)body && (bool)body.master)
                     {
                         // A body without a master, or a master with no owning master, skips the
                         // owner heal entirely.
-                        MinionOwnership minion = x.master.minionOwnership;
+                        MinionOwnership minion = body.master.minionOwnership;
                         if ((bool)minion && (bool)minion.ownerMaster)
                         {
                             // Heals owner
@@ -490,18 +490,18 @@ namespace GalvoVel.Changes
                 #region Hook 1.1
                 // Patches eclipse to heal per restock and disables its innate effect
 
-                int num = -1;
+                int ecliteCountLoc = -1;
                 // All three instructions must match in order. The cursor ends after the stloc, so
                 // the delegate receives the real count before it is cleared.
                 if (c.TryGotoNext(moveType,
                     x => x.MatchLdsfld(typeof(DLC3Content.Items), "BarrierOnCooldown"),
                     x => x.MatchCallvirt(typeof(Inventory), "GetItemCountEffective"),
-                    x => x.MatchStloc(out num)))
+                    x => x.MatchStloc(out ecliteCountLoc)))
                 {
                     c.Emit(OpCodes.Ldarg_0); // CharacterBody
                     c.Emit(OpCodes.Ldarg_1); // GenericSkill
                     c.Emit(OpCodes.Ldarg_2); // Restocks
-                    c.Emit(OpCodes.Ldloc, num); // Item count
+                    c.Emit(OpCodes.Ldloc, ecliteCountLoc); // Item count
                     c.EmitDelegate<Action<CharacterBody, GenericSkill, int, int>>((self, skill, restocks, itemCount) =>
                     {
                         // Zero stacks means no effect and no heal, and even with stacks only the
@@ -524,7 +524,7 @@ namespace GalvoVel.Changes
                     // Clearing the count after the delegate keeps the vanilla effect off, while
                     // the delegate still used the true count.
                     c.Emit(OpCodes.Ldc_I4_0);
-                    c.Emit(OpCodes.Stloc, num);
+                    c.Emit(OpCodes.Stloc, ecliteCountLoc);
                 }
                 else
                 {
@@ -635,14 +635,14 @@ namespace GalvoVel.Changes
                                     if (timedBuff.buffIndex == antlersBuff)
                                     {
                                         pickupCount++;
-                                        float num = GalvoVel.Modules.Utils.GetStackedStats(antlersDuration.Value, antlersDurationStack.Value, body.inventory.GetItemCountEffective(DLC2Content.Items.SpeedBoostPickup));
-                                        // num2 depends on the total antlers buff count, so more
+                                        float duration = GalvoVel.Modules.Utils.GetStackedStats(antlersDuration.Value, antlersDurationStack.Value, body.inventory.GetItemCountEffective(DLC2Content.Items.SpeedBoostPickup));
+                                        // durationDivisor depends on the total antlers buff count, so more
                                         // stacks shorten every stack's duration; the conversion
                                         // itself is done by
                                         // Utils.ConvertReductionIntoStackingDivision.
-                                        float num2 = GalvoVel.Modules.Utils.ConvertReductionIntoStackingDivision(antlersDurationReduction.Value, body.GetBuffCount(DLC2Content.Buffs.ElusiveAntlersBuff));
-                                        num /= num2;
-                                        float newValue = num + (pickupCount * antlersDecayRate.Value);
+                                        float durationDivisor = GalvoVel.Modules.Utils.ConvertReductionIntoStackingDivision(antlersDurationReduction.Value, body.GetBuffCount(DLC2Content.Buffs.ElusiveAntlersBuff));
+                                        duration /= durationDivisor;
+                                        float newValue = duration + (pickupCount * antlersDecayRate.Value);
                                         // Sets both the timer and totalDuration so the entry
                                         // restarts at its new full length.
                                         timedBuff.timer = newValue;
@@ -690,11 +690,11 @@ namespace GalvoVel.Changes
                         self.SpawnShard();
                         // A missing inventory counts as zero items.
                         int itemCountEffective = self.body.inventory?self.body.inventory.GetItemCountEffective(DLC2Content.Items.SpeedBoostPickup):0;
-                        float num = GalvoVel.Modules.Utils.ConvertReductionIntoStackingDivision(antlersIntervalStack.Value, itemCountEffective); // Converted speed and slow into interval reduction
+                        float intervalDivisor = GalvoVel.Modules.Utils.ConvertReductionIntoStackingDivision(antlersIntervalStack.Value, itemCountEffective); // Converted speed and slow into interval reduction
                         // The configured interval is divided by a factor derived from the item
                         // count; for example, an interval of 10 with a factor of 2 spawns a shard
                         // every 5 seconds.
-                        self.spawnTimer = antlersInterval.Value / num;
+                        self.spawnTimer = antlersInterval.Value / intervalDivisor;
                     }
                 }
             }
@@ -733,23 +733,23 @@ namespace GalvoVel.Changes
                                 GameObject warbannerObject = UnityEngine.Object.Instantiate(LegacyResourcesAPI.Load<GameObject>("Prefabs/NetworkedObjects/WarbannerWard"),
                                                                                              body.transform.position,
                                                                                              Quaternion.identity);
-                                TeamFilter component = warbannerObject.GetComponent<TeamFilter>();
+                                TeamFilter teamFilter = warbannerObject.GetComponent<TeamFilter>();
                                 // The team and radius are set before NetworkServer.Spawn below.
-                                component.teamIndex = TeamIndex.Player;
+                                teamFilter.teamIndex = TeamIndex.Player;
 
                                 // Set radius
-                                component.GetComponent<BuffWard>().Networkradius = warbannerRadius.Value;
+                                teamFilter.GetComponent<BuffWard>().Networkradius = warbannerRadius.Value;
 
                                 // Calculate how many should spawn
-                                int debuffMax = GetStackedStatsInt(warbannerMax.Value, warbannerMaxStack.Value, itemcount);
+                                int bannerMax = GetStackedStatsInt(warbannerMax.Value, warbannerMaxStack.Value, itemcount);
                                 // Each pass counts tracked banners whose gameObject still exists
                                 // and picks the one with the largest stopwatch; while the count is
                                 // at or above the cap, that banner is removed and destroyed and
                                 // the pass repeats. With a cap of 2 and three live banners, two
                                 // are destroyed, leaving one, and the new banner brings the count
                                 // back to two.
-                                bool flag = true;
-                                while (flag) // Keep iterating through existing warbanners until there are less duplicates than the max value
+                                bool makingRoom = true;
+                                while (makingRoom) // Keep iterating through existing warbanners until there are less duplicates than the max value
                                 {
                                     int count = 0;
                                     Main.WarbannerToken oldest = new Main.WarbannerToken();
@@ -773,26 +773,26 @@ namespace GalvoVel.Changes
                                             }
                                         }
                                     }
-                                    if (count >= debuffMax && oldest != null)
+                                    if (count >= bannerMax && oldest != null)
                                     {
                                         // Destroy old banner and remove it from the list
                                         Main.warbannerInstances.Remove(oldest);
                                         NetworkServer.Destroy(oldest.gameObject);
-                                        // continue re-enters the while with flag still true, so
+                                        // continue re-enters the while with makingRoom still true, so
                                         // counting starts over without the removed banner.
                                         continue;
                                     }
                                     else
                                     {
                                         // Break while loop if we can spawn the warbanner
-                                        flag = false;
+                                        makingRoom = false;
                                     }
                                 }
                                 // The token is attached and tracked before the object is spawned
                                 // on the network, so the next charge counts this banner toward the
                                 // cap.
-                                Main.WarbannerToken item = warbannerObject.AddComponent<Main.WarbannerToken>();
-                                Main.warbannerInstances.Add(item);
+                                Main.WarbannerToken warbannerToken = warbannerObject.AddComponent<Main.WarbannerToken>();
+                                Main.warbannerInstances.Add(warbannerToken);
                                 NetworkServer.Spawn(warbannerObject);
                             }
                         }
@@ -840,16 +840,16 @@ namespace GalvoVel.Changes
 
                 #region Remove 3 second recharge
                 #region Hook 4.1
-                int num = -1; // V_1
+                int warbannerCountLoc = -1; // V_1
                 if (c.TryGotoNext(moveType,
                     x => x.MatchLdsfld(typeof(RoR2Content.Items), "WardOnLevel")))
                 {
                     #region Hook 4.2
                     if (c.TryGotoNext(moveType,
-                        x => x.MatchStloc(out num)))
+                        x => x.MatchStloc(out warbannerCountLoc)))
                     {
                         c.Emit(OpCodes.Ldc_I4_0);
-                        c.Emit(OpCodes.Stloc, num);
+                        c.Emit(OpCodes.Stloc, warbannerCountLoc);
                     }
                     else
                     {

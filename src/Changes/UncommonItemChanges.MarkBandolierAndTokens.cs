@@ -32,13 +32,13 @@ public partial class BaseItemChanges
         {
             ILCursor c = new ILCursor(il);
             MoveType moveType = MoveType.Before;
-            MoveType throwIfNotFound = MoveType.After;
-            int num = -1;
+            MoveType after = MoveType.After;
+            int attackerMasterLoc = -1;
             // With MoveType.After the cursor lands just past the ProcDeathMark call, so the
             // emitted code runs after the stock proc on every hit that reaches it.
             if (c.TryGotoNext(
-                    throwIfNotFound,
-                    x => x.MatchLdloc(out num),
+                    after,
+                    x => x.MatchLdloc(out attackerMasterLoc),
                     x => x.MatchCall(typeof(GlobalEventManager), "ProcDeathMark")
                 ))
             {
@@ -132,20 +132,20 @@ public partial class BaseItemChanges
         public void IL_BandolierDeath(ILContext il)
         {
             ILCursor c = new ILCursor(il);
-            MoveType throwIfNotFound = MoveType.After;
-            int num = -1;
+            MoveType after = MoveType.After;
+            int bandolierCountLoc = -1;
             
             if (c.TryGotoNext(
-                    throwIfNotFound,
+                    after,
                     x => x.MatchLdsfld(typeof(RoR2Content.Items).GetField("Bandolier")),
                     x => x.MatchCallvirt<Inventory>("GetItemCountEffective"),
-                    x => x.MatchStloc(out num)
+                    x => x.MatchStloc(out bandolierCountLoc)
                 ))
             {
                 // Overwrites the local just filled with the Bandolier count with 0, so the rest of
                 // the method sees no Bandolier and skips its stock drop logic.
                 c.Emit(OpCodes.Ldc_I4_0);
-                c.Emit(OpCodes.Stloc, num);
+                c.Emit(OpCodes.Stloc, bandolierCountLoc);
 
                 c.Emit(OpCodes.Ldarg_1); // report
                 c.EmitDelegate<Action<DamageReport>>(report =>
@@ -160,10 +160,10 @@ public partial class BaseItemChanges
                         if (Util.CheckRoll(UncommonConfigs.bandolierChance.Value, attacker))
                         {
                             GameObject ammo = UnityEngine.Object.Instantiate(LegacyResourcesAPI.Load<GameObject>("Prefabs/NetworkedObjects/AmmoPack"), victim.corePosition, UnityEngine.Random.rotation);
-                            TeamFilter component = ammo.GetComponent<TeamFilter>();
-                            if (component)
+                            TeamFilter teamFilter = ammo.GetComponent<TeamFilter>();
+                            if (teamFilter)
                             {
-                                component.teamIndex = attacker.teamIndex;
+                                teamFilter.teamIndex = attacker.teamIndex;
                             }
                             NetworkServer.Spawn(ammo);
                         }
@@ -237,9 +237,9 @@ public partial class BaseItemChanges
                     // face back toward the beacon.
                     foreach (float yaw in new DegreeSlices(totalDrones, 0.5f))
                     {
-                        Quaternion quaternion2 = Quaternion.Euler(-30, yaw, 0);
+                        Quaternion offsetRotation = Quaternion.Euler(-30, yaw, 0);
                         Quaternion spawnRot = Quaternion.Euler(0f, yaw + 180, 0f);
-                        Vector3 position = base.transform.position + quaternion2 * (Vector3.forward * distance);
+                        Vector3 position = base.transform.position + offsetRotation * (Vector3.forward * distance);
                         position.y += 4f;
                         
                         CharacterMaster characterMaster = new MasterSummon
