@@ -94,8 +94,8 @@ namespace GalvoVel.Changes
 					LanguageAPI.Add("ITEM_BEETLEGLAND_DESC", glanddesc);
 
 					//pickup - Recruit an Elite Beetle Guard.
-					string landpickup = "Recruit an Elite Beetle Guard.";
-					LanguageAPI.Add("ITEM_BEETLEGLAND_PICKUP", landpickup);
+					string glandpickup = "Recruit an Elite Beetle Guard.";
+					LanguageAPI.Add("ITEM_BEETLEGLAND_PICKUP", glandpickup);
 				}
 
 				if (Configs.BossConfigs.planulaEnable.Value)
@@ -104,10 +104,10 @@ namespace GalvoVel.Changes
 					string maxdesc = Utils.GetStackDesc(Configs.BossConfigs.planulaMaxStack.Value, "");
 					// The per-stack fraction is scaled by -100, so a value of 0.15 is passed as
 					// -15 with a "%" suffix.
-					string intdesc = Utils.GetStackDesc(Configs.BossConfigs.planulaIntervalStack.Value * -100f, "%");
+					string intervaldesc = Utils.GetStackDesc(Configs.BossConfigs.planulaIntervalStack.Value * -100f, "%");
 
 					//item - Gain <style=cIsHealing>1 embryo stack</style> every <style=cIsUtility>30s</style><style=cStack> (-15% per stack)</style>, up to a maximum of <style=cIsHealing>5</style><style=cStack> (+5 per stack)</style>. Whenever you're about to take damage, all of your <style=cIsHealing>embryo stacks</style> are consumed to instantly restore <style=cIsHealing>15 health</style> plus <style=cIsHealing>10% of your maximum health</style>, multiplied by the number of stacks consumed.
-					string planuladesc = $"Gain <style=cIsHealing>1 embryo stack</style> every <style=cIsUtility>{Configs.BossConfigs.planulaInterval.Value}s</style>{intdesc}, up to a maximum of <style=cIsHealing>{Configs.BossConfigs.planulaMax.Value}</style>{maxdesc}. Whenever you're about to take damage, all of your <style=cIsHealing>embryo stacks</style> are consumed to instantly restore <style=cIsHealing>{Configs.BossConfigs.planulaFlatHeal.Value} health</style> plus <style=cIsHealing>{Configs.BossConfigs.planulaPercentHeal.Value * 100f}% of your maximum health</style>, multiplied by the number of stacks consumed.";
+					string planuladesc = $"Gain <style=cIsHealing>1 embryo stack</style> every <style=cIsUtility>{Configs.BossConfigs.planulaInterval.Value}s</style>{intervaldesc}, up to a maximum of <style=cIsHealing>{Configs.BossConfigs.planulaMax.Value}</style>{maxdesc}. Whenever you're about to take damage, all of your <style=cIsHealing>embryo stacks</style> are consumed to instantly restore <style=cIsHealing>{Configs.BossConfigs.planulaFlatHeal.Value} health</style> plus <style=cIsHealing>{Configs.BossConfigs.planulaPercentHeal.Value * 100f}% of your maximum health</style>, multiplied by the number of stacks consumed.";
 					LanguageAPI.Add("ITEM_PARENTEGG_DESC", planuladesc);
 
 					//pickup - Heal immediately before taking damage.
@@ -132,10 +132,10 @@ namespace GalvoVel.Changes
 					string durdesc = Utils.GetStackDesc(Configs.BossConfigs.conductorDurationStack.Value, "s");
 					// The boost is a fraction, so 0.2 is shown as 20; the duration step is shown
 					// in seconds unscaled.
-					string booldesc = Utils.GetStackDesc(Configs.BossConfigs.conductorBoostStack.Value * 100f, "%");
+					string boostdesc = Utils.GetStackDesc(Configs.BossConfigs.conductorBoostStack.Value * 100f, "%");
 
 					//item - Activating a non-primary skill has a <style=cIsDamage>30%</style> chance per <style=cIsUtility>1s</style> of the skill’s base cooldown to release a wave of electricity that <style=cIsDamage>energizes</style> you and nearby allies for <style=cIsUtility>4.5s</style> <style=cStack>(-10% per stack)</style>. Energized allies gain <style=cIsDamage>20% <style=cStack>(+20% per stack)</style></style> increased <style=cIsDamage>attack speed</style>, <style=cIsUtility>movement speed</style>, and <style=cIsDamage>electrical damage</style>.
-					string conductordesc = $"Activating a non-primary skill has a <style=cIsDamage>{Configs.BossConfigs.conductorChance.Value}%</style> chance per <style=cIsUtility>1s</style> of the skill’s base cooldown to release a wave of electricity that <style=cIsDamage>energizes</style> you and nearby allies for <style=cIsUtility>{Configs.BossConfigs.conductorDuration.Value}s</style>{durdesc}. Energized allies gain <style=cIsDamage>{Configs.BossConfigs.conductorBoost.Value * 100f}%</style>{booldesc} increased <style=cIsDamage>attack speed</style>, <style=cIsUtility>movement speed</style>, and <style=cIsDamage>electrical damage</style>.";
+					string conductordesc = $"Activating a non-primary skill has a <style=cIsDamage>{Configs.BossConfigs.conductorChance.Value}%</style> chance per <style=cIsUtility>1s</style> of the skill’s base cooldown to release a wave of electricity that <style=cIsDamage>energizes</style> you and nearby allies for <style=cIsUtility>{Configs.BossConfigs.conductorDuration.Value}s</style>{durdesc}. Energized allies gain <style=cIsDamage>{Configs.BossConfigs.conductorBoost.Value * 100f}%</style>{boostdesc} increased <style=cIsDamage>attack speed</style>, <style=cIsUtility>movement speed</style>, and <style=cIsDamage>electrical damage</style>.";
 					LanguageAPI.Add("ITEM_SHOCKDAMAGEAURA_DESC", conductordesc);
 
 
@@ -244,11 +244,9 @@ namespace GalvoVel.Changes
 			{
 				ILCursor c = new(il);
 
-				MoveType move = MoveType.After;
-
 				int devilLoc = -1;
 
-				if (c.TryGotoNext(move,
+				if (c.TryGotoNext(MoveType.After,
 					x => x.MatchStloc(out devilLoc)))
 				{
 					c.Emit(OpCodes.Ldarg_0);
@@ -262,11 +260,11 @@ namespace GalvoVel.Changes
 						// Only when Utils.GetTarget, called with 1000f, yields a transform is an
 						// object made from projectilePrefab and its ProjectileTargetComponent
 						// aimed at that target's GameObject.
-						if (Utils.GetTarget(self.body, out var transform, 1000f))
+						if (Utils.GetTarget(self.body, out var targetTransform, 1000f))
 						{
-							GameObject gameObject = Util.TryToCreateGhost(self.projectilePrefab, self.gameObject, self.teamIndex, 1);
-							if ((bool)gameObject)
-								gameObject.GetComponent<ProjectileTargetComponent>().target = transform.gameObject;
+							GameObject ghost = Util.TryToCreateGhost(self.projectilePrefab, self.gameObject, self.teamIndex, 1);
+							if ((bool)ghost)
+								ghost.GetComponent<ProjectileTargetComponent>().target = targetTransform.gameObject;
 						}
 					});
 				}
@@ -330,12 +328,10 @@ namespace GalvoVel.Changes
 			{
 				ILCursor c = new(il);
 
-				MoveType move = MoveType.After;
-
 				ILLabel nextInstr = il.DefineLabel();
 				// Matches the test itemCounts.parentEgg <= 0 and captures its branch target. The
 				// cursor lands on the path taken when the item is held.
-				if (c.TryGotoNext(move,
+				if (c.TryGotoNext(MoveType.After,
 					 x => x.MatchLdfld(typeof(HealthComponent.ItemCounts), nameof(HealthComponent.ItemCounts.parentEgg)),
 					 x => x.MatchLdcI4(0),
 					 x => x.MatchBle(out nextInstr)))
@@ -407,8 +403,7 @@ namespace GalvoVel.Changes
 								int buffCount = attacker.GetBuffCount(RoR2.DLC3Content.Buffs.ShockDamageEnergized);
 								if (buffCount > 0)
 								{
-									float damageMult = Utils.GetStackedStats(Configs.BossConfigs.conductorBoost.Value, Configs.BossConfigs.conductorBoostStack.Value, buffCount) + 1;
-									return damageMult;
+									return Utils.GetStackedStats(Configs.BossConfigs.conductorBoost.Value, Configs.BossConfigs.conductorBoostStack.Value, buffCount) + 1;
 								}
 							}
 						}
@@ -461,13 +456,11 @@ namespace GalvoVel.Changes
 			{
 				ILCursor c = new(il);
 
-				MoveType move = MoveType.After;
-
 				int buffTimeLoc = -1;
 
 				// Only the first 0.3f after the ShockDamageEnergized load is changed, so other
 				// 0.3f constants in RecalculateStats stay intact.
-				if (c.TryGotoNext(move,
+				if (c.TryGotoNext(MoveType.After,
 					x => x.MatchLdsfld(typeof(RoR2.DLC3Content.Buffs), nameof(RoR2.DLC3Content.Buffs.ShockDamageEnergized))))
 				{
 					// This search uses the default move type, so the cursor stops before the match
@@ -493,13 +486,13 @@ namespace GalvoVel.Changes
 
 				MoveType move = MoveType.After;
 
-				int request = -1;
+				int requestLocal = -1;
 
 				//item - Every 30s, summon an <style=cIsUtility>Elite Beetle Guard</style>. Can have up to <style=cIsUtility>1</style> <style=cStack>(+1 per stack)</style> Guards at a time.
 				if (c.TryGotoNext(move,
 					x => x.MatchLdsfld(out _),
 					x => x.MatchNewobj(out _),
-					x => x.MatchStloc(out request)))
+					x => x.MatchStloc(out requestLocal)))
 				{
 					// The handler is added after the game's own store into onSpawnedServer; added
 					// earlier, that store would replace it. With += it runs alongside the game's
@@ -507,10 +500,10 @@ namespace GalvoVel.Changes
 					if (c.TryGotoNext(move,
 						x => x.MatchStfld(typeof(DirectorSpawnRequest), nameof(DirectorSpawnRequest.onSpawnedServer))))
 					{
-						c.Emit(OpCodes.Ldloc, request);
-						c.EmitDelegate<Action<DirectorSpawnRequest>>((r) =>
+						c.Emit(OpCodes.Ldloc, requestLocal);
+						c.EmitDelegate<Action<DirectorSpawnRequest>>((spawnRequest) =>
 						{
-							r.onSpawnedServer += OnBeetleSpawn;
+							spawnRequest.onSpawnedServer += OnBeetleSpawn;
 						});
 
 					}
@@ -549,9 +542,9 @@ namespace GalvoVel.Changes
 							};
 							// RandomRangeInt excludes its upper bound, so the result is 0, 1 or 2
 							// with equal chance, one per listed elite.
-							var elite = UnityEngine.Random.RandomRangeInt(0, eliteList.Count);
+							var eliteIndex = UnityEngine.Random.RandomRangeInt(0, eliteList.Count);
 
-							beetleInv.SetEquipmentIndex(eliteList[elite], true);
+							beetleInv.SetEquipmentIndex(eliteList[eliteIndex], true);
 
 
 							//Give bonus items

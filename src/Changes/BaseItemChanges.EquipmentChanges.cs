@@ -88,15 +88,14 @@ namespace GalvoVel.Changes {
                 float backoff = 2f;
                 float minZiplineDistance = backoff * 2f;
                 float maxRaycastDistance = 1000f;
-                Rigidbody component = self.GetComponent<Rigidbody>();
-                if (!component)
+                Rigidbody userRigidbody = self.GetComponent<Rigidbody>();
+                if (!userRigidbody)
                 {
                     return false;
                 }
                 RaycastHit raycastHit;
                 Vector3 ownerPos = self.transform.position;
-                LayerIndex world = LayerIndex.world;
-                if (Physics.Raycast(aimRay, out raycastHit, maxRaycastDistance, world.mask, QueryTriggerInteraction.Ignore))
+                if (Physics.Raycast(aimRay, out raycastHit, maxRaycastDistance, LayerIndex.world.mask, QueryTriggerInteraction.Ignore))
                 {
                     // The far endpoint is pulled 2 units off the hit surface along its normal, so
                     // the line does not end inside geometry.
@@ -107,59 +106,59 @@ namespace GalvoVel.Changes {
                     // Rigidbody.SweepTest sweeps every collider attached to the body, so this
                     // child sphere is disabled for the sweep and re-enabled on each path
                     // afterwards.
-                    AttackSpeedPerNearbyCollider componentInChildren = self.GetComponentInChildren<AttackSpeedPerNearbyCollider>();
-                    if ((bool)componentInChildren)
+                    AttackSpeedPerNearbyCollider nearbyCollider = self.GetComponentInChildren<AttackSpeedPerNearbyCollider>();
+                    if ((bool)nearbyCollider)
                     {
-                        componentInChildren.sphereCollider.enabled = false;
+                        nearbyCollider.sphereCollider.enabled = false;
                     }
-                    RaycastHit raycastHit2;
-                    if (component.SweepTest(endpointBdir, out raycastHit2, deltaEndpointB.magnitude))
+                    RaycastHit sweepHit;
+                    if (userRigidbody.SweepTest(endpointBdir, out sweepHit, deltaEndpointB.magnitude))
                     {
                         // Obstructions nearer than twice the backoff, which is 4 units, leave no
                         // room for a usable line, so the equipment fails.
-                        if (raycastHit2.distance < minZiplineDistance)
+                        if (sweepHit.distance < minZiplineDistance)
                         {
-                            if ((bool)componentInChildren)
+                            if ((bool)nearbyCollider)
                             {
-                                componentInChildren.sphereCollider.enabled = true;
+                                nearbyCollider.sphereCollider.enabled = true;
                             }
                             return false;
                         }
                         // When the path is blocked farther out, the line is shortened to end where
                         // the sweep stopped.
-                        endpointA = ownerPos + endpointBdir * raycastHit2.distance;
+                        endpointA = ownerPos + endpointBdir * sweepHit.distance;
                     }
-                    if ((bool)componentInChildren)
+                    if ((bool)nearbyCollider)
                     {
-                        componentInChildren.sphereCollider.enabled = true;
+                        nearbyCollider.sphereCollider.enabled = true;
                     }
                     // Detaches this user from any zipline it already owns, so only the new one
                     // keeps the user as owner.
-                    foreach (BaseItemChanges.EquipmentChanges.NewVaseBehaviour item in BaseItemChanges.EquipmentChanges.NewVaseBehaviour.instances)
+                    foreach (BaseItemChanges.EquipmentChanges.NewVaseBehaviour existingVase in BaseItemChanges.EquipmentChanges.NewVaseBehaviour.instances)
                     {
-                        if (!(item == null))
+                        if (!(existingVase == null))
                         {
-                            if ((bool)item.ownerBody && item.ownerBody == self.characterBody)
+                            if ((bool)existingVase.ownerBody && existingVase.ownerBody == self.characterBody)
                             {
-                                item.ownerBody = null;
+                                existingVase.ownerBody = null;
                             }
                         }
                         else
                         {
-                            BaseItemChanges.EquipmentChanges.NewVaseBehaviour.instances.Remove(item);
+                            BaseItemChanges.EquipmentChanges.NewVaseBehaviour.instances.Remove(existingVase);
                         }
                     }
-                    GameObject obj = GameObject.Instantiate<GameObject>(LegacyResourcesAPI.Load<GameObject>("Prefabs/NetworkedObjects/Zipline"));
-                    ZiplineController ziplineController = obj.GetComponent<ZiplineController>();
+                    GameObject ziplineObject = GameObject.Instantiate<GameObject>(LegacyResourcesAPI.Load<GameObject>("Prefabs/NetworkedObjects/Zipline"));
+                    ZiplineController ziplineController = ziplineObject.GetComponent<ZiplineController>();
                     // The end near the user is set 2 units out along the aim direction, and the
                     // other end is the surface point or the blocked point found above.
                     ziplineController.SetPointAPosition(ownerPos + endpointBdir * backoff);
                     ziplineController.SetPointBPosition(endpointA);
-                    BaseItemChanges.EquipmentChanges.NewVaseBehaviour component2 = obj.GetComponent<BaseItemChanges.EquipmentChanges.NewVaseBehaviour>();
-                    component2.ownerBody = self.characterBody;
+                    BaseItemChanges.EquipmentChanges.NewVaseBehaviour newVase = ziplineObject.GetComponent<BaseItemChanges.EquipmentChanges.NewVaseBehaviour>();
+                    newVase.ownerBody = self.characterBody;
                     // The owner is assigned before NetworkServer.Spawn, so it is set on the
                     // server-side object when the spawn goes out.
-                    NetworkServer.Spawn(obj);
+                    NetworkServer.Spawn(ziplineObject);
                     return true;
                 }
                 return false;
@@ -172,12 +171,12 @@ namespace GalvoVel.Changes {
                 // back into a fresh one unless the scene's definition forbids stage-start
                 // regeneration; with no scene info, regeneration is allowed.
                 orig(self, stage);
-                bool flag = true;
+                bool canRegenerate = true;
                 if (SceneInfo.instance && SceneInfo.instance.sceneDef)
                 {
-                    flag = !SceneInfo.instance.sceneDef.prohibitOnStageStartItemRegeneration;
+                    canRegenerate = !SceneInfo.instance.sceneDef.prohibitOnStageStartItemRegeneration;
                 }
-                if (flag && self.inventory && self.inventory.HasEquipment(DLC2Content.Equipment.HealAndReviveConsumed.equipmentIndex))
+                if (canRegenerate && self.inventory && self.inventory.HasEquipment(DLC2Content.Equipment.HealAndReviveConsumed.equipmentIndex))
                 {
                     CharacterMasterNotificationQueue.SendTransformNotification(self, DLC2Content.Equipment.HealAndReviveConsumed.equipmentIndex, DLC2Content.Equipment.HealAndRevive.equipmentIndex, CharacterMasterNotificationQueue.TransformationType.DebugNotificationQueue);
                     // The whitelist holds only the consumed seed and empty slots are rejected, so
@@ -228,15 +227,15 @@ namespace GalvoVel.Changes {
                 // decides the revive, and skips the code that swaps the equipment.
                 ILCursor c = new ILCursor(il);
 
-                int loc1 = -1;
+                int reviveLocal = -1;
 
                 if (c.TryGotoNext(MoveType.After,
                     x => x.MatchLdsfld(typeof(DLC2Content.Equipment), nameof(DLC2Content.Equipment.HealAndRevive))
                 )) {
-                    // The first local stored after HealAndRevive is loaded is captured as loc1,
+                    // The first local stored after HealAndRevive is loaded is captured as reviveLocal,
                     // and the injected code overwrites it right after that store.
                     if (c.TryGotoNext(MoveType.After,
-                        x => x.MatchStloc(out loc1)
+                        x => x.MatchStloc(out reviveLocal)
                     )) {
                         // Argument 1 is passed as the CharacterBody the delegate inspects; the
                         // delegate spends one buff stack and reports whether a revive is granted,
@@ -249,28 +248,28 @@ namespace GalvoVel.Changes {
                             }
                             return false;
                         }));
-                        c.Emit(OpCodes.Stloc, loc1);
+                        c.Emit(OpCodes.Stloc, reviveLocal);
 
                         // Also ignore having the right equipment
                         if (c.TryGotoNext(MoveType.After,
-                            x => x.MatchLdloc(loc1),
+                            x => x.MatchLdloc(reviveLocal),
                             x => x.MatchBrfalse(out _)
                         )) {
-                            // Finds the SetEquipmentIndex call that follows the check on loc1 and
+                            // Finds the SetEquipmentIndex call that follows the check on reviveLocal and
                             // remembers the next instruction as the landing point of the skip.
                             if (c.TryGotoNext(MoveType.After,
                                 x => x.MatchCallvirt(typeof(Inventory), nameof(Inventory.SetEquipmentIndex))
                             )) {
-                                Instruction junp = c.Next;
+                                Instruction skipTarget = c.Next;
                                 if (c.TryGotoPrev(MoveType.After,
-                                    x => x.MatchLdloc(loc1),
+                                    x => x.MatchLdloc(reviveLocal),
                                     x => x.MatchBrfalse(out _)
                                 )) {
                                     // MoveAfterLabels makes branches that reach this spot also run
-                                    // the emitted jump, so every path past the check on loc1 skips
+                                    // the emitted jump, so every path past the check on reviveLocal skips
                                     // straight over the equipment swap.
                                     c.MoveAfterLabels();
-                                    c.Emit(OpCodes.Br, junp);
+                                    c.Emit(OpCodes.Br, skipTarget);
                                 } else {
                                     Log.Error(il.Method.Name + " Hook 1.5 failed!");
                                 }
@@ -297,32 +296,32 @@ namespace GalvoVel.Changes {
                 {
                     foreach (PlayerCharacterMasterController playerCharacterMasterController in PlayerCharacterMasterController.instances)
                     {
-                        CharacterMaster component = playerCharacterMasterController.master;
-                        if (component != null)
+                        CharacterMaster master = playerCharacterMasterController.master;
+                        if (master != null)
                         {
-                            if (playerCharacterMasterController.isConnected && component.IsDeadAndOutOfLivesServer() && !component.gameObject.GetComponent<EquipmentSlot.HealAndReviveLock>())
+                            if (playerCharacterMasterController.isConnected && master.IsDeadAndOutOfLivesServer() && !master.gameObject.GetComponent<EquipmentSlot.HealAndReviveLock>())
                             {
-                                component.gameObject.AddComponent<EquipmentSlot.HealAndReviveLock>();
-                                characterMasterList.Add(component);
+                                master.gameObject.AddComponent<EquipmentSlot.HealAndReviveLock>();
+                                characterMasterList.Add(master);
                             }
                         }
                     }
                     CharacterBody characterBody = self.characterBody;
                     if (characterBody != null)
                     {
-                        bool flag = false;
+                        bool isLifeSeedActive = false;
                         if(characterBody.equipmentSlot != null)
                         {
                             // Both nullables are non-null here, so the comparison reduces to
                             // whether the active equipment is the Life Seed.
-                            EquipmentIndex? equipmentIndex = ((characterBody != null) ? new EquipmentIndex?(characterBody.equipmentSlot.equipmentIndex) : null);
-                            EquipmentIndex? equipmentIndex2 = DLC2Content.Equipment.HealAndRevive.equipmentIndex;
-                            if (equipmentIndex.GetValueOrDefault() == equipmentIndex2.GetValueOrDefault() & equipmentIndex != null == (equipmentIndex2 != null))
+                            EquipmentIndex? activeEquipmentIndex = ((characterBody != null) ? new EquipmentIndex?(characterBody.equipmentSlot.equipmentIndex) : null);
+                            EquipmentIndex? lifeSeedIndex = DLC2Content.Equipment.HealAndRevive.equipmentIndex;
+                            if (activeEquipmentIndex.GetValueOrDefault() == lifeSeedIndex.GetValueOrDefault() & activeEquipmentIndex != null == (lifeSeedIndex != null))
                             {
-                                flag = true;
+                                isLifeSeedActive = true;
                             }
                         }
-                        if (characterBody.inventory != null & flag)
+                        if (characterBody.inventory != null & isLifeSeedActive)
                         {
                             // Every living teammate not in the dead-player list gets the revive
                             // buff for lifeDuration seconds; the buff is later spent by the
@@ -368,8 +367,8 @@ namespace GalvoVel.Changes {
                 {
                     return;
                 }
-                float num = self.cachedTargetHealthComponent.missingHealth * Configs.EquipmentConfigs.spriteHeal.Value;
-                self.cachedTargetHealthComponent.Heal(num, default(ProcChainMask), true);
+                float healAmount = self.cachedTargetHealthComponent.missingHealth * Configs.EquipmentConfigs.spriteHeal.Value;
+                self.cachedTargetHealthComponent.Heal(healAmount, default(ProcChainMask), true);
             }
 
             public bool OnWoodspriteFire(On.RoR2.EquipmentSlot.orig_FirePassiveHealing orig, EquipmentSlot self)
@@ -407,19 +406,19 @@ namespace GalvoVel.Changes {
                 // the longest total duration found.
                 bool hasBuff = false;
                 float duration = 0f;
-                CharacterBody c = self.characterBody;
-                if ((bool)c && c.HasBuff(Buffs.HiddenDeusLuck)) {
+                CharacterBody body = self.characterBody;
+                if ((bool)body && body.HasBuff(Buffs.HiddenDeusLuck)) {
                     hasBuff = true;
-                    c.TryGetTimedBuffHighestTotalDuration(Buffs.HiddenDeusLuck.buffIndex, out duration);
-                    c.SetBuffCount(Buffs.HiddenDeusLuck.buffIndex, 0);
+                    body.TryGetTimedBuffHighestTotalDuration(Buffs.HiddenDeusLuck.buffIndex, out duration);
+                    body.SetBuffCount(Buffs.HiddenDeusLuck.buffIndex, 0);
                 }
-                bool result = orig(self);
+                bool isCrit = orig(self);
                 // The body is checked again because orig may run with the body gone; the buff is
                 // restored only if it was removed above.
-                if (hasBuff && (bool)c) {
-                    c.AddTimedBuff(Buffs.HiddenDeusLuck, duration);
+                if (hasBuff && (bool)body) {
+                    body.AddTimedBuff(Buffs.HiddenDeusLuck, duration);
                 }
-                return result;
+                return isCrit;
             }
 		    public bool OnParryRollCrit(On.RoR2.CharacterBody.orig_RollCrit orig, CharacterBody self) {
                 // Applies the same strip-and-restore around CharacterBody.RollCrit. This also
@@ -432,11 +431,11 @@ namespace GalvoVel.Changes {
                     self.TryGetTimedBuffHighestTotalDuration(Buffs.HiddenDeusLuck.buffIndex, out duration);
                     self.SetBuffCount(Buffs.HiddenDeusLuck.buffIndex, 0);
                 }
-                bool result = orig(self);
+                bool isCrit = orig(self);
                 if (hasBuff) {
                     self.AddTimedBuff(Buffs.HiddenDeusLuck, duration);
                 }
-                return result;
+                return isCrit;
             }
             public void IL_ProcParry(ILContext il) {
                 // Replaces the parry's equipment cooldown refund with one scaled by deusRecharge.

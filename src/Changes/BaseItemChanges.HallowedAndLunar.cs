@@ -50,7 +50,7 @@ namespace GalvoVel.Changes
                 {
                     return;
                 }
-                Inventory.ItemTransformation.TryTransformResult result;
+                Inventory.ItemTransformation.TryTransformResult consumeResult;
                 if ((bool)restorationInfo.buffDef)
                 {
                     // The buff path runs only when the flag bit tested here is clear; otherwise
@@ -108,7 +108,7 @@ namespace GalvoVel.Changes
                         transformationType = ItemTransformationTypeIndex.DoNotProcOnRepeatInfection,
                         doNotSendNotification = true
                     };
-                    if (consumeTransformation.TryTransform(inventory, out result))
+                    if (consumeTransformation.TryTransform(inventory, out consumeResult))
                     {
                         // Reverses the earlier transformation by turning the given item back into
                         // the taken item, up to the count that was originally transformed.
@@ -131,8 +131,7 @@ namespace GalvoVel.Changes
                             // transformation, read from its result.
                             consumedInfo.descriptionText = Language.GetStringFormatted(LowHealthOrbSpawnerBehavior.NotificationConsumedToken, new object[1] { Language.GetString(ItemCatalog.GetItemDef(tryTransformResult.givenItem.itemIndex).nameToken) });
                             consumedInfo.iconColor = ColorCatalog.GetColor((ColorCatalog.ColorIndex)35);
-                            CharacterMasterNotificationQueue.CustomOverrideInfo customOverrideInfo = consumedInfo;
-                            CharacterMasterNotificationQueue.SendCustomNotification(self.body.master, DLC4Content.Items.LowHealthOrbSpawner.itemIndex, customOverrideInfo);
+                            CharacterMasterNotificationQueue.SendCustomNotification(self.body.master, DLC4Content.Items.LowHealthOrbSpawner.itemIndex, consumedInfo);
                             restored = true;
                         }
                     }
@@ -165,9 +164,9 @@ namespace GalvoVel.Changes
                 // the spawner. Otherwise they stay in the queue unprocessed.
                 if ((bool)self.body.inventory && self.body.inventory.GetItemCountEffective(DLC4Content.Items.LowHealthOrbSpawner) > 0)
                 {
-                    while (self.restorationQueue.TryDequeue(out var result))
+                    while (self.restorationQueue.TryDequeue(out var restorationInfo))
                     {
-                        DreamProcessRestoration(self, in result);
+                        DreamProcessRestoration(self, in restorationInfo);
                     }
                 }
                 // Both spawner buffs are removed whether or not the queue was drained.
@@ -193,8 +192,7 @@ namespace GalvoVel.Changes
                 {
                     // `dreamChance` is a percent value, since `Util.CheckRoll` takes a percent.
                     // The master is passed along with it.
-                    bool success = Util.CheckRoll(Configs.HallowedConfigs.dreamChance.Value, self.body.master);
-                    if (success)
+                    if (Util.CheckRoll(Configs.HallowedConfigs.dreamChance.Value, self.body.master))
                     {
                         return 1f;
                     }
@@ -226,8 +224,7 @@ namespace GalvoVel.Changes
                 self._cooldownTimer = 0f;
                 self._radius = self.minimumBaseRadius;
                 self._setupComplete = true;
-                int teamBlightZoneStackCount2 = self.GetTeamBlightZoneStackCount();
-                self._currentBlightCount = teamBlightZoneStackCount2;
+                self._currentBlightCount = self.GetTeamBlightZoneStackCount();
 
                 Utils.DumpComponents(self.areaVisualizer);
 
@@ -300,14 +297,12 @@ namespace GalvoVel.Changes
                 }
 
                 float velocity = 0f;
-                float num = self.areaVisualizer.transform.localScale.x;
-                float num2 = self._radius;
+                float currentScale = self.areaVisualizer.transform.localScale.x;
                 // Velocity restarts at zero on every call, so each frame's step depends only on
                 // the current gap and the 0.1 smoothing time. The result is clamped so scale never
                 // goes negative.
-                float num3 = Mathf.Max(Mathf.SmoothDamp(num, num2, ref velocity, 0.1f, float.PositiveInfinity, deltaTime), 0f);
-                self.areaVisualizer.transform.localScale = Vector3.one * num3;
-                float radius = num3;
+                float radius = Mathf.Max(Mathf.SmoothDamp(currentScale, self._radius, ref velocity, 0.1f, float.PositiveInfinity, deltaTime), 0f);
+                self.areaVisualizer.transform.localScale = Vector3.one * radius;
                 ParticleSystem[] blightParticles = self._blightParticles;
                 for (int i = 0; i < blightParticles.Length; i++)
                 {
@@ -339,8 +334,7 @@ namespace GalvoVel.Changes
                     self._cooldownTimer = 1f;
                     // The stack count is refreshed each tick, so a team that loses every copy
                     // stops blighting. The dot damage set at start is not recomputed here.
-                    int teamBlightZoneStackCount = self.GetTeamBlightZoneStackCount();
-                    self._currentBlightCount = teamBlightZoneStackCount;
+                    self._currentBlightCount = self.GetTeamBlightZoneStackCount();
                     if (self._currentBlightCount > 0)
                     {
                         BlightEnemiesInRadius(self, self._teamIndex);
@@ -356,7 +350,7 @@ namespace GalvoVel.Changes
             {
                 // Pooled lists are returned by the `using` blocks, including on the early return
                 // when no holder exists.
-                using (HG.CollectionPool<CharacterBody, List<CharacterBody>>.RentCollection(out var rentedValue))
+                using (HG.CollectionPool<CharacterBody, List<CharacterBody>>.RentCollection(out var holders))
                 {
                     foreach (TeamComponent teamComponent in TeamComponent.GetTeamMembers(teamIndex))
                     {
@@ -365,16 +359,16 @@ namespace GalvoVel.Changes
                             Inventory inventory = teamComponent.body.inventory;
                             if ((bool)inventory && inventory.GetItemCountEffective(DLC4Content.Items.BlightZone) > 0)
                             {
-                                rentedValue.Add(teamComponent.body);
+                                holders.Add(teamComponent.body);
                             }
                         }
                     }
-                    if (rentedValue.Count <= 0)
+                    if (holders.Count <= 0)
                     {
                         return;
                     }
 
-                    using (HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection(out var rentedValue2))
+                    using (HG.CollectionPool<HurtBox, List<HurtBox>>.RentCollection(out var hurtBoxes))
                     {
                         self._targetSearch.origin = self.transform.position;
                         self._targetSearch.mask = LayerIndex.entityPrecise.mask;
@@ -385,17 +379,17 @@ namespace GalvoVel.Changes
                         self._targetSearch.FilterCandidatesByHurtBoxTeam(TeamMask.GetEnemyTeams(teamIndex));
                         self._targetSearch.FilterCandidatesByDistinctHurtBoxEntities();
                         self._targetSearch.OrderCandidatesByDistance();
-                        self._targetSearch.GetHurtBoxes(rentedValue2);
-                        foreach (HurtBox item in rentedValue2)
+                        self._targetSearch.GetHurtBoxes(hurtBoxes);
+                        foreach (HurtBox hurtBox in hurtBoxes)
                         {
                             // The shared dot info is overwritten for each target before
                             // inflicting, so only victim and attacker change between calls.
-                            self._blightDotInfo.victimObject = item.healthComponent.body.gameObject;
-                            self._blightDotInfo.hitHurtBox = item.healthComponent.body.mainHurtBox;
+                            self._blightDotInfo.victimObject = hurtBox.healthComponent.body.gameObject;
+                            self._blightDotInfo.hitHurtBox = hurtBox.healthComponent.body.mainHurtBox;
                             // The upper bound is exclusive, so the index is always valid for the
                             // non-empty holder list.
-                            int index = UnityEngine.Random.RandomRangeInt(0, rentedValue.Count);
-                            self._blightDotInfo.attackerObject = rentedValue[index].gameObject;
+                            int holderIndex = UnityEngine.Random.RandomRangeInt(0, holders.Count);
+                            self._blightDotInfo.attackerObject = holders[holderIndex].gameObject;
                             DotController.InflictDot(ref self._blightDotInfo);
                         }
                     }
@@ -512,10 +506,10 @@ namespace GalvoVel.Changes
                         int debuffCount = self.characterBody.GetBuffCount(Buffs.GestureDebuff);
                         // Both chance terms scale with consecutive uses plus one. Example: a
                         // chance of 5 after two successful uses gives a base of 15.
-                        float totalMult = Configs.LunarConfigs.gestureChance.Value * (debuffCount + 1);
-                        float gestureChanceMult = Configs.LunarConfigs.gestureChanceStack.Value * (debuffCount + 1);
+                        float baseChance = Configs.LunarConfigs.gestureChance.Value * (debuffCount + 1);
+                        float chancePerStack = Configs.LunarConfigs.gestureChanceStack.Value * (debuffCount + 1);
 
-                        float gestureChance = Utils.GetStackedStats(totalMult, gestureChanceMult, gestureCount);
+                        float gestureChance = Utils.GetStackedStats(baseChance, chancePerStack, gestureCount);
 
                         Log.Message(gestureChance);
                         // A successful roll means the activation fails. It resets the
@@ -533,14 +527,14 @@ namespace GalvoVel.Changes
                             };
                             EffectManager.SpawnEffect(Main.gestureFailEffect, data, transmit: true);
 
-                            EquipmentLocation equipmentIndex = self.activeEquipmentLocation;
-                            self.inventory.DeductEquipmentCharges(ref equipmentIndex, 1);
-                            EquipmentState equipmentState = self.inventory.GetEquipment(ref equipmentIndex);
+                            EquipmentLocation equipmentLocation = self.activeEquipmentLocation;
+                            self.inventory.DeductEquipmentCharges(ref equipmentLocation, 1);
+                            EquipmentState equipmentState = self.inventory.GetEquipment(ref equipmentLocation);
                             // The new charge-finish time is now plus the definition's cooldown
                             // times (1 + stacked penalty). Example: a penalty of 0.5 on a 45 s
                             // cooldown gives 67.5 s, with zero charges.
                             EquipmentState newState = new EquipmentState(equipmentState.equipmentIndex, Run.FixedTimeStamp.now + equipmentState.equipmentDef.cooldown * (1f + Utils.GetStackedStats(Configs.LunarConfigs.gestureCooldown.Value, Configs.LunarConfigs.gestureCooldownStack.Value, gestureCount)), 0, expires: false);
-                            inventory.SetEquipment(ref newState, ref equipmentIndex);
+                            inventory.SetEquipment(ref newState, ref equipmentLocation);
                             return;
                         }
                         // A passed activation raises the consecutive-use count, which increases
@@ -564,17 +558,16 @@ namespace GalvoVel.Changes
             public void IL_EquipmentScale(ILContext il)
             {
                 ILCursor c = new(il);
-                MoveType move = MoveType.After;
-                int num = -1;
-                int num1 = -1;
+                int multiplierLocal = -1;
+                int countLocal = -1;
                 ILLabel label = c.DefineLabel();
 
-                if (c.TryGotoNext(move,
+                if (c.TryGotoNext(MoveType.After,
                     x => x.MatchBle(out label),
-                    x => x.MatchLdloc(out num),
+                    x => x.MatchLdloc(out multiplierLocal),
                     x => x.MatchLdcR4(0.5f),
                     x => x.MatchLdcR4(0.85f),
-                    x => x.MatchLdloc(out num1))
+                    x => x.MatchLdloc(out countLocal))
                 )
                 {
                     // After the five-instruction match the cursor sits past the last `ldloc`.
@@ -585,8 +578,8 @@ namespace GalvoVel.Changes
                     // injected code.
                     c.MoveAfterLabels();
                     c.Emit(OpCodes.Ldarg_0);
-                    c.Emit(OpCodes.Ldloc, num);
-                    c.Emit(OpCodes.Ldloc, num1);
+                    c.Emit(OpCodes.Ldloc, multiplierLocal);
+                    c.Emit(OpCodes.Ldloc, countLocal);
                     c.EmitDelegate<Func<Inventory, float, int, float>>((self, multiplier, count) =>
                     {
                         // Halves the multiplier and then scales it by `(1 - gestureRechargeStack)`
@@ -595,7 +588,7 @@ namespace GalvoVel.Changes
                         multiplier *= 0.5f * Mathf.Pow(1 - Configs.LunarConfigs.gestureRechargeStack.Value, count - 1);
                         return multiplier;
                     });
-                    c.Emit(OpCodes.Stloc, num);
+                    c.Emit(OpCodes.Stloc, multiplierLocal);
 
                     // The jump to the `ble` target skips the original instructions, so only the
                     // injected multiplier applies.

@@ -37,25 +37,24 @@ namespace GalvoVel.Changes
             {
                 ILCursor c = new ILCursor(il);
 
-                MoveType moveType = MoveType.After;
                 // -1 is only a placeholder. MatchStloc replaces it with the real local index when
                 // the pattern matches, and the index is used only inside the success branch.
-                int loc1 = -1;
+                int scopeCountLocal = -1;
 
                 // Find Crit on Scope count
-                if (c.TryGotoNext(moveType, new Func<Mono.Cecil.Cil.Instruction, bool>[]
+                if (c.TryGotoNext(MoveType.After, new Func<Mono.Cecil.Cil.Instruction, bool>[]
                 {
                     x => x.MatchLdsfld(typeof(RoR2.DLC1Content.Items), nameof(RoR2.DLC1Content.Items.CritDamage)), // Find +Crit on Scope
                     x => x.MatchCallvirt(typeof(Inventory), nameof(Inventory.GetItemCountEffective)), // Get count
-                    x => x.MatchStloc(out loc1) // Store count
+                    x => x.MatchStloc(out scopeCountLocal) // Store count
                 }))
                 {
-                    // Replace local 1 with 0 to get rid of stats
+                    // Replace the count local with 0 to get rid of stats
                     c.Emit(Mono.Cecil.Cil.OpCodes.Ldc_I4_0);
                     // The cursor sits right after the original store, so this new store overwrites
                     // the count before any later read. Later reads of this local in the method see
                     // 0, while the inventory itself still holds the item.
-                    c.Emit(Mono.Cecil.Cil.OpCodes.Stloc, loc1);
+                    c.Emit(Mono.Cecil.Cil.OpCodes.Stloc, scopeCountLocal);
                 }
                 else Log.Error(il.Method.Name + " Hook 1 failed!");
             }
@@ -67,37 +66,37 @@ namespace GalvoVel.Changes
                 ILCursor c = new ILCursor(il);
 
                 MoveType moveType = MoveType.After;
-                int loc1 = -1;
-                int loc2 = -1;
+                int behemothCountLocal = -1;
+                int damageMultiplierLocal = -1;
 
                 // Find Behemoth count
                 if (c.TryGotoNext(moveType, new Func<Mono.Cecil.Cil.Instruction, bool>[]
                 {
                     x => x.MatchLdsfld(typeof(RoR2.RoR2Content.Items), nameof(RoR2.RoR2Content.Items.Behemoth)), // Find behemoth
                     x => x.MatchCallvirt(typeof(Inventory), nameof(Inventory.GetItemCountEffective)), // Get count
-                    x => x.MatchStloc(out loc1) // Store count
+                    x => x.MatchStloc(out behemothCountLocal) // Store count
                 }))
                 {
                     // The search continues from the count store, so the first 0.6 constant after
                     // it is taken as the explosion multiplier. With MoveType.After, the cursor
-                    // ends just past the store into loc2.
+                    // ends just past the store into damageMultiplierLocal.
                     if (c.TryGotoNext(moveType, new Func<Mono.Cecil.Cil.Instruction, bool>[]
                     {
                         x => x.MatchLdcR4(0.6f), // Where the explosion damage is set
-                        x => x.MatchStloc(out loc2) // Save damage multi
+                        x => x.MatchStloc(out damageMultiplierLocal) // Save damage multi
                     }))
                     {
                         // The inserted sequence recomputes the multiplier from the stored count
                         // and writes it into the same local. The 0.6 that was just stored is
                         // therefore replaced before anything reads it.
-                        c.Emit(Mono.Cecil.Cil.OpCodes.Ldloc, loc1);
+                        c.Emit(Mono.Cecil.Cil.OpCodes.Ldloc, behemothCountLocal);
                         c.EmitDelegate<Func<int, float>>((count) =>
                         {
                             // The config values are read each time the delegate runs, so a changed
                             // setting applies on the next explosion without reapplying the hook.
                             return Modules.Utils.GetStackedStats(LegendaryConfigs.behemothDamage.Value, LegendaryConfigs.behemothDamageStack.Value, count);
                         });
-                        c.Emit(Mono.Cecil.Cil.OpCodes.Stloc, loc2);
+                        c.Emit(Mono.Cecil.Cil.OpCodes.Stloc, damageMultiplierLocal);
                     }
                     else Log.Error(il.Method.Name + " Hook 1 failed!");
                 }
@@ -112,10 +111,10 @@ namespace GalvoVel.Changes
                 Util.PlaySound("Play_item_proc_icicle", self.gameObject);
                 foreach (ParticleSystem particle in self.auraParticles)
                 {
-                    ParticleSystem.MainModule m = particle.main;
+                    ParticleSystem.MainModule mainModule = particle.main;
                     // MainModule writes through to its particle system, so after activation each
                     // aura system plays in a loop.
-                    m.loop = true;
+                    mainModule.loop = true;
                     particle.Play();
                 }
             }
@@ -125,11 +124,8 @@ namespace GalvoVel.Changes
             {
                 ILCursor c = new ILCursor(il);
 
-                MoveType moveType = MoveType.After;
-                int loc1 = -1;
-
                 // Find where damage type is set, then insert after it
-                if (c.TryGotoNext(moveType, new Func<Mono.Cecil.Cil.Instruction, bool>[]
+                if (c.TryGotoNext(MoveType.After, new Func<Mono.Cecil.Cil.Instruction, bool>[]
                 {
                     x => x.MatchStfld(typeof(RoR2.BlastAttack), nameof(RoR2.BlastAttack.damageType)) // Find where damage type is set for the blast attack
                 }))
@@ -167,22 +163,21 @@ namespace GalvoVel.Changes
             {
                 ILCursor c = new ILCursor(il);
 
-                MoveType moveType = MoveType.After;
-                int loc1 = -1;
+                int maskCountLocal = -1;
 
                 // Find Happiest Mask count
-                if (c.TryGotoNext(moveType, new Func<Mono.Cecil.Cil.Instruction, bool>[]
+                if (c.TryGotoNext(MoveType.After, new Func<Mono.Cecil.Cil.Instruction, bool>[]
                 {
                     x => x.MatchLdsfld(typeof(RoR2.RoR2Content.Items), nameof(RoR2.RoR2Content.Items.GhostOnKill)), // Find Happiest Mask
                     x => x.MatchCallvirt(typeof(Inventory), nameof(Inventory.GetItemCountEffective)), // Get count
-                    x => x.MatchStloc(out loc1) // Store count
+                    x => x.MatchStloc(out maskCountLocal) // Store count
                 }))
                 {
-                    // Replace local 1 with 0 to get rid of stats
+                    // Replace the count local with 0 to get rid of stats
                     c.Emit(Mono.Cecil.Cil.OpCodes.Ldc_I4_0);
                     // The stored count becomes 0 right after it is written, so later reads of this
                     // local in the method see no mask.
-                    c.Emit(Mono.Cecil.Cil.OpCodes.Stloc, loc1);
+                    c.Emit(Mono.Cecil.Cil.OpCodes.Stloc, maskCountLocal);
                 }
                 else Log.Error(il.Method.Name + " Hook 1 failed!");
             }
@@ -262,10 +257,9 @@ namespace GalvoVel.Changes
             {
                 ILCursor c = new ILCursor(il);
 
-                MoveType moveType = MoveType.After;
                 // This first search only anchors the cursor at the barrierOnOverHeal read. The
                 // constant patched next is the first 0.5 after that point.
-                if (c.TryGotoNext(moveType, new Func<Mono.Cecil.Cil.Instruction, bool>[]
+                if (c.TryGotoNext(MoveType.After, new Func<Mono.Cecil.Cil.Instruction, bool>[]
                 {
                     x => x.MatchLdarg(0), // Load health component
                     x => x.MatchLdflda(out _), // Select item counts
@@ -292,8 +286,7 @@ namespace GalvoVel.Changes
             {
                 ILCursor c = new ILCursor(il);
 
-                MoveType moveType = MoveType.After;
-                if (c.TryGotoNext(moveType, new Func<Mono.Cecil.Cil.Instruction, bool>[]
+                if (c.TryGotoNext(MoveType.After, new Func<Mono.Cecil.Cil.Instruction, bool>[]
                 {
                     x => x.MatchLdsfld(typeof(RoR2.RoR2Content.Buffs), nameof(RoR2.RoR2Content.Buffs.Pulverized)) // Get buff count
                 }))
@@ -333,7 +326,7 @@ namespace GalvoVel.Changes
                     {
                         // With MoveType.After, c.Next is the instruction after the AddTimedBuff
                         // call. It becomes the jump target that skips the original code.
-                        Mono.Cecil.Cil.Instruction pos = c.Next;
+                        Mono.Cecil.Cil.Instruction skipTarget = c.Next;
 
                         // Moves the cursor back to just after the ClearTimedBuffs call, where the
                         // stretch to be replaced begins.
@@ -354,7 +347,7 @@ namespace GalvoVel.Changes
                                 if (attacker != null && attacker.inventory != null)
                                 {
                                     int itemCount = attacker.inventory.GetItemCountEffective(RoR2.RoR2Content.Items.ArmorReductionOnHit);
-                                    DamageInfo damage = new DamageInfo
+                                    DamageInfo justiceDamageInfo = new DamageInfo
                                     {
                                         attacker = attacker.gameObject,
                                         position = self.transform.position,
@@ -370,7 +363,7 @@ namespace GalvoVel.Changes
                                             damageSource = RoR2.DamageSource.NoneSpecified
                                         }
                                     };
-                                    self.TakeDamage(damage);
+                                    self.TakeDamage(justiceDamageInfo);
                                     // Applies Pulverized to the damaged body for 8 seconds, in
                                     // place of the AddTimedBuff call that the branch below skips.
                                     self.body.AddTimedBuff(RoR2.RoR2Content.Buffs.Pulverized, 8f);
@@ -378,7 +371,7 @@ namespace GalvoVel.Changes
                             });
                             // Jumps over the original instructions up to and including
                             // AddTimedBuff, so only the delegate's buff and damage run.
-                            c.Emit(Mono.Cecil.Cil.OpCodes.Br, pos);
+                            c.Emit(Mono.Cecil.Cil.OpCodes.Br, skipTarget);
                         }
                         else Log.Error(il.Method.Name + " Hook 1.3 failed!");
                     }
@@ -393,7 +386,7 @@ namespace GalvoVel.Changes
 
                 MoveType moveType = MoveType.After;
                 // Placeholder label. MatchBle replaces it with the branch's own target.
-                ILLabel jmp = c.DefineLabel();
+                ILLabel bleTarget = c.DefineLabel();
                 if (c.TryGotoNext(moveType, new Func<Mono.Cecil.Cil.Instruction, bool>[]
                 {
                     x => x.MatchLdsfld(typeof(RoR2.RoR2Content.Items), nameof(RoR2.RoR2Content.Items.BounceNearby))
@@ -404,7 +397,7 @@ namespace GalvoVel.Changes
                     // the count is greater than the compared value.
                     if (c.TryGotoNext(moveType, new Func<Mono.Cecil.Cil.Instruction, bool>[]
                     {
-                        x => x.MatchBle(out jmp)
+                        x => x.MatchBle(out bleTarget)
                     }))
                     {
                         // Only the DamageInfo (argument 1) is passed. The attacker's body and
@@ -428,26 +421,26 @@ namespace GalvoVel.Changes
                                 // It is passed to SearchForTargets after the fixed 30f.
                                 int range = 5 + itemCount * 5;
                                 BullseyeSearch bullseyeSearch = new BullseyeSearch();
-                                List<HealthComponent> hits = HG.CollectionPool<HealthComponent, List<HealthComponent>>.RentCollection();
+                                List<HealthComponent> excludedTargets = HG.CollectionPool<HealthComponent, List<HealthComponent>>.RentCollection();
                                 // The attacker's own health component goes into the exclusion
                                 // list, so the attacker is not picked as a target.
                                 if (attacker.healthComponent)
                                 {
-                                    hits.Add(attacker.healthComponent);
+                                    excludedTargets.Add(attacker.healthComponent);
                                 }
-                                BounceOrb.SearchForTargets(bullseyeSearch, teamIndex, damageInfo.position, 30f, range, hurtBoxes, hits);
+                                BounceOrb.SearchForTargets(bullseyeSearch, teamIndex, damageInfo.position, 30f, range, hurtBoxes, excludedTargets);
                                 // The exclusion list is needed only for the search, so it goes
                                 // back to the pool at once. hurtBoxes stays rented until the orbs
                                 // are built.
-                                HG.CollectionPool<HealthComponent, List<HealthComponent>>.ReturnCollection(hits);
+                                HG.CollectionPool<HealthComponent, List<HealthComponent>>.ReturnCollection(excludedTargets);
                                 // One new list is shared as bouncedObjects by every orb from this
                                 // hit.
-                                List<HealthComponent> hitList = new List<HealthComponent>();
-                                float damage = Modules.Utils.GetStackedStats(LegendaryConfigs.meathookDamage.Value, LegendaryConfigs.meathookDamageStack.Value, itemCount);
+                                List<HealthComponent> bouncedObjects = new List<HealthComponent>();
+                                float damageCoefficient = Modules.Utils.GetStackedStats(LegendaryConfigs.meathookDamage.Value, LegendaryConfigs.meathookDamageStack.Value, itemCount);
                                 // Turns the stacked coefficient into a damage value through
                                 // OnHitProcDamage, using both the hit's damage and the attacker's
                                 // damage stat.
-                                float procDamage = Util.OnHitProcDamage(damageInfo.damage, attacker.damage, damage);
+                                float procDamage = Util.OnHitProcDamage(damageInfo.damage, attacker.damage, damageCoefficient);
                                 for (int i = 0; i < hurtBoxes.Count; i++)
                                 {
                                     HurtBox hurtBox = hurtBoxes[i];
@@ -466,7 +459,7 @@ namespace GalvoVel.Changes
                                         bounce.procChainMask.AddProc(RoR2.ProcType.BounceNearby);
                                         bounce.procCoefficient = 0.33f;
                                         bounce.damageColorIndex = RoR2.DamageColorIndex.Item;
-                                        bounce.bouncedObjects = hitList;
+                                        bounce.bouncedObjects = bouncedObjects;
                                         bounce.target = hurtBox;
                                         OrbManager.instance.AddOrb(bounce);
                                     }
@@ -478,7 +471,7 @@ namespace GalvoVel.Changes
                         });
                         // Jumps to the ble target, skipping the original fall-through code up to
                         // that label, so only the delegate's bounces run.
-                        c.Emit(Mono.Cecil.Cil.OpCodes.Br, jmp);
+                        c.Emit(Mono.Cecil.Cil.OpCodes.Br, bleTarget);
                     }
                     else Log.Error(il.Method.Name + " Hook 1.2 failed!");
                 }
@@ -493,10 +486,10 @@ namespace GalvoVel.Changes
             {
                 if (self.ownerBody)
                 {
-                    InputBankTest ibt = self.ownerBody.GetComponent<InputBankTest>();
-                    if (ibt)
+                    InputBankTest inputBank = self.ownerBody.GetComponent<InputBankTest>();
+                    if (inputBank)
                     {
-                        return new Ray(ibt.aimOrigin, ibt.aimDirection);
+                        return new Ray(inputBank.aimOrigin, inputBank.aimDirection);
                     }
                 }
                 return orig(self);
@@ -509,17 +502,17 @@ namespace GalvoVel.Changes
             /// </summary>
             public float OnDiscGetDamage(On.EntityStates.LaserTurbine.LaserTurbineBaseState.orig_GetDamage orig, EntityStates.LaserTurbine.LaserTurbineBaseState self)
             {
-                float baseDamage = 1f;
+                float damage = 1f;
                 if (self.ownerBody)
                 {
                     if (self.ownerBody.inventory)
                     {
-                        baseDamage = Modules.Utils.GetStackedStats(1f, LegendaryConfigs.discDamageStack.Value, self.ownerBody.inventory.GetItemCountEffective(RoR2.RoR2Content.Items.LaserTurbine));
+                        damage = Modules.Utils.GetStackedStats(1f, LegendaryConfigs.discDamageStack.Value, self.ownerBody.inventory.GetItemCountEffective(RoR2.RoR2Content.Items.LaserTurbine));
                     }
-                    baseDamage *= self.ownerBody.damage;
-                    baseDamage *= self.ownerBody.GetBuffCount(Modules.Buffs.ResonanceDiscBuff);
+                    damage *= self.ownerBody.damage;
+                    damage *= self.ownerBody.GetBuffCount(Modules.Buffs.ResonanceDiscBuff);
                 }
-                return baseDamage;
+                return damage;
             }
 
             // This hook is done to always have it find a target after entering the aim state.

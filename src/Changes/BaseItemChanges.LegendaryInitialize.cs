@@ -67,12 +67,12 @@ namespace GalvoVel.Changes
                 {
                     // GetItemDef is looked up by name as a string, so AccessTools returns null if
                     // the type has no method of that name.
-                    var orgSignature = AccessTools.Method(typeof(BarrageOnBossBehaviour), "GetItemDef");
+                    var getItemDefMethod = AccessTools.Method(typeof(BarrageOnBossBehaviour), "GetItemDef");
                     // The lambda signature follows MonoMod's Hook convention: the first parameter
                     // is the original method as a Func<ItemDef>, and the return value replaces its
                     // result. The Hook is applied when it is constructed, and it is kept in the
                     // shared Main.hooks list.
-                    Main.hooks.Add(new Hook(orgSignature, new Func<Func<ItemDef>, ItemDef>(RemoveItemBehaviour)));
+                    Main.hooks.Add(new Hook(getItemDefMethod, new Func<Func<ItemDef>, ItemDef>(RemoveItemBehaviour)));
 
                     // GetStackDesc receives the per-stack amount already scaled to percent, for
                     // example 0.5 becomes 50. Its result is spliced directly after the base value
@@ -93,27 +93,27 @@ namespace GalvoVel.Changes
                     // The Type array selects the FireMissile overload that takes a single
                     // FireProjectileInfo, so the lookup cannot match any other overload of the
                     // same name.
-                    var orgSignature = AccessTools.Method(typeof(MissileUtils), nameof(MissileUtils.FireMissile), new Type[] { typeof(FireProjectileInfo) });
+                    var fireMissileMethod = AccessTools.Method(typeof(MissileUtils), nameof(MissileUtils.FireMissile), new Type[] { typeof(FireProjectileInfo) });
                     // The handler receives the original FireMissile as an
                     // Action<FireProjectileInfo> along with the call's argument, so it can call
                     // the original any number of times, or not at all.
-                    Main.hooks.Add(new Hook(orgSignature, new Action<Action<FireProjectileInfo>, FireProjectileInfo>(OnMissileFire)));
+                    Main.hooks.Add(new Hook(fireMissileMethod, new Action<Action<FireProjectileInfo>, FireProjectileInfo>(OnMissileFire)));
 
                     // No parameter types are given here, so this name lookup relies on
                     // GetMoreMissileDamageMultiplier having a single overload.
-                    var orgSignature2 = AccessTools.Method(typeof(MissileUtils), nameof(MissileUtils.GetMoreMissileDamageMultiplier));
+                    var damageMultiplierMethod = AccessTools.Method(typeof(MissileUtils), nameof(MissileUtils.GetMoreMissileDamageMultiplier));
                     // The handler receives the original (int → float) function and its int
                     // argument, and its float return value replaces the multiplier the game
                     // computes.
-                    Main.hooks.Add(new Hook(orgSignature2, new Func<Func<int, float>, int, float>(OnMissileDamage)));
+                    Main.hooks.Add(new Hook(damageMultiplierMethod, new Func<Func<int, float>, int, float>(OnMissileDamage)));
 
                     // The cooldown stack value is multiplied by -100, so a reduction of 0.1
                     // reaches GetStackDesc as -10, which lets the suffix read as a decrease.
-                    string icbmStack = Utils.GetStackDesc(LegendaryConfigs.icbmCooldownStack.Value * -100f, "%");
+                    string icbmCooldownStack = Utils.GetStackDesc(LegendaryConfigs.icbmCooldownStack.Value * -100f, "%");
                     // The damage stack value keeps its positive sign, for example 0.5 becomes 50,
                     // and it is appended to the base damage percent.
-                    string icbmStack2 = Utils.GetStackDesc(LegendaryConfigs.icbmDamageStack.Value * 100f, "%");
-                    string icbmDesc = $"Any <style=cIsDamage>missiles</style> that you fire are <style=cIsDamage>doubled</style>. Every <style=cIsUtility>{LegendaryConfigs.icbmCooldown.Value}s{icbmStack}</style> while in combat, automatically fire a <style=cIsDamage>seeking missile</style> that deals <style=cIsDamage>{LegendaryConfigs.icbmDamage.Value * 100}%{icbmStack2}</style> base damage.";
+                    string icbmDamageStack = Utils.GetStackDesc(LegendaryConfigs.icbmDamageStack.Value * 100f, "%");
+                    string icbmDesc = $"Any <style=cIsDamage>missiles</style> that you fire are <style=cIsDamage>doubled</style>. Every <style=cIsUtility>{LegendaryConfigs.icbmCooldown.Value}s{icbmCooldownStack}</style> while in combat, automatically fire a <style=cIsDamage>seeking missile</style> that deals <style=cIsDamage>{LegendaryConfigs.icbmDamage.Value * 100}%{icbmDamageStack}</style> base damage.";
 
                     LanguageAPI.Add("ITEM_MOREMISSILE_DESC", icbmDesc);
 
@@ -264,14 +264,14 @@ namespace GalvoVel.Changes
 
                     // The asset is loaded synchronously with WaitForCompletion, so Initialize
                     // blocks until the load finishes.
-                    ItemDef dlc2 = Addressables.LoadAssetAsync<ItemDef>(RoR2BepInExPack.GameAssetPathsBetter.RoR2_DLC2_Items_ItemDropChanceOnKill.ItemDropChanceOnKill_asset).WaitForCompletion();
-                    if (dlc2)
+                    ItemDef sonorousItemDef = Addressables.LoadAssetAsync<ItemDef>(RoR2BepInExPack.GameAssetPathsBetter.RoR2_DLC2_Items_ItemDropChanceOnKill.ItemDropChanceOnKill_asset).WaitForCompletion();
+                    if (sonorousItemDef)
                     {
                         // Same copy-extend-write-back pattern as the other tag edits, because tags
                         // is an array.
-                        List<ItemTag> dlc2Tags = dlc2.tags.ToList();
-                        dlc2Tags.Add(ItemTag.BrotherBlacklist);
-                        dlc2.tags = dlc2Tags.ToArray(); // sorry bro but you are gamebreak
+                        List<ItemTag> sonorousTags = sonorousItemDef.tags.ToList();
+                        sonorousTags.Add(ItemTag.BrotherBlacklist);
+                        sonorousItemDef.tags = sonorousTags.ToArray(); // sorry bro but you are gamebreak
                     }
 
                     // sonorousChance is shown as a raw number followed by %, so a config value of
@@ -370,11 +370,11 @@ namespace GalvoVel.Changes
                     // The per-stack damage is a fraction of the base impact damage. For example,
                     // discDamageStack 0.5 and discImpactDamage 3 give 0.5×3×100 = 150, shown
                     // beside a base of 300%.
-                    string discDamageStack = Utils.GetStackDesc(LegendaryConfigs.discDamageStack.Value * LegendaryConfigs.discImpactDamage.Value * 100, "%");
+                    string discImpactDamageStack = Utils.GetStackDesc(LegendaryConfigs.discDamageStack.Value * LegendaryConfigs.discImpactDamage.Value * 100, "%");
                     // The same scaling is applied to the blast damage. For example, 0.5×2×100 =
                     // 100 when discBlastDamage is 2.
-                    string discDamageStack2 = Utils.GetStackDesc(LegendaryConfigs.discDamageStack.Value * LegendaryConfigs.discBlastDamage.Value * 100, "%");
-                    string discDesc = $"Killing an enemy adds a <style=cIsDamage>charge</style> to the disc. After either <style=cIsUtility>{LegendaryConfigs.discDuration.Value}s</style> or <style=cIsDamage>{LegendaryConfigs.discCharge.Value}{discStack} charges</style>, the disc launches itself forwards for <style=cIsDamage>{LegendaryConfigs.discImpactDamage.Value * 100}%{discDamageStack} damage per charge</style>, piercing through enemies it doesn't kill, and then explodes for <style=cIsDamage>{LegendaryConfigs.discBlastDamage.Value * 100}%{discDamageStack2} damage per charge</style> before <style=cIsUtility>returning to the user</style> and damaging enemies along its path.";
+                    string discBlastDamageStack = Utils.GetStackDesc(LegendaryConfigs.discDamageStack.Value * LegendaryConfigs.discBlastDamage.Value * 100, "%");
+                    string discDesc = $"Killing an enemy adds a <style=cIsDamage>charge</style> to the disc. After either <style=cIsUtility>{LegendaryConfigs.discDuration.Value}s</style> or <style=cIsDamage>{LegendaryConfigs.discCharge.Value}{discStack} charges</style>, the disc launches itself forwards for <style=cIsDamage>{LegendaryConfigs.discImpactDamage.Value * 100}%{discImpactDamageStack} damage per charge</style>, piercing through enemies it doesn't kill, and then explodes for <style=cIsDamage>{LegendaryConfigs.discBlastDamage.Value * 100}%{discBlastDamageStack} damage per charge</style> before <style=cIsUtility>returning to the user</style> and damaging enemies along its path.";
                     LanguageAPI.Add("ITEM_LASERTURBINE_DESC", discDesc);
 
                     string discPickup = $"Charge the Resonance Disc by killing enemies. The disc launches itself forwards, exploding for massive damage.";
@@ -474,15 +474,13 @@ namespace GalvoVel.Changes
                         }
 
                         // yup, he needed MORE juice
-                        GameObject GameObject = Addressables.LoadAssetAsync<GameObject>(RoR2BepInExPack.GameAssetPathsBetter.RoR2_DLC3_FriendUnit.FriendUnitMaster_prefab).WaitForCompletion();
+                        GameObject friendUnitMaster = Addressables.LoadAssetAsync<GameObject>(RoR2BepInExPack.GameAssetPathsBetter.RoR2_DLC3_FriendUnit.FriendUnitMaster_prefab).WaitForCompletion();
                         // Only drivers on the master prefab's root object are returned. Drivers
                         // whose customName matches none of the cases below are left unchanged.
-                        AISkillDriver[] drivers = GameObject.GetComponents<AISkillDriver>();
+                        AISkillDriver[] drivers = friendUnitMaster.GetComponents<AISkillDriver>();
                         foreach (AISkillDriver driver in drivers)
                         {
-                            string customName = driver.customName;
-
-                            switch (customName)
+                            switch (driver.customName)
                             {
                                 // use ability
                                 case "KineticAura":
@@ -572,10 +570,10 @@ namespace GalvoVel.Changes
                 // Frost Relic
                 if (LegendaryConfigs.frostEnable.Value)
                 {
-                    var orgSignature = AccessTools.Method(typeof(IcicleBodyBehavior), "GetItemDef");
+                    var getItemDefMethod = AccessTools.Method(typeof(IcicleBodyBehavior), "GetItemDef");
                     // Reuses the same RemoveItemBehaviour handler as Warbonds. The handler
                     // receives only the original delegate, not the type being hooked.
-                    Main.hooks.Add(new Hook(orgSignature, new Func<Func<ItemDef>, ItemDef>(RemoveItemBehaviour)));
+                    Main.hooks.Add(new Hook(getItemDefMethod, new Func<Func<ItemDef>, ItemDef>(RemoveItemBehaviour)));
 
                     // The activation hook and the FixedUpdate IL edit together cover both the
                     // moment the storm starts and its per-tick growth.
@@ -594,15 +592,15 @@ namespace GalvoVel.Changes
 
                     // A timer stack of 0.1 is shown as -10, marking a shorter combat wait per
                     // stack.
-                    string frostStack = Utils.GetStackDesc(LegendaryConfigs.frostTimerStack.Value * -100, "%");
+                    string frostTimerStack = Utils.GetStackDesc(LegendaryConfigs.frostTimerStack.Value * -100, "%");
                     string frostRadiusStack = Utils.GetStackDesc(LegendaryConfigs.frostRadiusScaleStack.Value, "m");
                     // The per-stack maximum is the per-second stack growth times frostDuration.
                     // For example, 0.5m × 10 = 5m.
-                    string frostRadiusStack2 = Utils.GetStackDesc(LegendaryConfigs.frostRadiusScaleStack.Value * LegendaryConfigs.frostDuration.Value, "m");
+                    string frostMaxRadiusStack = Utils.GetStackDesc(LegendaryConfigs.frostRadiusScaleStack.Value * LegendaryConfigs.frostDuration.Value, "m");
                     // The maximums multiply the per-second growth by frostDuration. For example, a
                     // radius scale of 1m and damage scale of 0.1 over 10 give +10m and +100%. The
                     // \r\n\r\n pair puts a blank line between the two paragraphs.
-                    string frostDesc = $"After being in combat for at least <style=cIsUtility>{LegendaryConfigs.frostTimer.Value} seconds</style>{frostStack}, an <style=cIsDamage>ice storm</style> forms around you in a <style=cIsUtility>{LegendaryConfigs.frostRadius.Value}m area</style>, dealing <style=cIsDamage>{LegendaryConfigs.frostDamage.Value * 100}%</style> base damage per second and <style=cIsUtility>slowing</style> enemies.\r\n\r\nThe ice storm grows by <style=cIsUtility>+{LegendaryConfigs.frostRadiusScale.Value}m{frostRadiusStack}</style> and <style=cIsDamage>+{LegendaryConfigs.frostDamageScale.Value * 100}%</style> base damage every second <style=cIsUtility>until you leave combat</style>, up to a maximum of <style=cIsUtility>+{LegendaryConfigs.frostRadiusScale.Value * LegendaryConfigs.frostDuration.Value}m{frostRadiusStack2}</style> and <style=cIsDamage>+{LegendaryConfigs.frostDamageScale.Value * 100 * LegendaryConfigs.frostDuration.Value}%</style> base damage. Once at full size, the ice storm has a <style=cIsDamage>50% chance</style> per second to inflict <style=cIsUtility>Frost</style>.";
+                    string frostDesc = $"After being in combat for at least <style=cIsUtility>{LegendaryConfigs.frostTimer.Value} seconds</style>{frostTimerStack}, an <style=cIsDamage>ice storm</style> forms around you in a <style=cIsUtility>{LegendaryConfigs.frostRadius.Value}m area</style>, dealing <style=cIsDamage>{LegendaryConfigs.frostDamage.Value * 100}%</style> base damage per second and <style=cIsUtility>slowing</style> enemies.\r\n\r\nThe ice storm grows by <style=cIsUtility>+{LegendaryConfigs.frostRadiusScale.Value}m{frostRadiusStack}</style> and <style=cIsDamage>+{LegendaryConfigs.frostDamageScale.Value * 100}%</style> base damage every second <style=cIsUtility>until you leave combat</style>, up to a maximum of <style=cIsUtility>+{LegendaryConfigs.frostRadiusScale.Value * LegendaryConfigs.frostDuration.Value}m{frostMaxRadiusStack}</style> and <style=cIsDamage>+{LegendaryConfigs.frostDamageScale.Value * 100 * LegendaryConfigs.frostDuration.Value}%</style> base damage. Once at full size, the ice storm has a <style=cIsDamage>50% chance</style> per second to inflict <style=cIsUtility>Frost</style>.";
                     LanguageAPI.Add("ITEM_ICICLE_DESC", frostDesc);
 
                     string frostPickup = $"Staying in combat causes an ice storm to form around you, slowing nearby enemies and eventually freezing them.";

@@ -76,7 +76,7 @@ namespace GalvoVel.Changes {
             public void IL_OpinionUpdate(ILContext il) {
                 ILCursor cursor = new ILCursor(il);
                 MoveType after = MoveType.After;
-                int loc1 = -1;
+                int damageLocal = -1;
                 if(cursor.TryGotoNext(x => x.MatchLdcR4(2.5f), 
                 x => x.MatchLdarg(0), 
                 x => x.MatchLdflda(out _), 
@@ -86,16 +86,15 @@ namespace GalvoVel.Changes {
                     cursor.Next.Operand = 0f;
                     // Moving after the stloc lets the emitted code overwrite the local immediately
                     // after vanilla stores 2.5 into it.
-                    if(cursor.TryGotoNext(after, x => x.MatchLdcR4(2.5f), x => x.MatchStloc(out loc1))) {
+                    if(cursor.TryGotoNext(after, x => x.MatchLdcR4(2.5f), x => x.MatchStloc(out damageLocal))) {
                         cursor.Emit(OpCodes.Ldarg_0);
                         cursor.EmitDelegate<Func<HealthComponent, float>>((self) => {
                             // Both config values are multiplied by 10 before stacking. The
                             // stacking rule itself comes from Utils.GetStackedStats, with the
                             // novaOnHeal count as the number of stacks.
-                            float num = Utils.GetStackedStats(Configs.LegendaryConfigs.opinionDamage.Value * 10, Configs.LegendaryConfigs.opinionDamageStack.Value * 10, self.itemCounts.novaOnHeal);
-                            return num;
+                            return Utils.GetStackedStats(Configs.LegendaryConfigs.opinionDamage.Value * 10, Configs.LegendaryConfigs.opinionDamageStack.Value * 10, self.itemCounts.novaOnHeal);
                         });
-                        cursor.Emit(OpCodes.Stloc, loc1);
+                        cursor.Emit(OpCodes.Stloc, damageLocal);
                     }
                     else {
                         Log.Error(il.Method.Name + " Hook 1.2 failed!");
@@ -108,16 +107,16 @@ namespace GalvoVel.Changes {
 
             /// <summary>
             /// Records the killer on a spawned desk plant. After the Plant count is read from the
-            /// inventory held in loc1, the code finds the next dup and steps back before it. It
-            /// then duplicates the stack value the vanilla dup copies, and a delegate takes that
-            /// copy with the hooked method's first argument as a DamageReport.
+            /// inventory held in inventoryLocal, the code finds the next dup and steps back before
+            /// it. It then duplicates the stack value the vanilla dup copies, and a delegate takes
+            /// that copy with the hooked method's first argument as a DamageReport.
             /// </summary>
             public void IL_DeskPlantKill(ILContext il) {
                 ILCursor cursor = new ILCursor(il);
                 MoveType after = MoveType.After;
-                int loc1 = -1;
+                int inventoryLocal = -1;
                 if(cursor.TryGotoNext(after, 
-                x => x.MatchLdloc(out loc1), 
+                x => x.MatchLdloc(out inventoryLocal), 
                 x => x.MatchLdsfld(typeof(RoR2Content.Items), "Plant"), 
                 x => x.MatchCallvirt<Inventory>("GetItemCountEffective"))) {
                     if(cursor.TryGotoNext(after, x => x.MatchDup())) {
@@ -128,10 +127,9 @@ namespace GalvoVel.Changes {
                         cursor.Emit(OpCodes.Dup);
                         cursor.Emit(OpCodes.Ldarg_1);
                         cursor.EmitDelegate<Action<GameObject, DamageReport>>((plantObject, report) => {
-                            CharacterBody body = report.attackerBody;
                             DeskPlantToken token = plantObject.GetComponent<DeskPlantToken>();
                             // Objects without a DeskPlantToken are left alone.
-                            if(token) token.ownerBody = body;
+                            if(token) token.ownerBody = report.attackerBody;
                         });
                     }
                     else {
@@ -190,7 +188,7 @@ namespace GalvoVel.Changes {
                         sphereSearch.FilterCandidatesByDistinctHurtBoxEntities();
                         sphereSearch.OrderCandidatesByDistance();
                         sphereSearch.GetHurtBoxes(hurtBoxesList);
-                        foreach(HurtBox hurtBox3 in hurtBoxesList) {
+                        foreach(HurtBox hurtBox in hurtBoxesList) {
                             // hits is counted before the server check, so it reflects every enemy
                             // in range whether or not damage is applied on this side.
                             hits++;
@@ -201,8 +199,8 @@ namespace GalvoVel.Changes {
                                 // object as attacker.
                                 DamageInfo damageInfo = new DamageInfo {
                                     attacker = self.gameObject,
-                                    inflictedHurtbox = hurtBox3,
-                                    position = hurtBox3.transform.position,
+                                    inflictedHurtbox = hurtBox,
+                                    position = hurtBox.transform.position,
                                     damage = Run.instance.teamlessDamageCoefficient * Configs.LegendaryConfigs.plantDamage.Value * 12f / 2,
                                     procCoefficient = 0.5f,
                                     crit = false,
@@ -210,26 +208,26 @@ namespace GalvoVel.Changes {
                                     procChainMask = default(ProcChainMask),
                                     damageType = new DamageTypeCombo(DamageType.NonLethal, DamageTypeExtended.Generic, DamageSource.NoneSpecified)
                                 };
-                                hurtBox3.healthComponent.TakeDamage(damageInfo);
+                                hurtBox.healthComponent.TakeDamage(damageInfo);
                             }
                         }
                     }
                     ReadOnlyCollection<TeamComponent> teamMembers = TeamComponent.GetTeamMembers(self.teamFilter.teamIndex);
                     // Comparing squared distance to the squared radius avoids a square root for
                     // each team member.
-                    float num = self.radius * self.radius;
+                    float radiusSquared = self.radius * self.radius;
                     Vector3 position = self.transform.position;
                     for(int j = 0; j < teamMembers.Count; j++) {
-                        if((teamMembers[j].transform.position - position).sqrMagnitude <= num) {
-                            HealthComponent component = teamMembers[j].GetComponent<HealthComponent>();
-                            if(component) {
+                        if((teamMembers[j].transform.position - position).sqrMagnitude <= radiusSquared) {
+                            HealthComponent healthComponent = teamMembers[j].GetComponent<HealthComponent>();
+                            if(healthComponent) {
                                 // The heal is a halved fraction of fullHealth that grows per enemy
                                 // hit. For example, plantHeal 0.02, plantDamageHeal 0.01, 3 hits
                                 // and 1000 health give 1000 × (0.02 + 0.03) / 2 = 25.
-                                float num2 = component.fullHealth * (Configs.LegendaryConfigs.plantHeal.Value + Configs.LegendaryConfigs.plantDamageHeal.Value * hits) / 2;
+                                float healAmount = healthComponent.fullHealth * (Configs.LegendaryConfigs.plantHeal.Value + Configs.LegendaryConfigs.plantDamageHeal.Value * hits) / 2;
                                 // Zero or negative results skip the Heal call.
-                                if(num2 > 0f) {
-                                    component.Heal(num2, default(ProcChainMask), true);
+                                if(healAmount > 0f) {
+                                    healthComponent.Heal(healAmount, default(ProcChainMask), true);
                                 }
                             }
                         }
@@ -246,15 +244,14 @@ namespace GalvoVel.Changes {
             /// </summary>
             public void IL_RemoveAlienStats(ILContext il) {
                 ILCursor cursor = new ILCursor(il);
-                MoveType after = MoveType.After;
-                int loc1 = -1;
-                if(cursor.TryGotoNext(after,
+                int alienHeadCountLocal = -1;
+                if(cursor.TryGotoNext(MoveType.After,
                 x => x.MatchLdsfld(typeof(RoR2Content.Items), "AlienHead"), 
                 x => x.MatchCallvirt<Inventory>("GetItemCountEffective"),
-                x => x.MatchStloc(out loc1))
+                x => x.MatchStloc(out alienHeadCountLocal))
                 ) {
                     cursor.Emit(OpCodes.Ldc_I4_0);
-                    cursor.Emit(OpCodes.Stloc, loc1);
+                    cursor.Emit(OpCodes.Stloc, alienHeadCountLocal);
                 }
                 else {
                     Log.Error(il.Method.Name + " Hook 1 failed!");
@@ -282,12 +279,12 @@ namespace GalvoVel.Changes {
 
                 // Renderers whose string form contains "Symbol" get blueMat; all others get
                 // greenMat.
-                foreach(var cool in sonorousShrinePrefab.GetComponentsInChildren<MeshRenderer>()) {
-                    if(cool.ToString().Contains("Symbol")) {
-                        cool.material = blueMat;
+                foreach(var meshRenderer in sonorousShrinePrefab.GetComponentsInChildren<MeshRenderer>()) {
+                    if(meshRenderer.ToString().Contains("Symbol")) {
+                        meshRenderer.material = blueMat;
                     }
                     else {
-                        cool.material = greenMat;
+                        meshRenderer.material = greenMat;
                     }
                 }
 
@@ -363,9 +360,8 @@ namespace GalvoVel.Changes {
             /// </summary>
             public void IL_RemoveSonorousKill(ILContext il) {
                 ILCursor cursor = new ILCursor(il);
-                MoveType after = MoveType.After;
                 ILLabel label = cursor.DefineLabel();
-                if(cursor.TryGotoNext(after, 
+                if(cursor.TryGotoNext(MoveType.After, 
                 x => x.MatchLdsfld(typeof(DLC2Content.Items), "ItemDropChanceOnKill"),
                 x => x.MatchCallvirt<Inventory>("GetItemCountEffective"),
                 x => x.MatchLdcI4(0),
@@ -384,20 +380,20 @@ namespace GalvoVel.Changes {
                 if(SceneInfo.instance.countsAsStage || SceneInfo.instance.sceneDef.allowItemsToSpawnObjects) {
                     // A fresh generator seeded from the director's rng ties shrine placement to
                     // the scene's seed.
-                    Xoroshiro128Plus xoroshiro128Plus = new Xoroshiro128Plus(self.rng.nextUlong);
+                    Xoroshiro128Plus placementRng = new Xoroshiro128Plus(self.rng.nextUlong);
                     int drops = 0;
-                    foreach(CharacterMaster cm in CharacterMaster.readOnlyInstancesList) {
+                    foreach(CharacterMaster characterMaster in CharacterMaster.readOnlyInstancesList) {
                         // Counts every CharacterMaster, player or not, that holds at least one
                         // stack; stack size is ignored. For example, masters with 3 and 1 stacks
                         // give two placement attempts.
-                        if(cm.inventory.GetItemCountEffective(DLC2Content.Items.ItemDropChanceOnKill) > 0) drops++;
+                        if(characterMaster.inventory.GetItemCountEffective(DLC2Content.Items.ItemDropChanceOnKill) > 0) drops++;
                     }
                     for(int i = 0; i < drops; i++) {
                         // Placement is random, and an attempt that returns no object is not
                         // retried.
                         DirectorCore.instance.TrySpawnObject(new DirectorSpawnRequest(sonorousShrineSpawnCard, new DirectorPlacementRule {
                             placementMode = DirectorPlacementRule.PlacementMode.Random
-                        }, xoroshiro128Plus));
+                        }, placementRng));
                     }
                 }
             }
@@ -437,10 +433,10 @@ namespace GalvoVel.Changes {
                             drops += body.inventory.GetItemCountEffective(DLC2Content.Items.ItemDropChanceOnKill);
                         }
                     }
-                    int newDrop = drops - sonorousCount;
-                    if(newDrop != 0) {
-                        Main.sonorousDrops += newDrop;
-                        sonorousCount += newDrop;
+                    int dropChange = drops - sonorousCount;
+                    if(dropChange != 0) {
+                        Main.sonorousDrops += dropChange;
+                        sonorousCount += dropChange;
                         Log.Message(sonorousCount + " " + Main.sonorousDrops);
                     }
                 }
@@ -481,26 +477,25 @@ namespace GalvoVel.Changes {
             public void IL_DaggerDeath(ILContext il) {
                 ILCursor cursor = new ILCursor(il);
                 MoveType after = MoveType.After;
-                int loc1 = -1;
-                int loc2 = -1;
+                int daggerCountLocal = -1;
+                int daggerDamageLocal = -1;
                 if(cursor.TryGotoNext(after,
                 x => x.MatchLdloc(out _),
                 x => x.MatchLdsfld(typeof(RoR2Content.Items), "Dagger"),
                 x => x.MatchCallvirt<Inventory>("GetItemCountEffective"),
-                x => x.MatchStloc(out loc1))
+                x => x.MatchStloc(out daggerCountLocal))
                 ) {
                     if(cursor.TryGotoNext(after, 
                     x => x.MatchLdcR4(1.5f),
-                    x => x.MatchLdloc(loc1),
+                    x => x.MatchLdloc(daggerCountLocal),
                     x => x.MatchConvR4(),
                     x => x.MatchMul(),
-                    x => x.MatchStloc(out loc2))) {
-                        cursor.Emit(OpCodes.Ldloc, loc1);
+                    x => x.MatchStloc(out daggerDamageLocal))) {
+                        cursor.Emit(OpCodes.Ldloc, daggerCountLocal);
                         cursor.EmitDelegate<Func<int, float>>((itemCount) => {
-                            float num = Utils.GetStackedStats(Configs.LegendaryConfigs.daggerDamage.Value, Configs.LegendaryConfigs.daggerDamageStack.Value, itemCount);
-                            return num;
+                            return Utils.GetStackedStats(Configs.LegendaryConfigs.daggerDamage.Value, Configs.LegendaryConfigs.daggerDamageStack.Value, itemCount);
                         });
-                        cursor.Emit(OpCodes.Stloc, loc2);
+                        cursor.Emit(OpCodes.Stloc, daggerDamageLocal);
                     }
                     else {
                         Log.Error(il.Method.Name + " Hook 1.2 failed!");

@@ -207,14 +207,14 @@ namespace GalvoVel.Changes
                     MethodInfo updateBlightZones = AccessTools.Method(typeof(HoldoutZoneController), nameof(HoldoutZoneController.UpdateBlightZones));
                     Main.hooks.Add(new Hook(updateBlightZones, OnHoldoutBlight));
 
-                    ItemDef def = Addressables.LoadAssetAsync<ItemDef>(RoR2_DLC4_BlightZone.BlightZone_asset).WaitForCompletion();
-                    if (def)
+                    ItemDef blightZoneDef = Addressables.LoadAssetAsync<ItemDef>(RoR2_DLC4_BlightZone.BlightZone_asset).WaitForCompletion();
+                    if (blightZoneDef)
                     {
                         // Appends OnKillEffect to the item's existing tags, which lie in a fixed
                         // array that must be copied out and written back.
-                        List<ItemTag> tags = def.tags.ToList();
+                        List<ItemTag> tags = blightZoneDef.tags.ToList();
                         tags.Add(ItemTag.OnKillEffect);
-                        def.tags = tags.ToArray();
+                        blightZoneDef.tags = tags.ToArray();
                     }
 
                     LanguageAPI.Add("ITEM_BLIGHTZONE_NAME", "Carrion Lily");
@@ -223,13 +223,13 @@ namespace GalvoVel.Changes
                     string stackDamage = Utils.GetStackDesc(HallowedConfigs.corpseDamageStack.Value * 100f, "%");
                     // The boss line shows the multiplier's excess as a percentage. A
                     // corpseBossMult of 1.5 is shown as a 50% larger area.
-                    string pickupDesc = $"Killing an enemy releases <style=cIsDamage>noxious fumes</style> that <style=cIsUtility>expand</style> over the course of <style=cIsUtility>{HallowedConfigs.corpseDuration.Value}s</style>{stackDuration}, rapidly inflicting stacking <style=cIsDamage>Decay</style> that deals <style=cIsDamage>{HallowedConfigs.corpseDamage.Value * 100f}%</style>{stackDamage} damage per second. Bosses release fumes in a <style=cIsUtility>{(HallowedConfigs.corpseBossMult.Value - 1f) * 100f}%</style> larger area.";
-                    LanguageAPI.Add("ITEM_BLIGHTZONE_DESC", pickupDesc);
+                    string corpseDesc = $"Killing an enemy releases <style=cIsDamage>noxious fumes</style> that <style=cIsUtility>expand</style> over the course of <style=cIsUtility>{HallowedConfigs.corpseDuration.Value}s</style>{stackDuration}, rapidly inflicting stacking <style=cIsDamage>Decay</style> that deals <style=cIsDamage>{HallowedConfigs.corpseDamage.Value * 100f}%</style>{stackDamage} damage per second. Bosses release fumes in a <style=cIsUtility>{(HallowedConfigs.corpseBossMult.Value - 1f) * 100f}%</style> larger area.";
+                    LanguageAPI.Add("ITEM_BLIGHTZONE_DESC", corpseDesc);
 
                     // The short sentence is registered under the PICKUP key and the long one under
                     // the DESC key.
-                    string fullDesc = "Killing an enemy releasing an expanding cloud of decay.";
-                    LanguageAPI.Add("ITEM_BLIGHTZONE_PICKUP", fullDesc);
+                    string corpsePickup = "Killing an enemy releasing an expanding cloud of decay.";
+                    LanguageAPI.Add("ITEM_BLIGHTZONE_PICKUP", corpsePickup);
                 }
 
                 if (HallowedConfigs.dreamEnable.Value)
@@ -243,36 +243,36 @@ namespace GalvoVel.Changes
                     MethodInfo roll = AccessTools.Method(typeof(LowHealthOrbSpawnerBehavior), nameof(LowHealthOrbSpawnerBehavior.GetRollChanceNormalized));
                     Main.hooks.Add(new Hook(roll, OnDreamRoll));
 
-                    string stackDesc = "<style=cIsUtility>Once per second</style> whenever an item <style=cIsHealing>goes on cooldown or is consumed</style> this item <style=cIsHealing>takes its place</style>, up to a maximum of <style=cIsHealing>1</style> <style=cStack>(+1 per stack)</style> cooldowns/consumptions at a time. This item is <style=cIsHealing>restored at the start of each stage</style> if it was consumed.";
+                    string dreamDesc = "<style=cIsUtility>Once per second</style> whenever an item <style=cIsHealing>goes on cooldown or is consumed</style> this item <style=cIsHealing>takes its place</style>, up to a maximum of <style=cIsHealing>1</style> <style=cStack>(+1 per stack)</style> cooldowns/consumptions at a time. This item is <style=cIsHealing>restored at the start of each stage</style> if it was consumed.";
                     // The chance clause and the per-crucible roll note only appear when
                     // dreamChance is below 100. At 100 the text simply says the item always takes
                     // the place.
                     if (HallowedConfigs.dreamChance.Value < 100)
                     {
-                        stackDesc = $"<style=cIsUtility>Once per second</style> whenever an item <style=cIsHealing>goes on cooldown or is consumed</style>, gain a <style=cIsUtility>{HallowedConfigs.dreamChance.Value}% chance</style> for this item to <style=cIsHealing>take its place</style>, up to a maximum of <style=cIsHealing>1</style> <style=cStack>(+1 per stack)</style> cooldowns/consumptions at a time. Activation chance is rolled <style=cIsUtility>once per active dream crucible</style>. This item is <style=cIsHealing>restored at the start of each stage</style> if it was consumed.";
+                        dreamDesc = $"<style=cIsUtility>Once per second</style> whenever an item <style=cIsHealing>goes on cooldown or is consumed</style>, gain a <style=cIsUtility>{HallowedConfigs.dreamChance.Value}% chance</style> for this item to <style=cIsHealing>take its place</style>, up to a maximum of <style=cIsHealing>1</style> <style=cStack>(+1 per stack)</style> cooldowns/consumptions at a time. Activation chance is rolled <style=cIsUtility>once per active dream crucible</style>. This item is <style=cIsHealing>restored at the start of each stage</style> if it was consumed.";
                     }
 
-                    LanguageAPI.Add("ITEM_LOWHEALTHORBSPAWNER_DESC", stackDesc);
+                    LanguageAPI.Add("ITEM_LOWHEALTHORBSPAWNER_DESC", dreamDesc);
                 }
 
                 if (HallowedConfigs.infernalEnable.Value)
                 {
-                    MethodInfo soulDamage = AccessTools.Method(typeof(CausticPheromonesBehavior), nameof(CausticPheromonesBehavior.OnServerDamageDealt));
+                    MethodInfo damageDealtMethod = AccessTools.Method(typeof(CausticPheromonesBehavior), nameof(CausticPheromonesBehavior.OnServerDamageDealt));
                     // IL hook: IL_InfernalDamage replaces the hit count and brand duration
                     // constants in OnServerDamageDealt.
-                    Main.ILhooks.Add(new ILHook(soulDamage, IL_InfernalDamage));
+                    Main.ILhooks.Add(new ILHook(damageDealtMethod, IL_InfernalDamage));
 
                     string durationDesc = Utils.GetStackDesc(HallowedConfigs.infernalDurationStack.Value, "s");
-                    string stackDesc = Utils.GetStackDesc(HallowedConfigs.infernalDamageStack.Value * 100f, "%");
-                    string pickupDesc = $"After hitting an enemy with <style=cIsUtility>skills</style> {HallowedConfigs.infernalHits.Value} times, <style=cIsDamage>stun</style> and <style=cIsDamage>soul-brand</style> that enemy for <style=cIsUtility>{HallowedConfigs.infernalDuration.Value}s</style>{durationDesc}. Soul-branded enemies <style=cIsUtility>draw attention</style> and <style=cIsDamage>have friendly fire enabled</style>, while also taking an additional <style=cIsDamage>{HallowedConfigs.infernalDamage.Value * 100f}%</style>{stackDesc} TOTAL damage from all sources. Once soul-branding wears off, the target <style=cIsUtility>cannot be soul-branded again</style> for 15 seconds.";
+                    string damageStackDesc = Utils.GetStackDesc(HallowedConfigs.infernalDamageStack.Value * 100f, "%");
+                    string infernalDesc = $"After hitting an enemy with <style=cIsUtility>skills</style> {HallowedConfigs.infernalHits.Value} times, <style=cIsDamage>stun</style> and <style=cIsDamage>soul-brand</style> that enemy for <style=cIsUtility>{HallowedConfigs.infernalDuration.Value}s</style>{durationDesc}. Soul-branded enemies <style=cIsUtility>draw attention</style> and <style=cIsDamage>have friendly fire enabled</style>, while also taking an additional <style=cIsDamage>{HallowedConfigs.infernalDamage.Value * 100f}%</style>{damageStackDesc} TOTAL damage from all sources. Once soul-branding wears off, the target <style=cIsUtility>cannot be soul-branded again</style> for 15 seconds.";
                     
-                    LanguageAPI.Add("ITEM_CAUSTICPHEROMONES_DESC", pickupDesc);
+                    LanguageAPI.Add("ITEM_CAUSTICPHEROMONES_DESC", infernalDesc);
                 }
 
                 if (HallowedConfigs.avariceEnable.Value)
                 {
-                    string pickupDesc = $"Hits that deal <style=cIsDamage>more than 400% damage</style> also turn enemies within <style=cIsUtility>5m <style=cStack>(+5m per stack)</style></style> into <style=cIsDamage>gold</style> for <style=cIsUtility>5s</style>, <style=cIsDamage>immobilizing them</style>. Enemies turned into gold are <style=cIsDamage>instantly killed</style> below <style=cIsHealth>{HallowedConfigs.avariceExecute.Value * 100f}% health</style> and drop <style=cIsUtility>+50% <style=cStack>(+50% per stack)</style></style> more gold in the form of treasures. Recharges every <style=cIsUtility>10 seconds</style>.";
-                    LanguageAPI.Add("ITEM_GOLDENGOOSE_DESC", pickupDesc);
+                    string avariceDesc = $"Hits that deal <style=cIsDamage>more than 400% damage</style> also turn enemies within <style=cIsUtility>5m <style=cStack>(+5m per stack)</style></style> into <style=cIsDamage>gold</style> for <style=cIsUtility>5s</style>, <style=cIsDamage>immobilizing them</style>. Enemies turned into gold are <style=cIsDamage>instantly killed</style> below <style=cIsHealth>{HallowedConfigs.avariceExecute.Value * 100f}% health</style> and drop <style=cIsUtility>+50% <style=cStack>(+50% per stack)</style></style> more gold in the form of treasures. Recharges every <style=cIsUtility>10 seconds</style>.";
+                    LanguageAPI.Add("ITEM_GOLDENGOOSE_DESC", avariceDesc);
                 }
 
                 if (HallowedConfigs.spiritEnable.Value)
@@ -297,33 +297,33 @@ namespace GalvoVel.Changes
             public void IL_AvariceProcessHit(ILContext il)
             {
                 ILCursor c = new ILCursor(il);
-                int loc1 = -1;
-                bool found = c.TryGotoNext(MoveType.After,
-                        x => x.MatchLdloc(out loc1),
+                int bodyLocal = -1;
+                bool foundCooldownCheck = c.TryGotoNext(MoveType.After,
+                        x => x.MatchLdloc(out bodyLocal),
                         x => x.MatchLdsfld(typeof(DLC4Content.Buffs), nameof(DLC4Content.Buffs.MidasTouchCooldown)));
 
-                bool found1 = c.TryGotoNext(MoveType.After,
+                bool foundBle = c.TryGotoNext(MoveType.After,
                         x => x.MatchBle(out _));
 
-                Instruction instr = c.Next;
+                Instruction afterBle = c.Next;
 
-                bool found2 = c.TryGotoPrev(MoveType.After,
-                        x => x.MatchLdloc(loc1),
+                bool foundCooldownCheckAgain = c.TryGotoPrev(MoveType.After,
+                        x => x.MatchLdloc(bodyLocal),
                         x => x.MatchLdsfld(typeof(DLC4Content.Buffs), nameof(DLC4Content.Buffs.MidasTouchCooldown)));
 
                 // The searches run first and are only checked afterwards. Nothing is emitted
                 // unless all three succeeded, so a failed search leaves the method unchanged.
-                if (!found)
+                if (!foundCooldownCheck)
                 {
                     Log.Error(il.Method.Name + " Hook 1.1 failed!");
                     return;
                 }
-                if (!found1)
+                if (!foundBle)
                 {
                     Log.Error(il.Method.Name + " Hook 1.2 failed!");
                     return;
                 }
-                if (!found2)
+                if (!foundCooldownCheckAgain)
                 {
                     Log.Error(il.Method.Name + " Hook 1.3 failed!");
                     return;
@@ -332,7 +332,7 @@ namespace GalvoVel.Changes
                 // Steps back over the ldloc and ldsfld pair, so the new code is inserted before
                 // the original cooldown code begins.
                 c.Index -= 2;
-                c.Emit(OpCodes.Ldloc, loc1);
+                c.Emit(OpCodes.Ldloc, bodyLocal);
                 c.EmitDelegate<Action<CharacterBody>>((body) =>
                 {
                     int itemCount = body.inventory.GetItemCountEffective(DLC4Content.Items.GoldenGoose);
@@ -345,13 +345,13 @@ namespace GalvoVel.Changes
                     while (i < max)
                     {
                         i++;
-                        float t = Mathf.Min(i, max);
-                        body.AddTimedBuff(DLC4Content.Buffs.MidasTouchCooldown, t);
+                        float duration = Mathf.Min(i, max);
+                        body.AddTimedBuff(DLC4Content.Buffs.MidasTouchCooldown, duration);
                     }
                 });
                 // Jumps straight to the instruction after the ble, so the original code from that
                 // load up to and including the branch never runs.
-                c.Emit(OpCodes.Br, instr);
+                c.Emit(OpCodes.Br, afterBle);
             }
             #endregion
 
@@ -362,8 +362,8 @@ namespace GalvoVel.Changes
                 // The first ldc.r4 10 is taken as the hit count, and its operand is swapped for
                 // the config value. The cast is needed because an ldc.r4 operand has to be a
                 // float.
-                bool found = c.TryGotoNext(x => x.MatchLdcR4(10));
-                if (!found)
+                bool foundHitCount = c.TryGotoNext(x => x.MatchLdcR4(10));
+                if (!foundHitCount)
                 {
                     Log.Error(il.Method.Name + " Hook 1.1 failed!");
                     return;
@@ -373,8 +373,8 @@ namespace GalvoVel.Changes
 
                 // Looks for two consecutive ldc.r4 5 constants. The cursor lands after both, so
                 // stepping back two points at the first one.
-                bool found1 = c.TryGotoNext(MoveType.After, x => x.MatchLdcR4(5), x => x.MatchLdcR4(5));
-                if (!found1)
+                bool foundDurations = c.TryGotoNext(MoveType.After, x => x.MatchLdcR4(5), x => x.MatchLdcR4(5));
+                if (!foundDurations)
                 {
                     Log.Error(il.Method.Name + " Hook 1.2 failed!");
                     return;
@@ -397,31 +397,31 @@ namespace GalvoVel.Changes
             /// </summary>
             public void OnDreamUpdate(Action<LowHealthOrbSpawnerBehavior> orig, LowHealthOrbSpawnerBehavior self)
             {
-                int buffCount = self.body.GetBuffCount(DLC4Content.Buffs.LowHealthOrbSpawnerReady);
-                int buffCount2 = self.body.GetBuffCount(DLC4Content.Buffs.LowHealthOrbSpawnerCooldown);
-                if (buffCount <= 0 && buffCount2 <= 0)
+                int readyCount = self.body.GetBuffCount(DLC4Content.Buffs.LowHealthOrbSpawnerReady);
+                int cooldownCount = self.body.GetBuffCount(DLC4Content.Buffs.LowHealthOrbSpawnerCooldown);
+                if (readyCount <= 0 && cooldownCount <= 0)
                 {
                     // canStack is set on the shared buff definitions, so it applies to every body
                     // from the first time this branch runs.
                     DLC4Content.Buffs.LowHealthOrbSpawnerReady.canStack = true;
                     DLC4Content.Buffs.LowHealthOrbSpawnerCooldown.canStack = true;
                     self.body.SetBuffCount(DLC4Content.Buffs.LowHealthOrbSpawnerReady.buffIndex, self.stack);
-                    buffCount = self.stack;
+                    readyCount = self.stack;
                     EntitySoundManager.EmitSoundServer(LowHealthOrbSpawnerBehavior.readySound.index, self.gameObject);
                 }
 
                 // The ready count is set so that ready plus cooldown equals the item count. For
                 // example, with 3 stacks, 1 cooldown and 1 ready, the ready count becomes 2 and a
                 // sound plays because it went up.
-                if (buffCount + buffCount2 != self.stack)
+                if (readyCount + cooldownCount != self.stack)
                 {
-                    int num = self.stack - buffCount2;
-                    if (num > buffCount)
+                    int newReadyCount = self.stack - cooldownCount;
+                    if (newReadyCount > readyCount)
                     {
                         EntitySoundManager.EmitSoundServer(LowHealthOrbSpawnerBehavior.readySound.index, self.gameObject);
                     }
 
-                    self.body.SetBuffCount(DLC4Content.Buffs.LowHealthOrbSpawnerReady.buffIndex, num);
+                    self.body.SetBuffCount(DLC4Content.Buffs.LowHealthOrbSpawnerReady.buffIndex, newReadyCount);
                 }
 
                 // The timer counts down by fixed steps and is only reset after a dequeue. At most
@@ -433,9 +433,9 @@ namespace GalvoVel.Changes
                 }
                 else if (self.restorationQueue.Count > 0)
                 {
-                    if (self.restorationQueue.TryDequeue(out var result))
+                    if (self.restorationQueue.TryDequeue(out var restorationInfo))
                     {
-                        DreamProcessRestoration(self, in result);
+                        DreamProcessRestoration(self, in restorationInfo);
                     }
                     self.timer = 1f;
                 }

@@ -68,9 +68,9 @@ namespace GalvoVel.Changes
                         // Units are the damage as a fraction of full combined health times the
                         // stacked charge value scaled by 10000, rounded. For example, a stacked
                         // value of 0.5 and a hit for 10% of health add 0.1 × 5000 = 500.
-                        int num = (int)Math.Round(report.damageInfo.damage / body.healthComponent.fullCombinedHealth * Utils.GetStackedStats(BossConfigs.genesisCharge.Value * 10000, BossConfigs.genesisChargeStack.Value * 10000, self.GetItemStack()));
+                        int chargeUnits = (int)Math.Round(report.damageInfo.damage / body.healthComponent.fullCombinedHealth * Utils.GetStackedStats(BossConfigs.genesisCharge.Value * 10000, BossConfigs.genesisChargeStack.Value * 10000, self.GetItemStack()));
                         int rawCount = body.GetBuffCount(GenesisBuffPrecise.buffIndex);
-                        rawCount += num;
+                        rawCount += chargeUnits;
                         // Each 100 units become one coarse stack and the rest stays in the precise
                         // count, so 500 new units on a stored 30 give 5 stacks and leave 30.
                         while (rawCount >= 100)

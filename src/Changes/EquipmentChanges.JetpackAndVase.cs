@@ -30,34 +30,34 @@ namespace GalvoVel.Changes
             /// <summary>
             /// Rewrites the feather count that the jump state reads from the inventory. The cursor
             /// lands just after the count is stored into a local, and that slot is captured into
-            /// num. The emitted code reloads this state and that local, then stores the delegate's
-            /// answer back into the same slot. Everything later in the method therefore sees 9999
-            /// while WingsCharge is held and the real count otherwise. If the pattern isn't found,
-            /// nothing is emitted and an error is logged.
+            /// featherCountLocal. The emitted code reloads this state and that local, then stores
+            /// the delegate's answer back into the same slot. Everything later in the method
+            /// therefore sees 9999 while WingsCharge is held and the real count otherwise. If the
+            /// pattern isn't found, nothing is emitted and an error is logged.
             /// </summary>
             public void IL_JetpackJump(ILContext il) 
             {
                 ILCursor c = new(il);
-                int num = -1;
+                int featherCountLocal = -1;
                 if (c.TryGotoNext(MoveType.After,  
                     // Get current number of feathers
                     x => x.MatchLdsfld(typeof(RoR2Content.Items), nameof(RoR2Content.Items.Feather)),
                     x => x.MatchCallvirt(typeof(Inventory), nameof(Inventory.GetItemCountEffective)),
-                    x => x.MatchStloc(out num))) 
+                    x => x.MatchStloc(out featherCountLocal))) 
                 {
                     c.Emit(OpCodes.Ldarg_0);
-                    c.Emit(OpCodes.Ldloc, num);
-                    // The lambda's num parameter is the feather count value taken from the stack,
-                    // not the local slot index captured above, even though the names match.
-                    c.EmitDelegate<Func<EntityStates.GenericCharacterMain, int, int>>((self, num) => 
+                    c.Emit(OpCodes.Ldloc, featherCountLocal);
+                    // The lambda's featherCount parameter is the feather count value taken from
+                    // the stack, not the local slot index captured above.
+                    c.EmitDelegate<Func<EntityStates.GenericCharacterMain, int, int>>((self, featherCount) => 
                     {
                         if (self.characterBody.HasBuff(Buffs.WingsCharge)) 
                         {
                             return 9999;
                         }
-                        return num;
+                        return featherCount;
                     });
-                    c.Emit(OpCodes.Stloc, num);
+                    c.Emit(OpCodes.Stloc, featherCountLocal);
                 } 
                 else 
                 {
@@ -343,8 +343,7 @@ namespace GalvoVel.Changes
                             // Ceiling keeps the meter from showing zero while charge is still
                             // positive: a charge of 37.2 shows as 38 stacks. Math.Max stops a
                             // negative charge from producing a negative count.
-                            int count = (int)Math.Ceiling(currentCharge);
-                            ownerBody.SetBuffCount(Buffs.VaseCharge.buffIndex, Math.Max(count, 0));
+                            ownerBody.SetBuffCount(Buffs.VaseCharge.buffIndex, Math.Max((int)Math.Ceiling(currentCharge), 0));
                         }
 
                         // Once charge reaches zero, the owner's meter is cleared and the whole

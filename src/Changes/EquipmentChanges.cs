@@ -88,20 +88,20 @@ namespace GalvoVel.Changes
                 #region Molotov
                 if (Configs.EquipmentConfigs.molotovEnable.Value)
                 {
-                    if (molotovPrefab.TryGetComponent<ProjectileDotZone>(out var boom))
+                    if (molotovPrefab.TryGetComponent<ProjectileDotZone>(out var dotZone))
                     {
                         // Half the configured damage per tick at two ticks per second gives the
                         // configured damage per second, matching the text. For example,
                         // molotovDamage 1 gives 0.5 per tick and 100% per second.
-                        boom.damageCoefficient = Configs.EquipmentConfigs.molotovDamage.Value / 2f;
-                        boom.fireFrequency = 2f;
-                        boom.resetFrequency = 2f;
+                        dotZone.damageCoefficient = Configs.EquipmentConfigs.molotovDamage.Value / 2f;
+                        dotZone.fireFrequency = 2f;
+                        dotZone.resetFrequency = 2f;
                         // Scales the prefab cumulatively, relative to its current size. This is
                         // why Initialize must not run twice.
-                        boom.transform.localScale *= Configs.EquipmentConfigs.molotovSize.Value;
+                        dotZone.transform.localScale *= Configs.EquipmentConfigs.molotovSize.Value;
                         // The damage type is set on a component fetched separately from the same
                         // object, and every pool hit then ignites.
-                        boom.GetComponent<ProjectileDamage>().damageType = DamageType.IgniteOnHit;
+                        dotZone.GetComponent<ProjectileDamage>().damageType = DamageType.IgniteOnHit;
                     }
                     string desc = $"Throw <style=cIsDamage>6</style> molotov cocktails that <style=cIsDamage>ignites</style> enemies for <style=cIsDamage>250% base damage</style>. Each molotov leaves behind an <style=cIsDamage>igniting</style> pool for <style=cIsDamage>{Configs.EquipmentConfigs.molotovDamage.Value * 100f}% damage per second</style>.";
                     LanguageAPI.Add("EQUIPMENT_MOLOTOV_DESC", desc);
@@ -128,11 +128,11 @@ namespace GalvoVel.Changes
                     On.RoR2.Items.MultiShopCardUtils.OnPurchase += OnCardPurchase;
                     // AccessTools resolves the method by name through reflection. The Hook below
                     // detours it and is kept in Main.hooks so it stays attached.
-                    MethodInfo hook = AccessTools.Method(typeof(RoR2.TeamManager), nameof(RoR2.TeamManager.AdjustCostForLongstandingSolitude));
+                    MethodInfo targetMethod = AccessTools.Method(typeof(RoR2.TeamManager), nameof(RoR2.TeamManager.AdjustCostForLongstandingSolitude));
                     // The delegate type must match the hooked method's signature of CostTypeIndex,
                     // int and CharacterBody returning int, with the original passed in as the
                     // first argument.
-                    Main.hooks.Add(new Hook(hook, new Func<Func<CostTypeIndex, int, CharacterBody, int>, CostTypeIndex, int, CharacterBody, int>(OnAdjustCost)));
+                    Main.hooks.Add(new Hook(targetMethod, new Func<Func<CostTypeIndex, int, CharacterBody, int>, CostTypeIndex, int, CharacterBody, int>(OnAdjustCost)));
 
                     string desc = $"The next purchase you make within <style=cIsUtility>3 seconds</style> is <style=cIsDamage>completely free</style>. If the purchase is a multishop terminal, the other terminals will remain open.";
                     LanguageAPI.Add("EQUIPMENT_MULTISHOPCARD_DESC", desc);
@@ -170,10 +170,10 @@ namespace GalvoVel.Changes
                 if (Configs.EquipmentConfigs.lifeEnable.Value)
                 {
                     On.RoR2.EquipmentSlot.FireHealAndRevive += OnLifeSeedFire;
-                    MethodInfo hook = AccessTools.Method(typeof(RoR2.CharacterMaster), nameof(RoR2.CharacterMaster.TryReviveOnBodyDeath));
+                    MethodInfo targetMethod = AccessTools.Method(typeof(RoR2.CharacterMaster), nameof(RoR2.CharacterMaster.TryReviveOnBodyDeath));
                     // The revive method is patched through a manual ILHook found by reflection. It
                     // is stored in Main.ILhooks so it stays applied.
-                    Main.ILhooks.Add(new ILHook(hook, IL_LifeSeedRevive));
+                    Main.ILhooks.Add(new ILHook(targetMethod, IL_LifeSeedRevive));
                     On.RoR2.SproutOfLifeHealOrbSpawn.Start += OnLifeSproutStart;
                     IL.RoR2.SproutOfLifeHealOrbSpawn.SproutSpawnHealOrb += IL_LifeSproutSpawn;
                     // Stage-start regeneration is hooked only with lifeRegenerate, and the same
@@ -251,11 +251,11 @@ namespace GalvoVel.Changes
                 #region Totem
                 if (Configs.EquipmentConfigs.totemEnable.Value)
                 {
-                    MethodInfo hook;
-                    hook = AccessTools.Method(typeof(RoR2.SpawnAltarZoneController), nameof(RoR2.SpawnAltarZoneController.SpawnItemsAndEndAltar));
+                    MethodInfo targetMethod;
+                    targetMethod = AccessTools.Method(typeof(RoR2.SpawnAltarZoneController), nameof(RoR2.SpawnAltarZoneController.SpawnItemsAndEndAltar));
                     // The detour's delegate takes the original as its first argument, so
                     // OnTotemEnd decides whether and when the original runs.
-                    Main.hooks.Add(new Hook(hook, new Action<Action<SpawnAltarZoneController>, SpawnAltarZoneController>(OnTotemEnd)));
+                    Main.hooks.Add(new Hook(targetMethod, new Action<Action<SpawnAltarZoneController>, SpawnAltarZoneController>(OnTotemEnd)));
 
                     var pickup = "Place down a totem that absorbs the souls of everything slain within its radius. After 60s it produces a reward, but <style=cIsHealth>kills the user</style> if not enough souls were absorbed. Consumed on use.";
                     LanguageAPI.Add("EQUIPMENT_SPAWNALTAR_PICKUP", pickup);
@@ -294,8 +294,7 @@ namespace GalvoVel.Changes
             {
                 // The registration already depends on this toggle, so the original is only reached
                 // if the toggle reads false at fire time.
-                bool flag = Configs.EquipmentConfigs.recyclerEnable.Value;
-                if (flag)
+                if (Configs.EquipmentConfigs.recyclerEnable.Value)
                 {
                     // Refreshes the slot's current target with the Recycle equipment index before
                     // reading it.
@@ -373,7 +372,7 @@ namespace GalvoVel.Changes
                     {
                         // The effect is placed at the pickup display's position, and the final
                         // true argument sends it to clients.
-                        EffectManager.SimpleEffect(RoR2.LegacyResourcesAPI.Load<GameObject>("Prefabs/Effects/OmniEffect/OmniRecycleEffect"), ((Component)pickupObject.pickupDisplay).transform.position, Quaternion.identity, true);
+                        EffectManager.SimpleEffect(RoR2.LegacyResourcesAPI.Load<GameObject>("Prefabs/Effects/OmniEffect/OmniRecycleEffect"), pickupObject.pickupDisplay.transform.position, Quaternion.identity, true);
                         // Sets the networked recycled flag, which the Recycled check earlier reads
                         // on later attempts.
                         pickupObject.NetworkRecycled = true;
@@ -563,15 +562,15 @@ namespace GalvoVel.Changes
                 // distance is not used here.
                 aimRay = CameraRigController.ModifyAimRayIfApplicable(aimRay, self.gameObject, out extraRayDistance);
                 Vector3 velocity = self.rigidbody.velocity;
-                Vector3 vector = aimRay.direction * self.targetSpeed;
+                Vector3 targetVelocity = aimRay.direction * self.targetSpeed;
                 // The velocity change per step is capped at acceleration × fixedDeltaTime. For
                 // example, an acceleration of 50 and a step of 0.02 allow a change of at most 1
                 // unit/s toward aim × targetSpeed.
-                Vector3 vector2 = Vector3.MoveTowards(velocity, vector, self.acceleration * Time.fixedDeltaTime);
+                Vector3 newVelocity = Vector3.MoveTowards(velocity, targetVelocity, self.acceleration * Time.fixedDeltaTime);
                 self.rigidbody.MoveRotation(Quaternion.LookRotation(aimRay.direction));
                 // VelocityChange applies the difference as an instant change that ignores mass, so
                 // the velocity becomes exactly the capped value.
-                self.rigidbody.AddForce(vector2 - velocity, ForceMode.VelocityChange);
+                self.rigidbody.AddForce(newVelocity - velocity, ForceMode.VelocityChange);
                 if (NetworkServer.active)
                 {
                     // Compares with the age that was just advanced, and any bonus from hits this

@@ -78,39 +78,39 @@ namespace GalvoVel.Changes
 
                     foreach (CharacterMaster characterMaster in MasterCatalog.allMasters)
                     {
-                        GameObject characterBody = characterMaster.bodyPrefab;
-                        if (characterBody)
+                        GameObject bodyPrefab = characterMaster.bodyPrefab;
+                        if (bodyPrefab)
                         {
-                            CharacterBody characterBodyComponent = characterBody.GetComponent<CharacterBody>();
+                            CharacterBody characterBodyComponent = bodyPrefab.GetComponent<CharacterBody>();
                             // Only masters whose body prefab is a champion are considered, and
                             // they must also carry DeathRewards.
                             if (characterBodyComponent && characterBodyComponent.isChampion)
                             {
-                                DeathRewards component = characterBodyComponent.gameObject.GetComponent<DeathRewards>();
+                                DeathRewards deathRewards = characterBodyComponent.gameObject.GetComponent<DeathRewards>();
 
-                                bool check = true;
+                                bool isEligible = true;
                                 // These masters are excluded by name substring, so any master
                                 // whose name contains one of these strings is skipped too.
-                                if (characterMaster.name.Contains("VultureHunter")) check = false;
-                                if (characterMaster.name.Contains("SuperRoboBall")) check = false;
-                                if (characterMaster.name.Contains("GildedWurm")) check = false;
-                                if (characterMaster.name.Contains("TitanGold")) check = false;
-                                if (characterMaster.name.Contains("Brother")) check = false;
-                                if (characterMaster.name.Contains("FalseSon")) check = false;
+                                if (characterMaster.name.Contains("VultureHunter")) isEligible = false;
+                                if (characterMaster.name.Contains("SuperRoboBall")) isEligible = false;
+                                if (characterMaster.name.Contains("GildedWurm")) isEligible = false;
+                                if (characterMaster.name.Contains("TitanGold")) isEligible = false;
+                                if (characterMaster.name.Contains("Brother")) isEligible = false;
+                                if (characterMaster.name.Contains("FalseSon")) isEligible = false;
                                 // ElectricWorm becomes eligible only once five stages have been
                                 // cleared, for example on the sixth stage.
-                                if (characterMaster.name.Contains("ElectricWorm") && Run.instance.stageClearCount < 5) check = false;
+                                if (characterMaster.name.Contains("ElectricWorm") && Run.instance.stageClearCount < 5) isEligible = false;
 
-                                if (component && check)
+                                if (deathRewards && isEligible)
                                 {
                                     // A new generator is seeded from the run seed XOR the stage
                                     // clear count for every candidate, so each candidate's drop
                                     // table is rolled from the same seed, and the result repeats
                                     // for every use within one stage.
                                     Xoroshiro128Plus rng = new(Run.instance.seed ^ (ulong)Run.instance.stageClearCount);
-                                    if (component.bossDropTable != null)
+                                    if (deathRewards.bossDropTable != null)
                                     {
-                                        UniquePickup pickup = component.bossDropTable.GeneratePickup(rng);
+                                        UniquePickup pickup = deathRewards.bossDropTable.GeneratePickup(rng);
                                         // A candidate is kept only if its generated boss drop is
                                         // still available in the run, with an extra rule that
                                         // rejects PickupIndex.none while expansions are waived.
@@ -253,13 +253,12 @@ namespace GalvoVel.Changes
             public void IL_EliteDeath(ILContext il)
             {
                 var cursor = new ILCursor(il);
-                var instLabel = MoveType.Before;
-                var instLabelBefore = MoveType.AfterLabel;
+                var moveBefore = MoveType.Before;
                 int localIndex = -1;
 
                 // AfterLabel puts the cursor in front of the ldsfld, so the emitted code takes
                 // over any labels that pointed at it.
-                if (cursor.TryGotoNext(instLabelBefore,
+                if (cursor.TryGotoNext(MoveType.AfterLabel,
                          x => x.MatchLdsfld(typeof(RoR2Content.Items), "HeadHunter"),
                          x => x.MatchCallvirt(out _),
                          x => x.MatchStloc(out localIndex)))
@@ -272,14 +271,14 @@ namespace GalvoVel.Changes
                     cursor.Emit(OpCodes.Stloc, localIndex);
                     cursor.Emit(OpCodes.Br, target);
 
-                    if (cursor.TryGotoNext(instLabel,
+                    if (cursor.TryGotoNext(moveBefore,
                              x => x.MatchLdcR4(3f)))
                     {
                         // Only the first 3f after the matched sequence is changed; any later 3f
                         // constants keep their value.
                         cursor.Next.Operand = 0.0f;
 
-                        if (cursor.TryGotoNext(instLabel,
+                        if (cursor.TryGotoNext(moveBefore,
                                  x => x.MatchLdcR4(5f)))
                         {
                             cursor.Next.Operand = 0.0f;
@@ -324,15 +323,13 @@ namespace GalvoVel.Changes
             public void IL_FireMissile(ILContext il)
             {
                 var cursor = new ILCursor(il);
-                var instLabel = MoveType.Before;
-                var instLabelBefore = MoveType.AfterLabel;
 
-                if (cursor.TryGotoNext(instLabelBefore,
+                if (cursor.TryGotoNext(MoveType.AfterLabel,
                              x => x.MatchCallvirt(typeof(ProjectileManager), "FireProjectile")))
                 {
                     // Keeps the FireProjectile call instruction as the branch target before the
                     // cursor moves back.
-                    Instruction number = cursor.Next;
+                    Instruction fireProjectileCall = cursor.Next;
 
                     // Moves back three instructions so the check sits in front of the three
                     // instructions that come just before the call.
@@ -343,8 +340,7 @@ namespace GalvoVel.Changes
                     {
                         // A body without an inventory counts as 0 MoreMissile, which makes the
                         // code fall through.
-                        int num = attackerBody.inventory ? attackerBody.inventory.GetItemCountEffective(DLC1Content.Items.MoreMissile) : 0;
-                        return num;
+                        return attackerBody.inventory ? attackerBody.inventory.GetItemCountEffective(DLC1Content.Items.MoreMissile) : 0;
                     });
 
                     cursor.Emit(OpCodes.Ldc_I4_0);
@@ -352,7 +348,7 @@ namespace GalvoVel.Changes
                     // With at least one effective MoreMissile, control jumps straight to the
                     // FireProjectile call and skips those three instructions; with 0, the original
                     // path runs unchanged.
-                    cursor.Emit(OpCodes.Bgt, number);
+                    cursor.Emit(OpCodes.Bgt, fireProjectileCall);
                 }
                 else
                 {
@@ -367,16 +363,15 @@ namespace GalvoVel.Changes
             public void IL_VoidFireMissile(ILContext il)
             {
                 var cursor = new ILCursor(il);
-                var instLabel = MoveType.Before;
-                var instLabelBefore = MoveType.AfterLabel;
+                var moveBefore = MoveType.Before;
 
-                if (cursor.TryGotoNext(instLabelBefore, x => x.MatchCall(typeof(MissileUtils), "GetMoreMissileDamageMultiplier")))
+                if (cursor.TryGotoNext(MoveType.AfterLabel, x => x.MatchCall(typeof(MissileUtils), "GetMoreMissileDamageMultiplier")))
                 {
-                    if (cursor.TryGotoNext(instLabel,
+                    if (cursor.TryGotoNext(moveBefore,
                             x => x.MatchLdcI4(3)))
                     {
                         int loc = -1;
-                        if (cursor.TryGotoNext(instLabel,
+                        if (cursor.TryGotoNext(moveBefore,
                             x => x.MatchStloc(out loc)))
                         {
                             cursor.Index++;
@@ -390,8 +385,8 @@ namespace GalvoVel.Changes
                                 // there.
                                 if (attackerBody.inventory != null)
                                 {
-                                    int num = attackerBody.inventory.GetItemCountEffective(DLC1Content.Items.MoreMissile);
-                                    if (num > 0)
+                                    int moreMissileCount = attackerBody.inventory.GetItemCountEffective(DLC1Content.Items.MoreMissile);
+                                    if (moreMissileCount > 0)
                                     {
                                         return 2;
                                     }
@@ -425,13 +420,12 @@ namespace GalvoVel.Changes
             public void IL_DroneWeaponFireMissile(ILContext il)
             {
                 var cursor = new ILCursor(il);
-                var instLabel = MoveType.Before;
-                var instLabelBefore = MoveType.AfterLabel;
+                var moveAfterLabel = MoveType.AfterLabel;
 
-                if (cursor.TryGotoNext(instLabelBefore,
+                if (cursor.TryGotoNext(moveAfterLabel,
                             x => x.MatchCallvirt(typeof(ProjectileManager), "FireProjectile")))
                 {
-                    if (cursor.TryGotoNext(instLabelBefore,
+                    if (cursor.TryGotoNext(moveAfterLabel,
                             x => x.MatchCallvirt(typeof(ProjectileManager), "FireProjectile")))
                     {
                         cursor.Emit(OpCodes.Ret);
@@ -454,13 +448,12 @@ namespace GalvoVel.Changes
             public void IL_DroneCommandFireMissile(ILContext il)
             {
                 var cursor = new ILCursor(il);
-                var instLabel = MoveType.Before;
-                var instLabelBefore = MoveType.AfterLabel;
+                var moveAfterLabel = MoveType.AfterLabel;
 
-                if (cursor.TryGotoNext(instLabelBefore,
+                if (cursor.TryGotoNext(moveAfterLabel,
                             x => x.MatchCallvirt(typeof(ProjectileManager), "FireProjectile")))
                 {
-                    if (cursor.TryGotoNext(instLabelBefore,
+                    if (cursor.TryGotoNext(moveAfterLabel,
                             x => x.MatchCallvirt(typeof(ProjectileManager), "FireProjectile")))
                     {
                         cursor.Emit(OpCodes.Ret);
@@ -488,14 +481,14 @@ namespace GalvoVel.Changes
                 // applies.
                 float stackBonusDamageFromOverspill = MeteorAttackOnHighDamageUtil.stackBonusDamageFromOverspill * (itemCount - 1);
                 float baseBonusDamageFromOverspill = LegendaryConfigs.runicBonusDamage.Value + stackBonusDamageFromOverspill;
-                float num = (float)overspillCoefficient * baseBonusDamageFromOverspill;
-                float num2 = MeteorAttackOnHighDamageUtil.baseDamage + num;
-                if (num2 > MeteorAttackOnHighDamageUtil.meteorDamageThreshold)
+                float overspillBonusDamage = (float)overspillCoefficient * baseBonusDamageFromOverspill;
+                float damageCoefficient = MeteorAttackOnHighDamageUtil.baseDamage + overspillBonusDamage;
+                if (damageCoefficient > MeteorAttackOnHighDamageUtil.meteorDamageThreshold)
                 {
-                    num2 = MeteorAttackOnHighDamageUtil.meteorDamageThreshold;
+                    damageCoefficient = MeteorAttackOnHighDamageUtil.meteorDamageThreshold;
                 }
 
-                return self.attackerBody.damage * num2;
+                return self.attackerBody.damage * damageCoefficient;
             }
 
             /// <summary>
@@ -589,16 +582,16 @@ namespace GalvoVel.Changes
                 if (LegendaryConfigs.vultureHeal.Value) attackerBody.healthComponent.Heal(heal, report.damageInfo.procChainMask, true);
                 else attackerBody.healthComponent.AddBarrier(heal);
 
-                EquipmentIndex result = EquipmentIndex.None;
+                EquipmentIndex eliteEquipmentIndex = EquipmentIndex.None;
                 EquipmentDef equipmentDef = null;
                 if (body.equipmentSlot)
                 {
-                    result = body.equipmentSlot.equipmentIndex;
-                    equipmentDef = EquipmentCatalog.GetEquipmentDef(result);
+                    eliteEquipmentIndex = body.equipmentSlot.equipmentIndex;
+                    equipmentDef = EquipmentCatalog.GetEquipmentDef(eliteEquipmentIndex);
                     // The drop roll is skipped when the slot holds no valid equipment and when it
                     // holds EliteVoidEquipment; the heal has already been applied in both cases.
                     if (!equipmentDef) return;
-                    if (result.Equals(EquipmentCatalog.FindEquipmentIndex("EliteVoidEquipment"))) return;
+                    if (eliteEquipmentIndex.Equals(EquipmentCatalog.FindEquipmentIndex("EliteVoidEquipment"))) return;
 
                     // The chance grows linearly with stacks: 2 HeadHunter at a drop chance of 5
                     // gives 10. Util.CheckRoll treats this as a percentage and applies the
@@ -607,7 +600,7 @@ namespace GalvoVel.Changes
 
                     if (Util.CheckRoll(equipChance, attackerMaster))
                     {
-                        PickupDropletController.CreatePickupDroplet(PickupCatalog.FindPickupIndex(result), report.victimBody.corePosition, Vector3.up * 20f);
+                        PickupDropletController.CreatePickupDroplet(PickupCatalog.FindPickupIndex(eliteEquipmentIndex), report.victimBody.corePosition, Vector3.up * 20f);
                     }
                 }
             }
@@ -641,9 +634,9 @@ namespace GalvoVel.Changes
                 // A missing drop table skips the drop after the roll has been made.
                 if (Util.CheckRoll(dropChance, report.attackerMaster) && dropTable)
                 {
-                    PickupIndex result = dropTable.GeneratePickup(rng).pickupIndex;
+                    PickupIndex pickupIndex = dropTable.GeneratePickup(rng).pickupIndex;
                     // The dropped pickup carries a decayValue of 1.
-                    UniquePickup newPickup = new(result)
+                    UniquePickup newPickup = new(pickupIndex)
                     {
                         decayValue = 1f
                     };
@@ -658,9 +651,8 @@ namespace GalvoVel.Changes
             public void IL_Duplicator(ILContext il)
             {
                 var cursor = new ILCursor(il);
-                var instLabel = MoveType.Before;
 
-                if (cursor.TryGotoNext(instLabel,
+                if (cursor.TryGotoNext(MoveType.Before,
                             x => x.MatchLdcI4(10)))
                 {
                     cursor.Next.Operand = LegendaryConfigs.duplicatorDuration.Value;
@@ -679,17 +671,17 @@ namespace GalvoVel.Changes
             public void IL_GrantTempItem(ILContext il)
             {
                 var cursor = new ILCursor(il);
-                var instLabel = MoveType.Before;
+                var moveBefore = MoveType.Before;
 
-                if (cursor.TryGotoNext(instLabel,
+                if (cursor.TryGotoNext(moveBefore,
                             x => x.MatchCallvirt(typeof(Inventory), "GiveItemPermanent")))
                 {
-                    if (cursor.TryGotoNext(instLabel,
+                    if (cursor.TryGotoNext(moveBefore,
                                 x => x.MatchLdcR4(1)))
                     {
                         cursor.Next.Operand = 0f;
 
-                        if (cursor.TryGotoNext(instLabel,
+                        if (cursor.TryGotoNext(moveBefore,
                                 x => x.MatchLdcR4(1)))
                         {
                             cursor.Next.Operand = 0f;

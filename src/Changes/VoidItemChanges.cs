@@ -127,20 +127,20 @@ namespace GalvoVel.Changes
             {
                 ILCursor c = new ILCursor(il);
 
-                int c1 = -1;
+                int bearVoidCountLocal = -1;
                 if (c.TryGotoNext(MoveType.After,
                 x => x.MatchLdsfld(typeof(DLC1Content.Items), nameof(DLC1Content.Items.BearVoid)),
                 x => x.MatchCallvirt<Inventory>(nameof(Inventory.GetItemCountEffective)),
-                x => x.MatchStloc(out c1)))
+                x => x.MatchStloc(out bearVoidCountLocal)))
                 {
                     // Overwrites the count local, so every later read in this method sees one less
                     // than the effective stack count; three stacks read as two.
-                    c.Emit(OpCodes.Ldloc, c1);
+                    c.Emit(OpCodes.Ldloc, bearVoidCountLocal);
                     c.EmitDelegate<Func<int, int>>((itemCount) =>
                     {
                         return itemCount - 1;
                     });
-                    c.Emit(OpCodes.Stloc, c1);
+                    c.Emit(OpCodes.Stloc, bearVoidCountLocal);
 
                     if (c.TryGotoNext(MoveType.After,
                     x => x.MatchLdsfld(typeof(DLC1Content.Buffs), nameof(DLC1Content.Buffs.BearVoidCooldown)),
@@ -183,13 +183,13 @@ namespace GalvoVel.Changes
             public void IL_ProcessPolylute(ILContext il)
             {
                 ILCursor c = new ILCursor(il);
-                int anyDamagePosForVoidLightning = -1;
-                int totalStrikesPos = -1;
+                int polyluteCountLocal = -1;
+                int orbLocal = -1;
                 if (c.TryGotoNext(MoveType.After,
                 x => x.MatchLdloc(out _),
                 x => x.MatchLdsfld(typeof(DLC1Content.Items), nameof(DLC1Content.Items.ChainLightningVoid)),
                 x => x.MatchCallvirt<Inventory>(nameof(Inventory.GetItemCountEffective)),
-                x => x.MatchStloc(out anyDamagePosForVoidLightning)))
+                x => x.MatchStloc(out polyluteCountLocal)))
                 {
                     if (c.TryGotoNext(MoveType.After,
                     x => x.MatchLdcR4(0.6f)))
@@ -203,16 +203,16 @@ namespace GalvoVel.Changes
                         // capturing the orb's local from the same pattern so the new code can
                         // reach it.
                         if (c.TryGotoNext(MoveType.After,
-                        x => x.MatchLdloc(out totalStrikesPos),
+                        x => x.MatchLdloc(out orbLocal),
                         x => x.MatchLdcI4(3),
-                        x => x.MatchLdloc(anyDamagePosForVoidLightning),
+                        x => x.MatchLdloc(polyluteCountLocal),
                         x => x.MatchMul(),
                         x => x.MatchStfld<VoidLightningOrb>(nameof(VoidLightningOrb.totalStrikes))))
                         {
-                            c.Emit(OpCodes.Ldloc, anyDamagePosForVoidLightning);
+                            c.Emit(OpCodes.Ldloc, polyluteCountLocal);
                             // The orb is passed by address to match the ILRef delegate's ref
                             // parameter.
-                            c.Emit(OpCodes.Ldloca, totalStrikesPos);
+                            c.Emit(OpCodes.Ldloca, orbLocal);
 
                             c.EmitDelegate<ILRef<int, VoidLightningOrb>>((int itemCount, ref VoidLightningOrb orb) =>
                             {
@@ -253,7 +253,7 @@ namespace GalvoVel.Changes
                 {
                     // Keeps the instruction after the discarded result as the jump target, so
                     // execution resumes where the original call would have finished.
-                    Instruction poppos = c.Next;
+                    Instruction afterPop = c.Next;
                     // Moves back to the nearest load of this.healthComponent, which starts the
                     // original call's arguments, and inserts the new code in front of it.
                     if (c.TryGotoPrev(x => x.MatchLdarg(0),
@@ -269,7 +269,7 @@ namespace GalvoVel.Changes
                         });
                         // Without this branch the original HealFraction would also run and heal a
                         // second time.
-                        c.Emit(OpCodes.Br, poppos);
+                        c.Emit(OpCodes.Br, afterPop);
                     }
                     else
                     {
@@ -289,31 +289,31 @@ namespace GalvoVel.Changes
             public void IL_ProcessShrimp(ILContext il)
             {
                 ILCursor c = new ILCursor(il);
-                int anyDamagePosForMissile = -1;
-                int posForMissileChance = -1;
+                int missileCountLocal = -1;
+                int missileDamageLocal = -1;
                 if (c.TryGotoNext(MoveType.After,
                 x => x.MatchLdloc(out _),
                 x => x.MatchLdsfld(typeof(DLC1Content.Items), nameof(DLC1Content.Items.MissileVoid)),
                 x => x.MatchCallvirt<Inventory>(nameof(Inventory.GetItemCountEffective)),
-                x => x.MatchStloc(out anyDamagePosForMissile)))
+                x => x.MatchStloc(out missileCountLocal)))
                 {
                     // The match needs the exact original arithmetic, 0.4 times the count converted
                     // to float and stored. The cursor is left just after the store.
                     if (c.TryGotoNext(MoveType.After,
                     x => x.MatchLdcR4(0.4f),
-                    x => x.MatchLdloc(anyDamagePosForMissile),
+                    x => x.MatchLdloc(missileCountLocal),
                     x => x.MatchConvR4(),
                     x => x.MatchMul(),
-                    x => x.MatchStloc(out posForMissileChance)))
+                    x => x.MatchStloc(out missileDamageLocal)))
                     {
-                        c.Emit(OpCodes.Ldloc, anyDamagePosForMissile);
+                        c.Emit(OpCodes.Ldloc, missileCountLocal);
                         c.EmitDelegate<Func<int, float>>((itemCount) =>
                         {
                             // The new value is written to the same local straight after the
                             // original store, so the 0.4 × count result is never read.
                             return Utils.GetStackedStats(VoidConfigs.shrimpDamage.Value, VoidConfigs.shrimpDamageStack.Value, itemCount);
                         });
-                        c.Emit(OpCodes.Stloc, posForMissileChance);
+                        c.Emit(OpCodes.Stloc, missileDamageLocal);
                     }
                     else
                     {
