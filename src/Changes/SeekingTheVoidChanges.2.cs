@@ -116,6 +116,10 @@ namespace GalvoVel.Changes
                                         skillRef = skillLocator.special;
                                         break;
                                 }
+                                if (!skillRef)
+                                {
+                                    continue;
+                                }
                                 float rechargeAmount = skillRef.finalRechargeInterval * recharge;
                                 while (rechargeAmount > 0f && skillRef.maxStock > skillRef.stock)
                                 {

@@ -143,7 +143,7 @@ namespace GalvoVel.Changes {
 
 							var skillLocator = report.attackerBody.skillLocator;
 							// Visits primary, secondary, utility and special in that order, giving
-							// each the same share of its own recharge interval.
+							// each slot that holds a skill the same share of its own recharge interval.
 							for (int i = 0; i < 4; i++) {
 								GenericSkill skill = null;
 								switch (i) {
@@ -163,6 +163,9 @@ namespace GalvoVel.Changes {
 										skill = skillLocator.special;
 										break;
 									}
+								}
+								if (!skill) {
+									continue;
 								}
 								
 								// The recharge credit is a fraction of this skill's own interval.

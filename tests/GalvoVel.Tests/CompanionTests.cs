@@ -65,15 +65,16 @@ namespace GalvoVel.Tests
             Assert.True(victim.HasBuff(RoR2Content.Buffs.Poisoned));
 
             // Killed while poisoned, the victim spreads the poison to two enemies within 25 m for one brine,
-            // and the killer's four skill slots (here one skill) each recharge by the brine's share once.
+            // and each of the killer's skill slots that holds a skill (here one skill in three, the secondary
+            // empty) recharges by the brine's share once.
             SkillLocator skills = attacker.skillLocator;
-            skills.primary = skills.secondary = skills.utility = skills.special = attacker.gameObject.AddComponent<GenericSkill>();
+            skills.primary = skills.utility = skills.special = attacker.gameObject.AddComponent<GenericSkill>();
             skills.primary.baseRechargeInterval = 10f;
             CharacterBody[] near = { Enemy(new Vector3(22f, 0f, 500f)), Enemy(new Vector3(0f, 22f, 500f)) };
             victim.transform.position = new Vector3(0f, 0f, 500f);
             victim.healthComponent.TakeDamage(new DamageInfo { attacker = attacker.gameObject, damage = victim.healthComponent.fullCombinedHealth });
             Assert.All(near, enemy => Assert.True(enemy.HasBuff(RoR2Content.Buffs.Poisoned)));
-            Assert.Equal(4 * 10f * Configs.VoidConfigs.toxicoRecharge.Value, skills.primary.rechargeStopwatch, 3);
+            Assert.Equal(3 * 10f * Configs.VoidConfigs.toxicoRecharge.Value, skills.primary.rechargeStopwatch, 3);
         }
 
         private static CharacterBody Enemy(Vector3 position)
